@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no members, so adding it to an object changes no behaviour.
+/// </summary>
+public class SoccerController : MonoBehaviour {
+}
