@@ -177,6 +177,8 @@ public class AdManager : MonoBehaviour
 
         MAX,
     }
+    public enum URL_NUM { DROP = 0, DODGEBALL = 4, KYUDO = 6, }   //AppURLの番号(IM_NATIVE_HOUSE_AD_URLの並び)
+    public enum IMOBILE_PLACEMENT_INDEX { ENG_AREA_BANNER, OVER_ADOVERTISING, MAX, }   //アイコン広告の枠
 
     public struct I_MOBILE_NATIVE_DATA
     {
@@ -834,7 +836,7 @@ public class AdManager : MonoBehaviour
 
     #region 共通メソッド
 
-    public void ShowBanner(BANNER_POS _pos, bool _flg)
+    public void ShowBanner(BANNER_POS _pos, bool _flg = true)
     {
         //インターネットが使えるとき
         if (Application.internetReachability != NetworkReachability.NotReachable)

@@ -390,5 +390,6 @@ public class Challenge_Data : MonoBehaviour {
 		SINGLE = 0,
 		PARTY_MODE_BATTLE = 1,
 		PARTY_MODE_COOP = 2,
+		PARTY = 3,	// ステージ管理側でのパーティー (対戦・協力の両方)
 	}
 }

@@ -182,7 +182,7 @@ public class Challenge_Stage : StateBaseClass
       !IsPlayerResetPos() && SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser().IsDrop()) return;
 
     mFallNum = 0;
-    // A target counts as fallen when any axis, read as -180..180 by GetNegativeNumberRotation,
+    // A target counts as fallen when any axis, read as 0..360 by GetNegativeNumberRotation,
     // lies between the threshold and 360 minus it, or when it sinks to the anchor height. Example:
     // mFallRot.x 45 counts x from 45 up to 315.
     for (int i = 0; i < mTarget.Length; i++)

@@ -109,7 +109,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager>
 	/// <summary>ステージの作成 </summary>
 	public void CreateStage()
 	{
-		challengeType = Challenge_Data.GetChallengeTye ();
+		challengeType = Challenge_Data.CheckChallengeType (Challenge_Data.ChallengeType.SINGLE) ? Challenge_Data.ChallengeType.SINGLE : Challenge_Data.ChallengeType.PARTY;
 
 		mSelectNo = Challenge_Data.GetSelectChallengeNo();
 
@@ -141,7 +141,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager>
 		mStage.STATE_CLEAR_CHECK();
 
 		SingletonCustom<Challenge_PlayerManager>.Instance.SettingsData (1,
-				new Challenge_Player[]{ ((Instantiate (Resources.Load ("Eraser/Eraser" + GetPlayerUserNo()), mStage.mPlayerAnchor[0].transform.position, mStage.mPlayerAnchor[0].transform.rotation) as GameObject).GetComponent<Challenge_Player>()) as Challenge_Player});
+				new Challenge_Player[]{ ((Instantiate (Resources.Load ("Eraser/Eraser" + GetPlayerUserNo()), mStage.mPlayerAnchor[0].transform.position, mStage.mPlayerAnchor[0].transform.rotation) as GameObject).GetComponent<Challenge_Player>()) as Challenge_Player}, 0);
 		SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser().SetCreateAnchor( mStage.mPlayerAnchor );
 
 		// Single mode has one player, so the turn order is one entry holding player 0.
@@ -150,7 +150,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager>
 
 	void CreatePartyStage()
 	{
-		mPartyModeStage = (Instantiate (SingletonCustom<Challenge_StageList>.Instance.GetStagePref( challengeType, Challenge_Data.GetSelectChallengeAreaNo(), Challenge_Data.GetSelectChallengeNo()), transform.position, Quaternion.identity) as GameObject).GetComponent<PartyMode_Stage>();
+		mPartyModeStage = (Instantiate (SingletonCustom<Challenge_StageList>.Instance.GetStagePref( Challenge_Data.GetChallengeTye (), Challenge_Data.GetSelectChallengeAreaNo(), Challenge_Data.GetSelectChallengeNo()), transform.position, Quaternion.identity) as GameObject).GetComponent<PartyMode_Stage>();
 		mPartyModeStage.transform.parent = transform;
 
 		Challenge_Player[]	createPlayer = new Challenge_Player[mPartyModeStage.playerNum];

@@ -109,7 +109,7 @@ public class GoEraserPauseMenuManager : StateBaseClass
         SingletonCustom<NiftyNetwork>.Instance.CallPlayChallenge( new NiftyNetwork.CallBackData(( NiftyNetwork.ReturnData _data )
         => {
             //通信失敗
-            if ( _data.result == NiftyNetwork.API_RESULT.ERROR )
+            if ( _data.result == NiftyNetwork.RESULT.FALSE )
             {
                 Debug.Log("通信失敗");
                 SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog(

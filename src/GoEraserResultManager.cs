@@ -202,7 +202,7 @@ public class GoEraserResultManager : MonoBehaviour {
 		// Retry waits for the server: on failure it stays here with an error dialog; on success it
 		// stores the returned stage list before reloading the mode.
 		SingletonCustom<NiftyNetwork>.Instance.CallPlayChallenge( new NiftyNetwork.CallBackData(( NiftyNetwork.ReturnData _data ) => {
-			if ( _data.result == NiftyNetwork.ReturnData.RESULT.FAILED ) {
+			if ( _data.result == NiftyNetwork.RESULT.FALSE ) {
 				Debug.Log( "通信失敗" );
 				SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog( "通信に失敗しました" );
 				AdManager.Instance.ShowNativeAd( true );

@@ -55,7 +55,7 @@ public class MultiResultManager : StateBaseClass
 		}else{
 			// Outside DEFINE_BATTLE the winner's player number picks the confetti effect, so the
 			// array needs an entry for every player number.
-			mConfettiEffect[SingletonCustom<MainEraserManager>.Instance.GetWinPlayer()].gameObject.SetActive(true);
+			mConfettiEffect[(int)SingletonCustom<MainEraserManager>.Instance.GetWinPlayer()].gameObject.SetActive(true);
 		}
 
         PlayerPrefs.Save();

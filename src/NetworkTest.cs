@@ -27,7 +27,7 @@ public class NetworkTest : MonoBehaviour {
 		SingletonCustom<NiftyNetwork>.Instance.CallGetTime( ( _data ) => {
 
 			//	失敗した
-			if( _data.result == NiftyNetwork.RESULT.NG ) {
+			if( _data.result == NiftyNetwork.RESULT.FALSE ) {
 				Debug.Log( "通信失敗" );
 				return;
 			}
@@ -66,7 +66,7 @@ public class NetworkTest : MonoBehaviour {
 		SingletonCustom<NiftyNetwork>.Instance.CallPlayChallenge( ( _data ) => {
 
 			//	失敗した
-			if( _data.result == NiftyNetwork.RESULT.NG ) {
+			if( _data.result == NiftyNetwork.RESULT.FALSE ) {
 				Debug.Log( "通信失敗" );
 				return;
 			}
@@ -93,7 +93,7 @@ public class NetworkTest : MonoBehaviour {
 		SingletonCustom<NiftyNetwork>.Instance.CallSendChallengeRank( "わあああああ" , "05:00.00" , 1 , ( _data ) => {
 
 			//	失敗した
-			if( _data.result == NiftyNetwork.RESULT.NG ) {
+			if( _data.result == NiftyNetwork.RESULT.FALSE ) {
 				Debug.Log( "通信失敗" );
 				return;
 			}
@@ -115,7 +115,7 @@ public class NetworkTest : MonoBehaviour {
 		SingletonCustom<NiftyNetwork>.Instance.CallGetChallengeRank( false , ( _data ) => {
 
 			//	失敗した
-			if( _data.result == NiftyNetwork.RESULT.NG ) {
+			if( _data.result == NiftyNetwork.RESULT.FALSE ) {
 				Debug.Log( "通信失敗" );
 				return;
 			}

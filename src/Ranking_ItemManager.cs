@@ -157,7 +157,7 @@ public class Ranking_ItemManager : UIBehaviour, IInfiniteScrollSetup
 	private void OnReceiveRank(NiftyNetwork.ReturnData _data)
 	{
 		//失敗したら
-		if(_data.result ==  NiftyNetwork.ReturnResult.FAILED)
+		if(_data.result ==  NiftyNetwork.RESULT.FALSE)
 		{
 			//ここで「再度、ダイアログを出して、はい　を押したら再送信　」の処理にしてもう一回このfunctionに飛ばす
 			Debug.Log("通信失敗");

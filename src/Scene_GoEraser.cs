@@ -549,7 +549,7 @@ public class Scene_GoEraser : StateBaseClass
         SingletonCustom<NiftyNetwork>.Instance.CallSendChallengeRank(GameSaveData.GetKeshigomukunUserName(), dt.ToString("mm:ss.ff"), stageManager.GetSubCharacterNo(),
         (NiftyNetwork.ReturnData _data) => {
 
-            if (_data.result == NiftyNetwork.RESULT.FAILD_CONNECT) {
+            if (_data.result == NiftyNetwork.RESULT.FALSE) {
                 Debug.Log("通信失敗");
                 SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog("通信に失敗しました" + System.Environment.NewLine + "スコアを再送信しますか?",
                                                        new GameObject[] { gameObject, gameObject },

@@ -573,7 +573,7 @@ public class Scene_Title : StateBaseClass
         SingletonCustom<NiftyNetwork>.Instance.CallPlayChallenge((_data) =>
         {
 
-            if (_data.result == NiftyNetwork.RESULT.FAILURE)
+            if (_data.result == NiftyNetwork.RESULT.FALSE)
             {
                 Debug.Log("通信失敗");
                 SingletonCustom<Tk2dDialogManager>.Instance.OpenDialog("通信に失敗しました");

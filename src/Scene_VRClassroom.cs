@@ -131,7 +131,7 @@ public class Scene_VRClassroom : MonoBehaviour {
 						// finished in-fade hides the overlay.
 						if( fadeType == FadeType.OUT ){
 							loading.gameObject.SetActive(true);
-							Application.LoadLevel( "Scene_EraserParty" );
+							Application.LoadLevel( "Scene_Main" );
 						}else{
 							fade.gameObject.SetActive( false );
 						}

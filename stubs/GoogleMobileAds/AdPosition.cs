@@ -1,0 +1,8 @@
+// AdMob(GoogleMobileAds.Api.AdPosition)の代役
+namespace GoogleMobileAds.Api
+{
+	public enum AdPosition
+	{
+		Bottom,
+	}
+}

@@ -1,0 +1,371 @@
+// Stand-in of the Unity engine: renderers, materials, textures, cameras, lights, particles, text, animation
+// and audio are data holders only (nothing is drawn or played). Texture2D keeps its pixels and writes PNG/JPG
+// through the StbImageWriteSharp package.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using StbImageWriteSharp;
+
+namespace UnityEngine
+{
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> mProps = new Dictionary<string, object>();
+		public Shader shader;
+		public int renderQueue = 2000;
+		public Material() { }
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { shader = source.shader; renderQueue = source.renderQueue; name = source.name; mProps = new Dictionary<string, object>(source.mProps); }
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
+		T Get<T>(string n, T d) { object v; return mProps.TryGetValue(n, out v) ? (T)v : d; }
+		public void SetColor(string n, Color c) { mProps[n] = c; }
+		public Color GetColor(string n) { return Get(n, Color.white); }
+		public void SetFloat(string n, float v) { mProps[n] = v; }
+		public float GetFloat(string n) { return Get(n, 0f); }
+		public void SetInt(string n, int v) { mProps[n] = (float)v; }
+		public void SetTexture(string n, Texture t) { mProps[n] = t; }
+		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
+		public void SetVector(string n, Vector4 v) { mProps[n] = v; }
+		public void SetMatrix(string n, Matrix4x4 m) { mProps[n] = m; }
+		public bool HasProperty(string n) { return true; }
+	}
+
+	public struct Matrix4x4
+	{
+		public float m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33;
+		public static Matrix4x4 identity { get { return new Matrix4x4 { m00 = 1, m11 = 1, m22 = 1, m33 = 1 }; } }
+		public Matrix4x4 inverse
+		{
+			get
+			{
+				// 剛体変換 (回転 + 移動) の逆
+				Matrix4x4 r = identity;
+				r.m00 = m00; r.m01 = m10; r.m02 = m20; r.m10 = m01; r.m11 = m11; r.m12 = m21; r.m20 = m02; r.m21 = m12; r.m22 = m22;
+				r.m03 = -(r.m00 * m03 + r.m01 * m13 + r.m02 * m23);
+				r.m13 = -(r.m10 * m03 + r.m11 * m13 + r.m12 * m23);
+				r.m23 = -(r.m20 * m03 + r.m21 * m13 + r.m22 * m23);
+				return r;
+			}
+		}
+	}
+
+	public class Texture : Object
+	{
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
+		public FilterMode filterMode;
+		public TextureWrapMode wrapMode;
+	}
+	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum TextureWrapMode { Repeat, Clamp }
+	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+	public class Texture2D : Texture
+	{
+		Color[] mPixels;
+		public TextureFormat format;
+		public Texture2D() : this(2, 2) { }
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+		{
+			this.width = width; this.height = height; this.format = format;
+			mPixels = new Color[width * height];
+		}
+		public Color GetPixel(int x, int y) { return mPixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
+		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) mPixels[y * width + x] = c; }
+		public Color[] GetPixels() { return (Color[])mPixels.Clone(); }
+		public void SetPixels(Color[] colors) { Array.Copy(colors, mPixels, Math.Min(colors.Length, mPixels.Length)); }
+		public void Apply() { }
+		public void Apply(bool updateMipmaps) { }
+		// 画面は描かれないので、読み取る画素は黒
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+			for (int y = 0; y < (int)source.height; y++) for (int x = 0; x < (int)source.width; x++) SetPixel(destX + x, destY + y, Color.black);
+		}
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { ReadPixels(source, destX, destY); }
+		public bool Resize(int w, int h) { width = w; height = h; mPixels = new Color[w * h]; return true; }
+
+		byte[] Encode(bool jpg)
+		{
+			byte[] rgba = new byte[width * height * 4];
+			for (int y = 0; y < height; y++)
+				for (int x = 0; x < width; x++)
+				{
+					Color32 c = mPixels[(height - 1 - y) * width + x];
+					int i = (y * width + x) * 4;
+					rgba[i] = c.r; rgba[i + 1] = c.g; rgba[i + 2] = c.b; rgba[i + 3] = c.a;
+				}
+			MemoryStream s = new MemoryStream();
+			ImageWriter w = new ImageWriter();
+			if (jpg) w.WriteJpg(rgba, width, height, ColorComponents.RedGreenBlueAlpha, s, 75);
+			else w.WritePng(rgba, width, height, ColorComponents.RedGreenBlueAlpha, s);
+			return s.ToArray();
+		}
+		public byte[] EncodeToPNG() { return Encode(false); }
+		public byte[] EncodeToJPG() { return Encode(true); }
+		/// <summary>PNG の大きさを読む (画素は空のまま)</summary>
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null || data.Length < 24 || data[0] != 137 || data[1] != 80) return false;
+			Resize(data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19], data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23]);
+			return true;
+		}
+	}
+	public class RenderTexture : Texture { public static RenderTexture active; public RenderTexture(int w, int h, int d) { width = w; height = h; } }
+
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+		public Vector2 pivot { get; private set; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
+	}
+
+	public class Mesh : Object { public Vector3[] vertices = new Vector3[0]; public int[] triangles = new int[0]; public Color[] colors = new Color[0]; public Bounds bounds; }
+	public class MeshFilter : Component { public Mesh mesh = new Mesh(), sharedMesh; }
+	public class TextAsset : Object { public string text = ""; public byte[] bytes = new byte[0]; }
+
+	public class Renderer : Component
+	{
+		Material[] mMaterials = { new Material() };
+		public bool enabled = true;
+		public bool castShadows, receiveShadows;
+		public int sortingOrder, sortingLayerID;
+		public string sortingLayerName = "Default";
+		public Material material { get { return mMaterials.Length > 0 ? mMaterials[0] : null; } set { mMaterials = new[] { value }; } }
+		public Material sharedMaterial { get { return material; } set { material = value; } }
+		public Material[] materials { get { return mMaterials; } set { mMaterials = value; } }
+		public Material[] sharedMaterials { get { return mMaterials; } set { mMaterials = value; } }
+		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+	}
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+		public bool flipX, flipY;
+		protected internal override string DumpText() { return sprite != null ? sprite.name : null; }
+	}
+	public class TrailRenderer : Renderer { public float time = 5f, startWidth = 1f, endWidth = 1f; public void Clear() { } }
+	public class LineRenderer : Renderer
+	{
+		public int positionCount;
+		public void SetPosition(int index, Vector3 p) { }
+		public void SetVertexCount(int count) { positionCount = count; }
+		public void SetWidth(float start, float end) { }
+		public void SetColors(Color start, Color end) { }
+	}
+	public class ParticleSystemRenderer : Renderer { }
+
+	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAlignment { Left, Center, Right }
+	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public class Font : Object { }
+
+	public class TextMesh : Component
+	{
+		public string text = "";
+		public Color color = Color.white;
+		public int fontSize;
+		public float characterSize = 1f, lineSpacing = 1f, offsetZ;
+		public TextAnchor anchor;
+		public TextAlignment alignment;
+		public FontStyle fontStyle;
+		public Font font;
+		protected internal override string DumpText() { return text; }
+	}
+
+	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
+		public bool orthographic;
+		public Rect rect = new Rect(0, 0, 1, 1);
+		public Color backgroundColor = Color.black;
+		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+		public int cullingMask = -1;
+		public RenderTexture targetTexture;
+
+		public static Camera main
+		{
+			get
+			{
+				foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
+				{
+					Camera c = go.GetComponent<Camera>();
+					if (c != null && c.enabled) return c;
+				}
+				return null;
+			}
+		}
+		public static Camera current { get { return main ?? (Camera)FindObjectOfType(typeof(Camera)); } }
+		public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
+
+		public float pixelWidth { get { return Screen.width * rect.width; } }
+		public float pixelHeight { get { return Screen.height * rect.height; } }
+		public Rect pixelRect { get { return new Rect(Screen.width * rect.x, Screen.height * rect.y, pixelWidth, pixelHeight); } }
+		public float aspect { get { return pixelWidth / pixelHeight; } }
+
+		public Matrix4x4 worldToCameraMatrix
+		{
+			get
+			{
+				Quaternion inv = Quaternion.Inverse(transform.rotation);
+				Vector3 r = inv * Vector3.right, u = inv * Vector3.up, f = inv * Vector3.forward, t = inv * -transform.position;
+				return new Matrix4x4 { m00 = r.x, m01 = u.x, m02 = f.x, m03 = t.x, m10 = r.y, m11 = u.y, m12 = f.y, m13 = t.y, m20 = -r.z, m21 = -u.z, m22 = -f.z, m23 = -t.z, m33 = 1 };
+			}
+		}
+
+		// 画面の 1 ピクセルが、カメラから距離 z の所で何ユニットか
+		float UnitsPerPixel(float z)
+		{
+			float halfHeight = orthographic ? orthographicSize : z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			return 2f * halfHeight / pixelHeight;
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 p)
+		{
+			Rect pr = pixelRect;
+			float k = UnitsPerPixel(p.z);
+			Vector3 local = new Vector3((p.x - pr.x - pr.width / 2) * k, (p.y - pr.y - pr.height / 2) * k, p.z);
+			return transform.position + transform.rotation * local;
+		}
+		public Vector3 WorldToScreenPoint(Vector3 w)
+		{
+			Rect pr = pixelRect;
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
+			float k = UnitsPerPixel(local.z);
+			if (k == 0) k = 1e-6f;
+			return new Vector3(local.x / k + pr.x + pr.width / 2, local.y / k + pr.y + pr.height / 2, local.z);
+		}
+		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * pixelWidth + pixelRect.x, p.y * pixelHeight + pixelRect.y, p.z)); }
+		public Vector3 WorldToViewportPoint(Vector3 w) { Vector3 s = WorldToScreenPoint(w); return new Vector3((s.x - pixelRect.x) / pixelWidth, (s.y - pixelRect.y) / pixelHeight, s.z); }
+		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3((p.x - pixelRect.x) / pixelWidth, (p.y - pixelRect.y) / pixelHeight, p.z); }
+		public Ray ScreenPointToRay(Vector3 p)
+		{
+			Vector3 near = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
+			return new Ray(near, orthographic ? transform.forward : near - transform.position);
+		}
+		public void Render() { }
+	}
+
+	public enum LightType { Spot, Directional, Point }
+	public class Light : Behaviour
+	{
+		public LightType type = LightType.Point;
+		public Color color = Color.white;
+		public float intensity = 1f, range = 10f, spotAngle = 30f, shadowStrength = 1f;
+		public LightShadows shadows;
+	}
+	public enum LightShadows { None, Hard, Soft }
+
+	public static class RenderSettings { public static Color ambientLight = Color.gray; public static bool fog; public static Color fogColor; }
+	public static class QualitySettings { public static int vSyncCount, antiAliasing; }
+
+	public class ParticleSystem : Component
+	{
+		public float startLifetime = 5f, startSpeed = 5f, startSize = 1f, startRotation, startDelay, emissionRate = 10f, playbackSpeed = 1f, time, duration = 5f, gravityModifier;
+		public Color startColor = Color.white;
+		public bool loop = true, playOnAwake = true, enableEmission = true;
+		public int maxParticles = 1000;
+		bool mPlaying, mPaused;
+		public bool isPlaying { get { return mPlaying && !mPaused; } }
+		public bool isPaused { get { return mPaused; } }
+		public bool isStopped { get { return !mPlaying; } }
+		public int particleCount { get { return 0; } }
+		public void Play() { Play(true); }
+		public void Play(bool withChildren) { mPlaying = true; mPaused = false; if (withChildren) foreach (ParticleSystem p in Children()) p.Play(false); }
+		public void Stop() { Stop(true); }
+		public void Stop(bool withChildren) { mPlaying = false; if (withChildren) foreach (ParticleSystem p in Children()) p.Stop(false); }
+		public void Pause() { Pause(true); }
+		public void Pause(bool withChildren) { mPaused = true; if (withChildren) foreach (ParticleSystem p in Children()) p.Pause(false); }
+		public void Clear() { Clear(true); }
+		public void Clear(bool withChildren) { time = 0; }
+		public void Emit(int count) { }
+		public void Simulate(float t) { time += t; }
+		public bool IsAlive() { return mPlaying; }
+		public bool IsAlive(bool withChildren) { return mPlaying; }
+		IEnumerable<ParticleSystem> Children() { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) yield return p; }
+	}
+
+	public class RuntimeAnimatorController : Object { }
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<string, object> mParams = new Dictionary<string, object>();
+		public float speed = 1f;
+		public RuntimeAnimatorController runtimeAnimatorController;
+		public void SetTrigger(string n) { mParams[n] = true; }
+		public void ResetTrigger(string n) { mParams.Remove(n); }
+		public void SetBool(string n, bool v) { mParams[n] = v; }
+		public bool GetBool(string n) { object v; return mParams.TryGetValue(n, out v) && (bool)v; }
+		public void SetInteger(string n, int v) { mParams[n] = v; }
+		public int GetInteger(string n) { object v; return mParams.TryGetValue(n, out v) ? (int)v : 0; }
+		public void SetFloat(string n, float v) { mParams[n] = v; }
+		public float GetFloat(string n) { object v; return mParams.TryGetValue(n, out v) ? (float)v : 0f; }
+		public void Play(string state) { mParams["@state"] = state; }
+		public void Play(string state, int layer, float normalizedTime) { Play(state); }
+	}
+	public class AnimationClip : Object { public float length; }
+	public class Animation : Behaviour
+	{
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		bool mPlaying;
+		public bool isPlaying { get { return mPlaying; } }
+		public bool Play() { mPlaying = true; return true; }
+		public bool Play(string name) { mPlaying = true; return true; }
+		public void Stop() { mPlaying = false; }
+		public bool IsPlaying(string name) { return mPlaying; }
+	}
+
+	public class AudioClip : Object { public float length; }
+	public class AudioListener : Behaviour { public static float volume = 1f; public static bool pause; }
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public float volume = 1f, pitch = 1f, time;
+		public bool loop, mute, playOnAwake = true;
+		bool mPlaying;
+		public bool isPlaying { get { return mPlaying; } }
+		public void Play() { mPlaying = clip != null; }
+		public void Play(ulong delay) { Play(); }
+		public void PlayDelayed(float delay) { Play(); }
+		public void PlayOneShot(AudioClip c) { }
+		public void PlayOneShot(AudioClip c, float volumeScale) { }
+		public void Stop() { mPlaying = false; }
+		public void Pause() { mPlaying = false; }
+	}
+
+	public static class Gizmos
+	{
+		public static Color color;
+		public static Matrix4x4 matrix;
+		public static void DrawLine(Vector3 a, Vector3 b) { }
+		public static void DrawRay(Vector3 a, Vector3 d) { }
+		public static void DrawSphere(Vector3 c, float r) { }
+		public static void DrawWireSphere(Vector3 c, float r) { }
+		public static void DrawCube(Vector3 c, Vector3 s) { }
+		public static void DrawWireCube(Vector3 c, Vector3 s) { }
+	}
+
+	public struct LayerMask
+	{
+		static readonly string[] sNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		public int value;
+		public static int NameToLayer(string name) { return Array.IndexOf(sNames, name); }
+		public static string LayerToName(int layer) { return layer >= 0 && layer < sNames.Length ? sNames[layer] : ""; }
+		public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
+		public static implicit operator int(LayerMask m) { return m.value; }
+		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
+	}
+}

@@ -1,0 +1,30 @@
+// Test helpers: every test starts from an empty engine and an empty save file, one test at a time.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class EngineTest : IDisposable
+{
+	protected readonly string mFolder = Path.Combine(Path.GetTempPath(), "eraser-tests-" + Guid.NewGuid().ToString("N"));
+
+	protected EngineTest()
+	{
+		Directory.CreateDirectory(mFolder);
+		Directory.SetCurrentDirectory(mFolder);
+		Engine.Reset();
+		PlayerPrefs.Reload();
+		PlayerPrefs.DeleteAll();
+	}
+
+	public void Dispose() { Engine.Reset(); }
+
+	/// <summary>start と同じ: Scene_Main のレベルを作ってフレームを回す</summary>
+	protected static void Boot(int frames)
+	{
+		Levels.Boot();
+		Engine.Run(frames);
+	}
+}
