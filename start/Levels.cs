@@ -30,6 +30,18 @@ public static class Levels
 		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 
+	// プレファブに空の子を count 個作る
+	static GameObject[] Children(Component prefab, string name, int count)
+	{
+		GameObject[] list = new GameObject[count];
+		for (int i = 0; i < count; i++)
+		{
+			list[i] = new GameObject(name + i);
+			list[i].transform.SetParent(prefab.transform, false);
+		}
+		return list;
+	}
+
 	static Texture2D[] Textures(int count)
 	{
 		Texture2D[] list = new Texture2D[count];
@@ -49,8 +61,16 @@ public static class Levels
 		// 広告: ハウス広告の画像 (7 枚ずつ) は空の配列では足りない
 		Resources.Load<AdManager>("AdManager").mNativeHouseAd = Textures(7);
 		Resources.Load<AdManager>("AdManager").mNativeHouseAdEn = Textures(7);
+		// ダイアログ: 背景が出ていると開いている扱いなので、閉じた状態から始める
+		Resources.Load<HelpDialog>("HelpDialog").GetComponentInChildren<tk2dSpriteController>().gameObject.SetActive(false);
+		Resources.Load<SceneManager>("SceneManager").GetComponentInChildren<FinishDialog>().GetComponentInChildren<tk2dSpriteController>().gameObject.SetActive(false);
 		foreach (string manager in new[] { "AdManager", "AudioManager", "TouchManager", "GlobalCameraManager", "ScreenShotManager", "NiftyNetwork", "Tk2dDialogManager", "HelpDialog", "ToastManager", "GlobalEraserManager" })
 			Add(manager, root);
+
+		// タイトル: 4 つの消しゴムのアニメーションと 2 つの当たりエフェクト
+		Scene_Title title = Resources.Load<Scene_Title>("Scene_Title");
+		title.eraserSprite = Children(title, "eraserSprite", 4);
+		title.eraserHitEffect = Children(title, "eraserHitEffect", 2);
 
 		Add("SceneManager", root);
 	}

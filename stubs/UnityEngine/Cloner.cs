@@ -172,6 +172,13 @@ namespace UnityEngine
 			if (t == typeof(string)) return "";
 			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+			// 同じプレファブの上の階層に同じ型があれば、それを指す (輪にならないように)
+			if (typeof(Component).IsAssignableFrom(t) && !typeof(Transform).IsAssignableFrom(t))
+				for (Transform a = owner.transform; a != null; a = a.parent)
+				{
+					Component existing = a.gameObject.GetComponentRaw(t);
+					if (existing != null) return existing;
+				}
 			if (depth >= MaxDepth) return null;
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
 			{

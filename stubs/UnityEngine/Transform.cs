@@ -98,7 +98,7 @@ namespace UnityEngine
 			if (p != null)
 			{
 				p.mChildren.Add(this);
-				if (!p.gameObject.mIsAsset && gameObject.mIsAsset) gameObject.SetAssetFlag(false);
+				if (p.gameObject.mIsAsset != gameObject.mIsAsset) gameObject.SetAssetFlag(p.gameObject.mIsAsset);
 			}
 			if (worldPositionStays)
 			{
