@@ -27,7 +27,9 @@ public static class Levels
 
 	static void Set(object target, string field, object value)
 	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+		System.Type type = target.GetType();
+		while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) type = type.BaseType;	// 基底クラスの private も
+		type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
 	}
 
 	// プレファブに空の子を count 個作る
@@ -72,7 +74,71 @@ public static class Levels
 		title.eraserSprite = Children(title, "eraserSprite", 4);
 		title.eraserHitEffect = Children(title, "eraserHitEffect", 2);
 
+		MainScene();
+		RankingDialog();
+
 		Add("SceneManager", root);
+	}
+
+	/// <summary>ランキング: ダイアログは別のプレファブから作られ、一覧 (InfiniteScroll) は受信してから有効になる</summary>
+	static void RankingDialog()
+	{
+		GoEraserRanking dialog = Resources.Load<GoEraserRanking>("GoEraserRanking");
+		dialog.DialogColor = new[] { Color.white, Color.yellow };	// 今日, 昨日
+		Ranking_ItemManager list = dialog.GetComponentInChildren<Ranking_ItemManager>();
+		list.GetComponent<InfiniteScroll>().enabled = false;
+		Set(list, "mMyRankBandTex", new[] { new Sprite() });
+		Set(list, "crownSprite", new[] { new Sprite(), new Sprite(), new Sprite() });
+		Set(list, "eraserSprite", new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() });	// サブキャラ 6 人
+		foreach (Ranking ranking in new[] { Resources.Load<Scene_Title>("Scene_Title").GetComponentInChildren<Ranking>(), Resources.Load<GoEraserResultManager>("GoEraserResult").GetComponentInChildren<Ranking>() })
+		{
+			Object.DestroyImmediate(ranking.GetComponentInChildren<GoEraserRanking>().gameObject);
+			Set(ranking, "goEraserRanking", dialog);
+		}
+	}
+
+	/// <summary>メイン (シーンオブジェクト Scene_Main): 机、消しゴム、画面の管理</summary>
+	static void MainScene()
+	{
+		Scene_Main main = Resources.Load<Scene_Main>("Scene_Main");
+		MainStageManager stageManager = main.mMainStageManager = main.mMain3DObjectManger;	// 一つの物
+		Set(stageManager, "mDeskMaterial", new[] { new Material(), new Material() });
+		Set(stageManager.GetComponentInChildren<FieldSizeManager>(), "mFieldSizeData", new[] { new Vector3(8f, 0f, 10f), new Vector3(8f, 0f, 10f), new Vector3(8f, 0f, 10f), new Vector3(8f, 0f, 10f), new Vector3(8f, 0f, 10f) });
+		stageManager.mCreateObjPrefName = new string[34];	// 机の上の物 (種類 0～33)
+		for (int i = 0; i < 34; i++) stageManager.mCreateObjPrefName[i] = "Object" + i;
+
+		// 消しゴム: 味方 2 つと敵。ボス演出の子 (Aura_1, par1) を持つ
+		MainObjectEraser[] eraser = new MainObjectEraser[2 + OnlineEraserSetting.EraserTable.Length];
+		for (int i = 0; i < eraser.Length; i++)
+		{
+			eraser[i] = Resources.Load<MainObjectEraser>(i < 2 ? "MainEraser/FightEraser" + i : "MainEraser/Eraser" + (i - 2));
+			foreach (string effect in new[] { "Aura_1", "par1" }) new GameObject(effect, typeof(ParticleSystem)).transform.SetParent(eraser[i].mBossEffect.transform, false);
+		}
+		Set(stageManager, "eraserPrefab", new[] { eraser[0], eraser[1] });
+
+		// 消しゴムの管理 (ストックの表示 4 人 x 5) と画面 (エリア番号の数字 4 色)
+		MainEraserManager eraserManager = main.GetComponent<MainEraserManager>();
+		eraserManager.mMainStageManager = stageManager;
+		eraserManager.mStockEraserObj0 = Children(eraserManager, "mStockEraserObj0_", 5);
+		eraserManager.mStockEraserObj1 = Children(eraserManager, "mStockEraserObj1_", 5);
+		eraserManager.mStockEraserObj2 = Children(eraserManager, "mStockEraserObj2_", 5);
+		eraserManager.mStockEraserObj3 = Children(eraserManager, "mStockEraserObj3_", 5);
+		MainScreenManager screen = main.mMainScreenObject.GetComponent<MainScreenManager>();
+		screen.mAreaNum.mFont = new tk2dSpriteCollectionData[4];
+		for (int i = 0; i < 4; i++) screen.mAreaNum.mFont[i] = Resources.Load<tk2dSpriteCollectionData>("Font/Number" + (NumberSpriteManager.FONT_TYPE)i);
+
+		// 開始演出の消しゴム 2 つ
+		GameStart start = Resources.Load<GameStart>("Direction/StartDirection");
+		start.mStartEraser = System.Array.ConvertAll(Children(start, "mStartEraser", 2), go => go.AddComponent<tk2dSpriteController>());
+
+		// 机 (Stage_0～38: エンドレスはステージ数で選ぶ): シングルの消しゴムの置き場所 (手前に味方、奥に敵)
+		for (int i = 0; i < 39; i++)
+		{
+			Main_Stage stage = Resources.Load<Main_Stage>("Stage/StageObj/Stage_" + i);
+			stage.createAnchorSingleMode = System.Array.ConvertAll(Children(stage, "createAnchorSingleMode", 2), go => go.transform);
+			stage.createAnchorSingleMode[0].localPosition = new Vector3(0f, 0.5f, -3f);
+			stage.createAnchorSingleMode[1].localPosition = new Vector3(0f, 0.5f, 3f);
+		}
 	}
 
 	/// <summary>VR 教室のレベル (横画面)</summary>

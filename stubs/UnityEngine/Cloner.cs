@@ -55,7 +55,7 @@ namespace UnityEngine
 		static bool IsSerializableType(Type t)
 		{
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
-			if (t.IsArray) return IsSerializableType(t.GetElementType());
+			if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializableType(t.GetElementType());
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializableType(t.GetGenericArguments()[0]);
 			if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsGenericType && !IsEngineType(t)) return false;
 			return t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false);

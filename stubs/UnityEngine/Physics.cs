@@ -17,7 +17,10 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public Vector3 velocity, angularVelocity;
+		Vector3 mVelocity, mAngularVelocity;
+		// 速度を入れると眠っている物体は起きる
+		public Vector3 velocity { get { return mVelocity; } set { mVelocity = value; mSleeping = false; } }
+		public Vector3 angularVelocity { get { return mAngularVelocity; } set { mAngularVelocity = value; mSleeping = false; } }
 		public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f, sleepThreshold = 0.005f;
 		public bool useGravity = true, isKinematic, detectCollisions = true;
 		public RigidbodyConstraints constraints;
@@ -65,25 +68,25 @@ namespace UnityEngine
 		}
 		public void MovePosition(Vector3 p) { transform.position = p; }
 		public void MoveRotation(Quaternion q) { transform.rotation = q; }
-		public void Sleep() { mSleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
+		public void Sleep() { mVelocity = Vector3.zero; mAngularVelocity = Vector3.zero; mSleeping = true; }
 		public void WakeUp() { mSleeping = false; }
 		public bool IsSleeping() { return mSleeping; }
 
 		internal void Step(float dt)
 		{
 			if (isKinematic || mSleeping || dt <= 0) return;
-			if (useGravity) velocity += Physics.gravity * dt;
-			velocity *= Mathf.Clamp01(1f - drag * dt);
-			angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
-			if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
-			Vector3 v = velocity, w = angularVelocity;
+			Vector3 v = mVelocity, w = mAngularVelocity;
+			if (useGravity) v += Physics.gravity * dt;
+			v *= Mathf.Clamp01(1f - drag * dt);
+			w *= Mathf.Clamp01(1f - angularDrag * dt);
+			if (w.magnitude > maxAngularVelocity) w = w.normalized * maxAngularVelocity;
 			if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
 			if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
 			if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
 			if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0;
 			if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0;
 			if ((constraints & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0;
-			velocity = v; angularVelocity = w;
+			mVelocity = v; mAngularVelocity = w;
 			transform.position += v * dt;
 			if (w.sqrMagnitude > 0) transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * transform.rotation;
 			if (!useGravity && 0.5f * (v.sqrMagnitude + w.sqrMagnitude) < sleepThreshold) Sleep();
