@@ -43,10 +43,4 @@ public class NativeAd : MonoBehaviour
 		mAdImage.texture = _tex;
 		mUrl = _url;
 	}
-
-	//広告タップ(タッチエリアのボタンから呼ばれる)
-	public void OnClickAd()
-	{
-		Application.OpenURL(mUrl);
-	}
 }

@@ -568,7 +568,7 @@ public class Scene_Title : StateBaseClass
 
     private void ToGoEraserMode()
     {
-        // The scene only changes on success. FAILURE shows an error and OLD_VERSION offers the
+        // The scene only changes on success. FALSE shows an error and OLD_VERSION offers the
         // store, and in both cases the player stays on the title.
         SingletonCustom<NiftyNetwork>.Instance.CallPlayChallenge((_data) =>
         {

@@ -86,7 +86,10 @@ public static class Levels
 		GoEraserRanking dialog = Resources.Load<GoEraserRanking>("GoEraserRanking");
 		dialog.DialogColor = new[] { Color.white, Color.yellow };	// 今日, 昨日
 		Ranking_ItemManager list = dialog.GetComponentInChildren<Ranking_ItemManager>();
-		list.GetComponent<InfiniteScroll>().enabled = false;
+		InfiniteScroll scroll = list.GetComponent<InfiniteScroll>();
+		scroll.enabled = false;
+		scroll.itemPrototype.sizeDelta = new Vector2(600f, 100f);	// 行の見本: 高さ 100 の Ranking_Item
+		scroll.itemPrototype.GetComponent<Ranking_Item>();
 		Set(list, "mMyRankBandTex", new[] { new Sprite() });
 		Set(list, "crownSprite", new[] { new Sprite(), new Sprite(), new Sprite() });
 		Set(list, "eraserSprite", new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() });	// サブキャラ 6 人

@@ -17,6 +17,7 @@ public abstract class EngineTest : IDisposable
 		Engine.Reset();
 		PlayerPrefs.Reload();
 		PlayerPrefs.DeleteAll();
+		StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
 	}
 
 	public void Dispose() { Engine.Reset(); }

@@ -1,0 +1,106 @@
+// Tests of the input, sound and screenshot managers (TouchManager, AudioManager, ScreenShotManager) and the
+// flick in Main that stands on them, through the start's level.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class ManagerTests : EngineTest
+{
+	/// <summary>タイトル → ファイトイレイサー (初回のヘルプ) → エリア 0 → メインで味方の消しゴムの番になるまで</summary>
+	internal static MainEraserManager PlayMain()
+	{
+		Boot(150);
+		Object.FindObjectOfType<Scene_Title>().ClickFightEraserButton();
+		Engine.Run(60);
+		SingletonCustom<HelpDialog>.Instance.ClickOkButton();
+		Engine.Run(120);
+		Object.FindObjectOfType<Scene_SingleAreaSelect>().ClickButton(0);
+		MainEraserManager eraserManager = null;
+		for (int i = 0; i < 600 && (eraserManager == null || !eraserManager.GetGameStartFlg() || eraserManager.GetNowTurn() != 0); i++)
+		{
+			Engine.Step();
+			eraserManager = SingletonCustom<MainEraserManager>.Instance;
+		}
+		return eraserManager;
+	}
+
+	/// <summary>画面の (320, 600) から下へ _dy ピクセル引っ張って離す</summary>
+	internal static void Drag(float _dy)
+	{
+		Input.QueueTouch(TouchPhase.Began, new Vector2(320f, 600f));
+		Engine.Step();
+		Input.QueueTouch(TouchPhase.Moved, new Vector2(320f, 600f - _dy));
+		Engine.Step();
+		Input.QueueTouch(TouchPhase.Ended, new Vector2(320f, 600f - _dy));
+		Engine.Step();
+	}
+
+	// 画面 1 ピクセルのグローバル 2D カメラでの長さ
+	static float Pixel() { return SingletonCustom<GlobalCameraManager>.Instance.GetHeight() / Screen.height; }
+
+	[Fact]
+	public void AScriptedDragGivesTheLengthAndDirectionTheFlickReads()
+	{
+		Boot(120);
+		TouchManager touch = SingletonCustom<TouchManager>.Instance;
+		Input.QueueTouch(TouchPhase.Began, new Vector2(320f, 600f));
+		Engine.Step();
+		Assert.True(touch.CheckTouchDown());
+		Input.QueueTouch(TouchPhase.Moved, new Vector2(320f, 500f));
+		Engine.Step();
+		Assert.True(touch.CheckTouchFlg(TouchManager.TOUCH_TYPE.MOVE) && !touch.CheckTouchDown());
+		Assert.Equal(-100f * Pixel(), touch.GetMouseDeltaPos().y, 3);
+		Input.QueueTouch(TouchPhase.Ended, new Vector2(320f, 400f));
+		Engine.Step();
+		Assert.True(touch.CheckTouchUp());
+		Assert.Equal(200f * Pixel(), touch.MoveLength(), 3);
+		Assert.Equal(-1f, touch.MoveDir().y, 5);
+	}
+
+	[Fact]
+	public void TheSoundFlagsSurviveARestart()
+	{
+		Boot(120);
+		Object.FindObjectOfType<Scene_Title>().ClickSoundButton();
+		Assert.False(SingletonCustom<AudioManager>.Instance.GetSeFlg());
+
+		Engine.Reset();
+		PlayerPrefs.Reload();
+		Boot(120);
+		StringWriter screen = new StringWriter();
+		Engine.Dump(screen);
+		Assert.False(SingletonCustom<AudioManager>.Instance.GetSeFlg());
+		Assert.Contains("mSoundButton [tk2dButton, tk2dSprite \"btn_title_sound_off\"", screen.ToString());
+	}
+
+	[Fact]
+	public void ADragAndReleaseOnTheDeskFlicksTheEraserInMain()
+	{
+		MainObjectEraser eraser = PlayMain().GetEraser(0);
+		Assert.True(eraser.IsStandby());
+		Drag(100f);
+		// 引っ張りの逆 (奥) へ、引っ張った長さの 2 乗に比例した速さ
+		Assert.True(eraser.IsStopCheck());
+		Assert.Equal(0f, eraser.rigidbody.velocity.x, 3);
+		Assert.Equal(Mathf.Pow(100f * Pixel(), 2f) * 0.00045f, eraser.rigidbody.velocity.z, 3);
+	}
+
+	[Fact]
+	public void AShortDragIsCancelledAndTheEraserKeepsItsTurn()
+	{
+		MainObjectEraser eraser = PlayMain().GetEraser(0);
+		Drag(30f);
+		Assert.True(eraser.IsStandby());
+		Assert.Equal(0f, eraser.rigidbody.velocity.z);
+	}
+
+	[Fact]
+	public void TheScreenshotButtonWritesTheImageAndShowsIt()
+	{
+		PlayMain();
+		Object.FindObjectOfType<Scene_Main>().ClickScreenShotButton();
+		Engine.Run(3);
+		Assert.True(SingletonCustom<ScreenShotManager>.Instance.IsDialogFlg());
+		Assert.Single(Directory.GetFiles(mFolder, "ScreenShot_*.jpg"));
+	}
+}
