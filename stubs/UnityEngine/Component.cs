@@ -13,7 +13,6 @@ namespace UnityEngine
 		public Transform transform { get { return mGameObject.transform; } }
 		public override string name { get { return mGameObject != null ? mGameObject.name : base.name; } set { if (mGameObject != null) mGameObject.name = value; else base.name = value; } }
 		public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
-		public bool CompareTag(string t) { return mGameObject.tag == t; }
 
 		// 台本が画面の代わりに出す文字 (dump 用)
 		protected internal virtual string DumpText() { return null; }
@@ -39,7 +38,6 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return mGameObject.particleSystem; } }
 		public Camera camera { get { return mGameObject.camera; } }
 		public Light light { get { return mGameObject.light; } }
-		public AudioSource audio { get { return mGameObject.audio; } }
 		public Animation animation { get { return mGameObject.animation; } }
 
 		public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
@@ -63,12 +61,10 @@ namespace UnityEngine
 			get { return mEnabled; }
 			set { if (mEnabled == value) return; mEnabled = value; if (mGameObject != null) Engine.RefreshComponent(this); }
 		}
-		public bool isActiveAndEnabled { get { return mEnabled && mGameObject.activeInHierarchy; } }
 	}
 
 	public class YieldInstruction { }
 	public class WaitForSeconds : YieldInstruction { internal float mSeconds; public WaitForSeconds(float seconds) { mSeconds = seconds; } }
-	public class WaitForSecondsRealtime : YieldInstruction { internal float mSeconds; public WaitForSecondsRealtime(float seconds) { mSeconds = seconds; } }
 	public class WaitForEndOfFrame : YieldInstruction { }
 	public class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
@@ -87,9 +83,7 @@ namespace UnityEngine
 	{
 		internal bool mAwoken, mLive, mStarted;
 
-		public bool useGUILayout = true;
 
-		public static void print(object message) { Debug.Log(message); }
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -98,7 +92,6 @@ namespace UnityEngine
 			IEnumerator routine = Engine.Invoke(this, methodName, value, true) as IEnumerator;
 			return routine == null ? null : Engine.StartCoroutine(this, routine, methodName);
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.mRoutine == routine); }
 		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.mMethodName == methodName); }

@@ -46,10 +46,8 @@ namespace UnityEngine
 			foreach (GameObject go in sObjects.ToList()) if (go.transform.parent == null) DestroyNow(go);
 			sObjects.Clear(); sCoroutines.Clear(); sInvokes.Clear(); sDestroyQueue.Clear(); sLevels.Clear();
 			sPendingLevel = null; QuitRequested = false; FrameCount = 0;
-			Time.Reset(); Input.Reset(); Resources.Reset(); StateReset?.Invoke();
+			Time.Reset(); Input.Reset(); Resources.Reset();
 		}
-		/// <summary>Reset で消す静的な状態 (ライブラリの差し替えが登録する)</summary>
-		public static event Action StateReset;
 
 		public static void Run(int frames) { for (int i = 0; i < frames && !QuitRequested; i++) Step(); }
 
@@ -248,7 +246,6 @@ namespace UnityEngine
 				co.mWait = y;
 				co.mWaitFrame = FrameCount;
 				if (y is WaitForSeconds ws) co.mWaitUntil = Time.time + ws.mSeconds;
-				else if (y is WaitForSecondsRealtime wr) co.mWaitUntil = Time.realtimeSinceStartup + wr.mSeconds;
 				return;
 			}
 		}
@@ -261,7 +258,6 @@ namespace UnityEngine
 				bool ready;
 				if (phase != null) ready = w != null && w.GetType() == phase && co.mWaitFrame < FrameCount || phase == typeof(WaitForEndOfFrame) && w is WaitForEndOfFrame;
 				else if (w is WaitForSeconds) ready = Time.time >= co.mWaitUntil;
-				else if (w is WaitForSecondsRealtime) ready = Time.realtimeSinceStartup >= co.mWaitUntil;
 				else if (w is Coroutine other) ready = other.mDone;
 				else if (w is WaitForEndOfFrame || w is WaitForFixedUpdate) ready = false;
 				else ready = co.mWaitFrame < FrameCount;

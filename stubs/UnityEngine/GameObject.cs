@@ -6,7 +6,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	public sealed class GameObject : Object
 	{
@@ -19,7 +18,6 @@ namespace UnityEngine
 
 		public string tag = "Untagged";
 		public int layer;
-		public bool isStatic;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, Engine.sBuildingAsset) { }
@@ -49,7 +47,6 @@ namespace UnityEngine
 			mActiveSelf = value;
 			Engine.Refresh(this);
 		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		internal void SetAssetFlag(bool asset)
 		{
@@ -147,7 +144,6 @@ namespace UnityEngine
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Light light { get { return GetComponent<Light>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 
 		// ---- messages
@@ -194,19 +190,9 @@ namespace UnityEngine
 			if (name.Contains("/")) return null;
 			return Engine.SceneObjects().FirstOrDefault(go => go.activeInHierarchy && go.name == name);
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return Engine.SceneObjects().Where(go => go.activeInHierarchy && go.tag == tag).ToArray();
-		}
-		public static GameObject CreatePrimitive(PrimitiveType type)
-		{
-			GameObject go = new GameObject(type.ToString());
-			go.AddComponent<MeshFilter>();
-			go.AddComponent<MeshRenderer>();
-			if (type == PrimitiveType.Sphere) go.AddComponent<SphereCollider>(); else go.AddComponent<BoxCollider>();
-			return go;
 		}
 	}
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public Material(Material source) { shader = source.shader; renderQueue = source.renderQueue; name = source.name; mProps = new Dictionary<string, object>(source.mProps); }
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
 		T Get<T>(string n, T d) { object v; return mProps.TryGetValue(n, out v) ? (T)v : d; }
 		public void SetColor(string n, Color c) { mProps[n] = c; }
 		public Color GetColor(string n) { return Get(n, Color.white); }
@@ -34,7 +33,6 @@ namespace UnityEngine
 		public Texture GetTexture(string n) { return Get<Texture>(n, null); }
 		public void SetVector(string n, Vector4 v) { mProps[n] = v; }
 		public void SetMatrix(string n, Matrix4x4 m) { mProps[n] = m; }
-		public bool HasProperty(string n) { return true; }
 	}
 
 	public struct Matrix4x4
@@ -60,11 +58,7 @@ namespace UnityEngine
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
-		public FilterMode filterMode;
-		public TextureWrapMode wrapMode;
 	}
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
 	public class Texture2D : Texture
@@ -78,10 +72,7 @@ namespace UnityEngine
 			this.width = width; this.height = height; this.format = format;
 			mPixels = new Color[width * height];
 		}
-		public Color GetPixel(int x, int y) { return mPixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) mPixels[y * width + x] = c; }
-		public Color[] GetPixels() { return (Color[])mPixels.Clone(); }
-		public void SetPixels(Color[] colors) { Array.Copy(colors, mPixels, Math.Min(colors.Length, mPixels.Length)); }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		// 画面は描かれないので、読み取る画素は黒
@@ -118,7 +109,6 @@ namespace UnityEngine
 			return true;
 		}
 	}
-	public class RenderTexture : Texture { public static RenderTexture active; public RenderTexture(int w, int h, int d) { width = w; height = h; } }
 
 	public class Sprite : Object
 	{
@@ -129,73 +119,37 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
 	}
 
-	public class Mesh : Object { public Vector3[] vertices = new Vector3[0]; public int[] triangles = new int[0]; public Color[] colors = new Color[0]; public Bounds bounds; }
-	public class MeshFilter : Component { public Mesh mesh = new Mesh(), sharedMesh; }
-	public class TextAsset : Object { public string text = ""; public byte[] bytes = new byte[0]; }
 
 	public class Renderer : Component
 	{
 		Material[] mMaterials = { new Material() };
 		public bool enabled = true;
-		public bool castShadows, receiveShadows;
-		public int sortingOrder, sortingLayerID;
-		public string sortingLayerName = "Default";
 		public Material material { get { return mMaterials.Length > 0 ? mMaterials[0] : null; } set { mMaterials = new[] { value }; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return mMaterials; } set { mMaterials = value; } }
-		public Material[] sharedMaterials { get { return mMaterials; } set { mMaterials = value; } }
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh; }
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 		protected internal override string DumpText() { return sprite != null ? sprite.name : null; }
 	}
 	public class TrailRenderer : Renderer { public float time = 5f, startWidth = 1f, endWidth = 1f; public void Clear() { } }
-	public class LineRenderer : Renderer
-	{
-		public int positionCount;
-		public void SetPosition(int index, Vector3 p) { }
-		public void SetVertexCount(int count) { positionCount = count; }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
-	}
-	public class ParticleSystemRenderer : Renderer { }
-
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-	public class Font : Object { }
-
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public Color color = Color.white;
 		public int fontSize;
 		public float characterSize = 1f, lineSpacing = 1f, offsetZ;
-		public TextAnchor anchor;
-		public TextAlignment alignment;
-		public FontStyle fontStyle;
-		public Font font;
 		protected internal override string DumpText() { return text; }
 	}
 
-	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour
 	{
 		public float fieldOfView = 60f, orthographicSize = 5f, nearClipPlane = 0.3f, farClipPlane = 1000f, depth;
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public Color backgroundColor = Color.black;
-		public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-		public int cullingMask = -1;
-		public RenderTexture targetTexture;
 
 		public static Camera main
 		{
@@ -210,12 +164,10 @@ namespace UnityEngine
 			}
 		}
 		public static Camera current { get { return main ?? (Camera)FindObjectOfType(typeof(Camera)); } }
-		public static Camera[] allCameras { get { return FindObjectsOfType<Camera>(); } }
 
 		public float pixelWidth { get { return Screen.width * rect.width; } }
 		public float pixelHeight { get { return Screen.height * rect.height; } }
 		public Rect pixelRect { get { return new Rect(Screen.width * rect.x, Screen.height * rect.y, pixelWidth, pixelHeight); } }
-		public float aspect { get { return pixelWidth / pixelHeight; } }
 
 		public Matrix4x4 worldToCameraMatrix
 		{
@@ -248,28 +200,14 @@ namespace UnityEngine
 			if (k == 0) k = 1e-6f;
 			return new Vector3(local.x / k + pr.x + pr.width / 2, local.y / k + pr.y + pr.height / 2, local.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 p) { return ScreenToWorldPoint(new Vector3(p.x * pixelWidth + pixelRect.x, p.y * pixelHeight + pixelRect.y, p.z)); }
-		public Vector3 WorldToViewportPoint(Vector3 w) { Vector3 s = WorldToScreenPoint(w); return new Vector3((s.x - pixelRect.x) / pixelWidth, (s.y - pixelRect.y) / pixelHeight, s.z); }
-		public Vector3 ScreenToViewportPoint(Vector3 p) { return new Vector3((p.x - pixelRect.x) / pixelWidth, (p.y - pixelRect.y) / pixelHeight, p.z); }
-		public Ray ScreenPointToRay(Vector3 p)
-		{
-			Vector3 near = ScreenToWorldPoint(new Vector3(p.x, p.y, nearClipPlane));
-			return new Ray(near, orthographic ? transform.forward : near - transform.position);
-		}
-		public void Render() { }
 	}
 
-	public enum LightType { Spot, Directional, Point }
 	public class Light : Behaviour
 	{
-		public LightType type = LightType.Point;
 		public Color color = Color.white;
-		public float intensity = 1f, range = 10f, spotAngle = 30f, shadowStrength = 1f;
-		public LightShadows shadows;
 	}
-	public enum LightShadows { None, Hard, Soft }
 
-	public static class RenderSettings { public static Color ambientLight = Color.gray; public static bool fog; public static Color fogColor; }
+	public static class RenderSettings { public static Color ambientLight = Color.gray; }
 	public static class QualitySettings { public static int vSyncCount, antiAliasing; }
 
 	public class ParticleSystem : Component
@@ -277,11 +215,8 @@ namespace UnityEngine
 		public float startLifetime = 5f, startSpeed = 5f, startSize = 1f, startRotation, startDelay, emissionRate = 10f, playbackSpeed = 1f, time, duration = 5f, gravityModifier;
 		public Color startColor = Color.white;
 		public bool loop = true, playOnAwake = true, enableEmission = true;
-		public int maxParticles = 1000;
 		bool mPlaying, mPaused;
 		public bool isPlaying { get { return mPlaying && !mPaused; } }
-		public bool isPaused { get { return mPaused; } }
-		public bool isStopped { get { return !mPlaying; } }
 		public int particleCount { get { return 0; } }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { mPlaying = true; mPaused = false; if (withChildren) foreach (ParticleSystem p in Children()) p.Play(false); }
@@ -291,25 +226,15 @@ namespace UnityEngine
 		public void Pause(bool withChildren) { mPaused = true; if (withChildren) foreach (ParticleSystem p in Children()) p.Pause(false); }
 		public void Clear() { Clear(true); }
 		public void Clear(bool withChildren) { time = 0; }
-		public void Emit(int count) { }
-		public void Simulate(float t) { time += t; }
-		public bool IsAlive() { return mPlaying; }
-		public bool IsAlive(bool withChildren) { return mPlaying; }
 		IEnumerable<ParticleSystem> Children() { foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) yield return p; }
 	}
 
-	public class RuntimeAnimatorController : Object { }
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, object> mParams = new Dictionary<string, object>();
 		public float speed = 1f;
-		public RuntimeAnimatorController runtimeAnimatorController;
 		public void SetTrigger(string n) { mParams[n] = true; }
 		public void ResetTrigger(string n) { mParams.Remove(n); }
-		public void SetBool(string n, bool v) { mParams[n] = v; }
-		public bool GetBool(string n) { object v; return mParams.TryGetValue(n, out v) && (bool)v; }
-		public void SetInteger(string n, int v) { mParams[n] = v; }
-		public int GetInteger(string n) { object v; return mParams.TryGetValue(n, out v) ? (int)v : 0; }
 		public void SetFloat(string n, float v) { mParams[n] = v; }
 		public float GetFloat(string n) { object v; return mParams.TryGetValue(n, out v) ? (float)v : 0f; }
 		public void Play(string state) { mParams["@state"] = state; }
@@ -319,17 +244,14 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		bool mPlaying;
 		public bool isPlaying { get { return mPlaying; } }
 		public bool Play() { mPlaying = true; return true; }
 		public bool Play(string name) { mPlaying = true; return true; }
 		public void Stop() { mPlaying = false; }
-		public bool IsPlaying(string name) { return mPlaying; }
 	}
 
 	public class AudioClip : Object { public float length; }
-	public class AudioListener : Behaviour { public static float volume = 1f; public static bool pause; }
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -340,8 +262,6 @@ namespace UnityEngine
 		public void Play() { mPlaying = clip != null; }
 		public void Play(ulong delay) { Play(); }
 		public void PlayDelayed(float delay) { Play(); }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 		public void Stop() { mPlaying = false; }
 		public void Pause() { mPlaying = false; }
 	}
@@ -349,7 +269,6 @@ namespace UnityEngine
 	public static class Gizmos
 	{
 		public static Color color;
-		public static Matrix4x4 matrix;
 		public static void DrawLine(Vector3 a, Vector3 b) { }
 		public static void DrawRay(Vector3 a, Vector3 d) { }
 		public static void DrawSphere(Vector3 c, float r) { }
@@ -363,8 +282,6 @@ namespace UnityEngine
 		static readonly string[] sNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		public int value;
 		public static int NameToLayer(string name) { return Array.IndexOf(sNames, name); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < sNames.Length ? sNames[layer] : ""; }
-		public static int GetMask(params string[] names) { int m = 0; foreach (string n in names) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; } return m; }
 		public static implicit operator int(LayerMask m) { return m.value; }
 		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 	}

@@ -33,8 +33,6 @@ namespace UnityEngine
 		static bool sTouching;
 		static Touch sTouch;
 
-		public static bool multiTouchEnabled = true;
-		public static bool simulateMouseWithTouches = true;
 
 		// ---- the start's side: 次のフレームで起きる操作
 		public static void QueueKey(KeyCode key, bool down)
@@ -66,8 +64,6 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key) { return sHeld.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return sDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return sUp.Contains(key); }
-		public static bool anyKeyDown { get { return sDown.Count > 0 || GetMouseButtonDown(0); } }
 
 		public static int touchCount { get { return sTouching ? 1 : 0; } }
 		public static Touch GetTouch(int index)
@@ -82,6 +78,5 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button == 0 && sTouching && sTouch.phase == TouchPhase.Began; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && sTouching && sTouch.phase == TouchPhase.Ended; }
 		public static bool GetMouseButton(int button) { return button == 0 && sTouching && sTouch.phase != TouchPhase.Ended && sTouch.phase != TouchPhase.Canceled; }
-		public static float GetAxis(string axisName) { return 0f; }
 	}
 }

@@ -7,14 +7,9 @@ using System.Text;
 namespace UnityEngine
 {
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	public abstract class PropertyAttribute : Attribute { }
 	public sealed class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
 	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-	public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
@@ -23,16 +18,10 @@ namespace UnityEngine
 		public RequireComponent(Type t, Type t1) { m_Type0 = t; m_Type1 = t1; }
 		public RequireComponent(Type t, Type t1, Type t2) { m_Type0 = t; m_Type1 = t1; m_Type2 = t2; }
 	}
-	public sealed class ExecuteInEditMode : Attribute { }
-	public sealed class DisallowMultipleComponent : Attribute { }
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
-	public sealed class ContextMenu : Attribute { public ContextMenu(string item) { } }
-	public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute { }
 
 	public static class SystemInfo
 	{
 		public static bool supportsGyroscope { get { return false; } }
-		public static string deviceUniqueIdentifier { get { return "standin-device"; } }
 	}
 
 	public class WWW
@@ -73,7 +62,6 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }
-		public static Scene GetActiveScene() { return new Scene { name = Application.loadedLevelName }; }
 	}
 }
 
@@ -118,7 +106,6 @@ namespace UnityEngine.EventSystems
 		protected virtual void Start() { }
 		protected virtual void OnDisable() { }
 		protected virtual void OnDestroy() { }
-		public virtual bool IsActive() { return isActiveAndEnabled; }
 	}
 }
 
@@ -131,7 +118,6 @@ namespace UnityEngine.UI
 	{
 		public Color color = Color.white;
 		public Material material;
-		public bool raycastTarget = true;
 		public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 	}
 	public class MaskableGraphic : Graphic { }
@@ -139,8 +125,6 @@ namespace UnityEngine.UI
 	{
 		public string text = "";
 		public int fontSize = 14;
-		public Font font;
-		public TextAnchor alignment;
 		protected internal override string DumpText() { return text; }
 	}
 	public class Image : MaskableGraphic
@@ -148,34 +132,19 @@ namespace UnityEngine.UI
 		public enum Type { Simple, Sliced, Tiled, Filled }
 		public Sprite sprite;
 		public Type type;
-		public float fillAmount = 1f;
-		public bool preserveAspect;
 		public void SetNativeSize() { if (sprite != null) rectTransform.sizeDelta = sprite.rect.size; }
 		protected internal override string DumpText() { return sprite != null ? sprite.name : null; }
 	}
 	public class RawImage : MaskableGraphic
 	{
 		public Texture texture;
-		public Rect uvRect = new Rect(0, 0, 1, 1);
 	}
-	public class Selectable : UIBehaviour { public bool interactable = true; }
-	public class Button : Selectable
+	public class InputField : UIBehaviour
 	{
-		public class ButtonClickedEvent : UnityEvent { }
-		public ButtonClickedEvent onClick = new ButtonClickedEvent();
-	}
-	public class InputField : Selectable
-	{
-		public class SubmitEvent : UnityEvent<string> { }
 		public class OnChangeEvent : UnityEvent<string> { }
 		string mText = "";
-		public int characterLimit;
-		public Text textComponent;
-		public SubmitEvent onEndEdit = new SubmitEvent();
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
 		public string text { get { return mText; } set { mText = value ?? ""; onValueChanged.Invoke(mText); } }
-		public bool isFocused { get { return false; } }
-		public void ActivateInputField() { }
 		protected internal override string DumpText() { return mText; }
 	}
 	public class ScrollRect : UIBehaviour
@@ -188,37 +157,21 @@ namespace UnityEngine.UI
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 		Vector2 mPos = new Vector2(0, 1);
 		public Vector2 normalizedPosition { get { return mPos; } set { mPos = value; onValueChanged.Invoke(value); } }
-		public float horizontalNormalizedPosition { get { return mPos.x; } set { normalizedPosition = new Vector2(value, mPos.y); } }
-		public float verticalNormalizedPosition { get { return mPos.y; } set { normalizedPosition = new Vector2(mPos.x, value); } }
 	}
-	public class LayoutGroup : UIBehaviour { }
-	public class VerticalLayoutGroup : LayoutGroup { }
-	public class HorizontalLayoutGroup : LayoutGroup { }
-	public class GridLayoutGroup : LayoutGroup { public Vector2 cellSize, spacing; }
-	public class ContentSizeFitter : UIBehaviour { }
-	public class CanvasScaler : UIBehaviour { }
-	public class Mask : UIBehaviour { }
 }
 
 namespace UnityEngine
 {
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-	public class Canvas : Behaviour { public RenderMode renderMode; public Camera worldCamera; public int sortingOrder; }
-	public class CanvasGroup : Component { public float alpha = 1f; public bool interactable = true, blocksRaycasts = true; }
 
 	public class RectTransform : Transform
 	{
 		public Vector2 sizeDelta, anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f), offsetMin, offsetMax;
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-		public Vector3 anchoredPosition3D { get { return new Vector3(anchoredPosition.x, anchoredPosition.y, localPosition.z); } set { anchoredPosition = value; } }
 		public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
-		public void SetSizeWithCurrentAnchors(Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size; }
-		public enum Axis { Horizontal, Vertical }
 	}
 }
 
 namespace UnityEngine.SocialPlatforms
 {
 	public enum UserScope { Global, FriendsOnly }
-	public enum TimeScope { Today, Week, AllTime }
 }

@@ -5,7 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
 
 	public class Object
 	{
@@ -13,10 +12,8 @@ namespace UnityEngine
 		readonly int mInstanceId = ++sNextId;
 		internal bool mDestroyed;
 		string mName;
-		public HideFlags hideFlags;
 
 		public virtual string name { get { return mName; } set { mName = value; } }
-		public int GetInstanceID() { return mInstanceId; }
 		public override int GetHashCode() { return mInstanceId; }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && mDestroyed; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }

@@ -11,9 +11,6 @@ namespace UnityEngine
 		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
 		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
 	}
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
-	public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
 
 	public class Rigidbody : Component
 	{
@@ -22,40 +19,22 @@ namespace UnityEngine
 		public Vector3 velocity { get { return mVelocity; } set { mVelocity = value; mSleeping = false; } }
 		public Vector3 angularVelocity { get { return mAngularVelocity; } set { mAngularVelocity = value; mSleeping = false; } }
 		public float mass = 1f, drag, angularDrag = 0.05f, maxAngularVelocity = 7f, sleepThreshold = 0.005f;
-		public bool useGravity = true, isKinematic, detectCollisions = true;
+		public bool useGravity = true, isKinematic;
 		public RigidbodyConstraints constraints;
-		public RigidbodyInterpolation interpolation;
-		public CollisionDetectionMode collisionDetectionMode;
 		public Vector3 centerOfMass;
 		bool mSleeping;
 
-		public bool freezeRotation
-		{
-			get { return (constraints & RigidbodyConstraints.FreezeRotation) == RigidbodyConstraints.FreezeRotation; }
-			set { constraints = value ? constraints | RigidbodyConstraints.FreezeRotation : constraints & ~RigidbodyConstraints.FreezeRotation; }
-		}
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
 		public void AddForce(float x, float y, float z, ForceMode mode) { AddForce(new Vector3(x, y, z), mode); }
 		public void AddForce(Vector3 force, ForceMode mode) { velocity += Change(force, mode); mSleeping = false; }
-		public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) { AddForce(transform.TransformDirection(force), mode); }
-		public void AddForceAtPosition(Vector3 force, Vector3 pos, ForceMode mode = ForceMode.Force) { AddForce(force, mode); AddTorque(Vector3.Cross(pos - worldCenterOfMass, force), mode); }
-		public void AddExplosionForce(float force, Vector3 pos, float radius, float upwards = 0f, ForceMode mode = ForceMode.Force)
-		{
-			Vector3 d = transform.position - pos;
-			if (radius > 0 && d.magnitude > radius) return;
-			float falloff = radius > 0 ? 1f - d.magnitude / radius : 1f;
-			AddForce((d.normalized + Vector3.up * upwards).normalized * force * falloff, mode);
-		}
 		public void AddTorque(Vector3 torque) { AddTorque(torque, ForceMode.Force); }
 		public void AddTorque(float x, float y, float z) { AddTorque(new Vector3(x, y, z)); }
 		public void AddTorque(float x, float y, float z, ForceMode mode) { AddTorque(new Vector3(x, y, z), mode); }
 		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += Change(torque, mode); mSleeping = false; }
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { AddTorque(transform.TransformDirection(torque), mode); }
 		Vector3 Change(Vector3 v, ForceMode mode)
 		{
 			switch (mode)
@@ -67,7 +46,6 @@ namespace UnityEngine
 			}
 		}
 		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion q) { transform.rotation = q; }
 		public void Sleep() { mVelocity = Vector3.zero; mAngularVelocity = Vector3.zero; mSleeping = true; }
 		public void WakeUp() { mSleeping = false; }
 		public bool IsSleeping() { return mSleeping; }
@@ -97,36 +75,23 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public PhysicMaterial material, sharedMaterial;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
-		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
-		public Vector3 ClosestPointOnBounds(Vector3 p) { Bounds b = bounds; return Vector3.Max(b.min, Vector3.Min(b.max, p)); }
 	}
 	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
 	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
-	public class CapsuleCollider : Collider { public Vector3 center; public float radius = 0.5f, height = 2f; public int direction = 1; }
-	public class MeshCollider : Collider { public bool convex; public Mesh sharedMesh; }
-	public class PhysicMaterial : Object { public float bounciness, dynamicFriction = 0.6f, staticFriction = 0.6f; }
+	public class MeshCollider : Collider { public bool convex; }
 
-	public class Joint : Component { public Rigidbody connectedBody; public float breakForce = float.PositiveInfinity, breakTorque = float.PositiveInfinity; public Vector3 anchor, axis; }
-	public class CharacterJoint : Joint { }
-	public class HingeJoint : Joint { }
-	public class FixedJoint : Joint { }
-	public class SpringJoint : Joint { public float spring, damper; }
-	public class ConstantForce : Behaviour { public Vector3 force, relativeForce, torque; }
+	public class CharacterJoint : Component { public Rigidbody connectedBody; }
 
 	public struct ContactPoint
 	{
 		public Vector3 point { get; set; }
 		public Vector3 normal { get; set; }
-		public Collider thisCollider { get; set; }
-		public Collider otherCollider { get; set; }
 	}
 
 	public class Collision
 	{
 		public Collider collider { get; set; }
-		public Vector3 relativeVelocity { get; set; }
 		public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
@@ -147,7 +112,6 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		public const int DefaultRaycastLayers = -5, AllLayers = -1, IgnoreRaycastLayer = 4;
 
 		internal static void Step(float dt)
 		{
@@ -168,16 +132,10 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hit) { hit = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { hit = new RaycastHit(); return false; }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { hit = new RaycastHit(); return false; }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = -5) { return new RaycastHit[0]; }
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = -5) { return new RaycastHit[0]; }
 		public static bool CapsuleCast(Vector3 p1, Vector3 p2, float radius, Vector3 direction, out RaycastHit hit) { hit = new RaycastHit(); return false; }
 		public static bool CapsuleCast(Vector3 p1, Vector3 p2, float radius, Vector3 direction, out RaycastHit hit, float maxDistance) { hit = new RaycastHit(); return false; }
 		public static bool CapsuleCast(Vector3 p1, Vector3 p2, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { hit = new RaycastHit(); return false; }
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = -5) { hit = new RaycastHit(); return false; }
 		public static bool CheckSphere(Vector3 position, float radius) { return false; }
 		public static bool CheckSphere(Vector3 position, float radius, int layerMask) { return false; }
-		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) { return new Collider[0]; }
-		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
-		public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { }
 	}
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return FrameStep; } }
 		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get { return time; } }
 		public static float fixedDeltaTime { get { return FrameStep * timeScale; } set { } }
 		public static int frameCount { get { return Engine.FrameCount; } }
 		internal static void Advance()
@@ -31,21 +30,14 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Console.WriteLine("[engine] exception logged: " + e); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void DrawLine(Vector3 a, Vector3 b) { }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-		public static void DrawRay(Vector3 a, Vector3 d) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c, float t) { }
 		public static void Break() { }
 	}
 
@@ -59,34 +51,25 @@ namespace UnityEngine
 		internal static string sLoadedLevelName = "";
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static SystemLanguage systemLanguage = SystemLanguage.Japanese;
 		public static int targetFrameRate = 60;
 		public static string dataPath { get { return Directory.GetCurrentDirectory(); } }
 		public static string persistentDataPath { get { return Directory.GetCurrentDirectory(); } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
-		public static string loadedLevelName { get { return sLoadedLevelName; } }
 		public static string version { get { return "1.0"; } }
 		public static bool isPlaying { get { return true; } }
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
 		public static void Quit() { Engine.QuitRequested = true; Debug.Log("[engine] Application.Quit"); }
 		public static void OpenURL(string url) { Console.WriteLine("[engine] OpenURL " + url); }
-		public static void CaptureScreenshot(string fileName) { File.WriteAllBytes(Path.Combine(persistentDataPath, fileName), new Texture2D(Screen.width, Screen.height).EncodeToPNG()); }
 	}
 
 	public static class Screen
 	{
 		public static int width { get { return 640; } }
 		public static int height { get { return 1136; } }
-		public static float dpi { get { return 320f; } }
 		public static ScreenOrientation orientation = ScreenOrientation.Portrait;
-		public static bool autorotateToPortrait, autorotateToLandscapeLeft, autorotateToLandscapeRight, autorotateToPortraitUpsideDown;
-		public static int sleepTimeout;
-		public static void SetResolution(int w, int h, bool fullscreen) { }
 	}
 
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public static class PlayerPrefs
 	{
@@ -145,8 +128,6 @@ namespace UnityEngine
 			string v;
 			return Data.TryGetValue(key, out v) && v[0] == 's' ? v.Substring(1) : defaultValue;
 		}
-		public static bool HasKey(string key) { return Data.ContainsKey(key); }
-		public static void DeleteKey(string key) { Data.Remove(key); }
 		public static void DeleteAll() { Data.Clear(); }
 		public static void Save()
 		{
@@ -176,7 +157,6 @@ namespace UnityEngine
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { return new T[0]; }
 		public static void UnloadUnusedAssets() { }
-		public static void UnloadAsset(Object asset) { }
 		internal static void Reset() { sAssets.Clear(); }
 	}
 }

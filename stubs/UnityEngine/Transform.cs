@@ -48,8 +48,6 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
 
 		public void Translate(Vector3 t) { Translate(t, Space.Self); }
 		public void Translate(Vector3 t, Space space) { position += space == Space.World ? t : TransformDirection(t); }
@@ -70,12 +68,6 @@ namespace UnityEngine
 		{
 			if (space == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Vector3 target) { LookAt(target, Vector3.up); }
@@ -111,17 +103,6 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t.mParent != null) t = t.mParent; return t; } }
 		public int childCount { get { return mChildren.Count; } }
 		public Transform GetChild(int index) { return mChildren[index]; }
-		public int GetSiblingIndex() { return mParent == null ? 0 : mParent.mChildren.IndexOf(this); }
-		public void SetSiblingIndex(int index)
-		{
-			if (mParent == null) return;
-			mParent.mChildren.Remove(this);
-			mParent.mChildren.Insert(Math.Max(0, Math.Min(index, mParent.mChildren.Count)), this);
-		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren() { foreach (Transform c in Children) c.SetParent(null); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.mParent) if (t == p) return true; return false; }
 		public Transform Find(string n)
 		{
 			Transform t = this;
