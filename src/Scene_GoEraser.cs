@@ -545,7 +545,7 @@ public class Scene_GoEraser : StateBaseClass
     /// </summary>
     private void SendScoreRanking()
     {
-        DateTime dt = new DateTime(0).AddSeconds(ToRoundDown(stopWatch.ElapsedTimeSpan.TotalSeconds, 2));
+        DateTime dt = new DateTime(0).Add(stopWatch.ElapsedTimeSpan);
         SingletonCustom<NiftyNetwork>.Instance.CallSendChallengeRank(GameSaveData.GetKeshigomukunUserName(), dt.ToString("mm:ss.ff"), stageManager.GetSubCharacterNo(),
         (NiftyNetwork.ReturnData _data) => {
 

@@ -44,6 +44,21 @@ public static class Levels
 		return list;
 	}
 
+	// プレファブの子に部品のプレファブを置く: placeholder なので空の値が入る (名前が部品の型名ならその部品付き)
+	static T Part<T>(Component prefab, string name) where T : Component
+	{
+		GameObject go = (GameObject)Resources.Load(prefab.name + "/" + name);
+		go.transform.SetParent(prefab.transform, false);
+		return go.GetComponent<T>();
+	}
+
+	static T[] Parts<T>(Component prefab, string name, int count) where T : Component
+	{
+		T[] list = new T[count];
+		for (int i = 0; i < count; i++) list[i] = Part<T>(prefab, name + i);
+		return list;
+	}
+
 	static Texture2D[] Textures(int count)
 	{
 		Texture2D[] list = new Texture2D[count];
@@ -76,6 +91,8 @@ public static class Levels
 
 		MainScene();
 		RankingDialog();
+		GoEraserScene();
+		ChallengeScene();
 
 		Add("SceneManager", root);
 	}
@@ -98,6 +115,130 @@ public static class Levels
 			Object.DestroyImmediate(ranking.GetComponentInChildren<GoEraserRanking>().gameObject);
 			Set(ranking, "goEraserRanking", dialog);
 		}
+	}
+
+	/// <summary>ゴー消し (Scene_GoEraser): 消しゴムと床の管理、端のアンカーでつなぐコース、ゴールの当たり判定、クリアの花火</summary>
+	static void GoEraserScene()
+	{
+		Scene_GoEraser scene = Resources.Load<Scene_GoEraser>("Scene_GoEraser");
+		Camera stageCamera = scene.GetComponentInChildren<Camera>();
+		GoEraserPlayerManager player = scene.stageManager.GetComponent<GoEraserPlayerManager>();
+		Object.DestroyImmediate(player.transform.Find("stageCamera").gameObject);	// カメラはシーンの一つ
+		Set(player, "stageCamera", stageCamera);
+		Set(player, "startWordBobble", Children(player, "startWordBobble", 2));
+		GoEraserFloorManager floor = scene.stageManager.GetComponent<GoEraserFloorManager>();
+		Set(floor, "floorObj", System.Array.ConvertAll(Children(floor, "floorObj", 2), go => go.transform));
+		GoEraserResultManager result = Resources.Load<GoEraserResultManager>("GoEraserResult");
+		Set(result, "clearSpriteAnchor", System.Array.ConvertAll(Children(result, "clearSpriteAnchor", 2), go => go.transform));	// クリア, 失敗
+
+		// クリアの花火はゴールで別のプレファブから作られ、3 種類の花火を打ち上げる
+		FireWorksManager fireworks = Resources.Load<FireWorksManager>("FireWorksManager");
+		fireworks.mFireworksEffectPref = System.Array.ConvertAll(new[] { 0, 1, 2 }, i => Resources.Load<FireworksExploEffect>("Fireworks" + i).gameObject);
+		Object.DestroyImmediate(player.GetComponentInChildren<FireWorksManager>().gameObject);
+		Set(player, "clearFireWorksEffect", fireworks);
+
+		// ステージ (今日のステージ StageGroup_0～65、スタート、ゴール): 長さ 10 の机。ゴールの入口に "Goal" の当たり判定
+		for (int i = 0; i < 68; i++)
+		{
+			GoEraserStageObject stage = Resources.Load<GoEraserStageObject>(i < 66 ? "StageGroup_" + i : i == 66 ? "GoEraserStartStage" : "GoEraserGoalStage");
+			new GameObject("AnchorStart").transform.SetParent(stage.transform, false);
+			new GameObject("AnchorEnd").transform.SetParent(stage.transform, false);
+			stage.transform.Find("AnchorEnd").localPosition = new Vector3(0f, 0f, 10f);
+		}
+		GameObject goal = new GameObject("Goal", typeof(BoxCollider)) { tag = "Goal" };
+		goal.GetComponent<BoxCollider>().isTrigger = true;
+		goal.transform.SetParent(Resources.Load<GoEraserStageObject>("GoEraserGoalStage").transform, false);
+
+		// 消しゴムくんとサブキャラ 6 人: 当たり判定のない物理なので、机の代わりに支えて摩擦で止める
+		foreach (string name in new[] { "Keshigomu-kun", "Ichigo-chan", "Jougi-kun", "Enpitsu-kun", "AkaEnpitsu-kun", "Fudebako-kun", "Inazuman" })
+		{
+			Rigidbody body = Resources.Load<EraserKunScript>(name).rigidbody;
+			body.useGravity = false;
+			body.drag = 2f;
+		}
+	}
+
+	/// <summary>チャレンジ (シーンオブジェクト Scene_Challenge) とパーティ選択: ステージとプレイヤーの管理、ステージ一覧、ターンの演出、結果画面</summary>
+	static void ChallengeScene()
+	{
+		Scene_Challenge scene = Resources.Load<Scene_Challenge>("Scene_Challenge");
+		Part<Challenge_StageManager>(scene, "Challenge_StageManager");
+		Challenge_PlayerManager players = Part<Challenge_PlayerManager>(scene, "Challenge_PlayerManager");
+		Set(players, "mPlayerMark", Parts<tk2dSpriteController>(players, "PlayerMark", 4));	// 4 人まで
+		// ターンの演出: 4 つ目の部品がアイコン (少し透過)
+		TurnCutInProduction cutIn = Resources.Load<TurnCutInProduction>("Production/TurnCutInProduction");
+		Transform cutInObj = cutIn.mTurnCutInObj.transform;
+		cutIn.mTurnCutInParts = new[] { Part<tk2dSpriteController>(cutInObj, "Back"), Part<tk2dSpriteController>(cutInObj, "Frame"), Part<tk2dSpriteController>(cutInObj, "PlayerNo"), Part<tk2dSpriteController>(cutInObj, "EraserIcon") };
+		// 机が消しゴムを支えて摩擦で止める: 当たり判定がないので重力なし、摩擦の値はコードにないので 3
+		foreach (int no in System.Enum.GetValues(typeof(Challenge_Data.EraserType)))
+		{
+			Rigidbody eraser = Resources.Load<Rigidbody>("Eraser/Eraser" + no);
+			eraser.useGravity = false;
+			eraser.drag = 3f;
+		}
+
+		// ステージ一覧はパーティ選択とチャレンジの両方で使うので、タイトルの後に作る管理部品 (別のプレファブ) の中にある
+		SceneManager sceneManager = Resources.Load<SceneManager>("SceneManager");
+		Transform managers = ((GameObject)Resources.Load("OtherManagerAnchor")).transform;
+		Object.DestroyImmediate(sceneManager.transform.Find("mOtherManagerAnchorPref").gameObject);
+		Set(sceneManager, "mOtherManagerAnchorPref", managers.gameObject);
+		Part<PointGetManager>(managers, "PointGetManager");
+		Challenge_StageList list = Part<Challenge_StageList>(managers, "Challenge_StageList");
+		// ステージ名と数はコードから読めないので、対戦・協力とも 1 エリアに Stage00～05。どれも 2 人用 (既定) で机の中央の左右に立つ
+		foreach (string mode in new[] { "Battle", "Coop" })
+		{
+			Challenge_StageList.AreaStageList area = new Challenge_StageList.AreaStageList(Challenge_Data.CHALLENGE_ONESET_NUM);
+			for (int i = 0; i < area.stageNameList.Length; i++)
+			{
+				area.stageNameList[i] = "Stage" + i.ToString("D2");
+				PartyMode_Stage stage = Resources.Load<PartyMode_Stage>("PartyModeStage/" + mode + "/Area00/" + area.stageNameList[i]);
+				stage.playerAnchor = Children(stage, "playerAnchor", stage.playerNum);
+				stage.playerAnchor[0].transform.localPosition = new Vector3(-1f, 0f, 0f);
+				stage.playerAnchor[1].transform.localPosition = new Vector3(1f, 0f, 0f);
+			}
+			(mode == "Battle" ? list.partyModeBattleStageList : list.partyModeCoopStageList).Add(area);
+		}
+		// パーティ選択: ページのボタン (名前の番号がステージ番号) と所持ポイントの数字 4 色
+		PartyModeSelectPage page = Resources.Load<PartyModeSelectPage>("Page/PartyModeSelectPage");
+		Set(page, "buttonList", Parts<PartyModeSelectButton>(page, "Button", Challenge_Data.CHALLENGE_ONESET_NUM));
+		Scene_PartyModeSelect select = Resources.Load<Scene_PartyModeSelect>("Scene_PartyModeSelect");
+		ScrollManager scroll = select.GetComponentInChildren<ScrollManager>();
+		scroll.mScrollTypeHorizon = ScrollManager.SCROLL_TYPE.LEFT;	// ページは右に並び、左へ送ってアンカーに止まる
+		scroll.AUTO_SCROLL_FLG = true;
+		NumberSpriteManager point = select.GetComponentInChildren<NumberSpriteManager>();
+		point.mFont = new tk2dSpriteCollectionData[4];
+		for (int i = 0; i < 4; i++) point.mFont[i] = Resources.Load<tk2dSpriteCollectionData>("Font/Number" + (NumberSpriteManager.FONT_TYPE)i);
+
+		// 結果画面: クリアと失敗の表示は終わった方だけが出る
+		Challenge_Result result = Resources.Load<Challenge_Result>("Challenge/UI/ResultAnchor");
+		result.mClearAnchor.SetActive(false);
+		result.mFailedAnchor.SetActive(false);
+		// パーティ対戦の結果と順位表: 2～4 人のそれぞれに、出番まで隠れたアンカーと人数分の部品
+		PartyBattle_Result board = Resources.Load<PartyBattle_Result>("Challenge/UI/PartyBattleResult");
+		GameObject[] anchors = new GameObject[3];
+		PartyBattle_Result.SpriteList[] names = new PartyBattle_Result.SpriteList[3], ranks = new PartyBattle_Result.SpriteList[3];
+		PartyBattle_Result.EffectList[] effects = new PartyBattle_Result.EffectList[3];
+		for (int n = 2; n <= 4; n++)
+		{
+			anchors[n - 2] = Part<Transform>(board, "Result" + n).gameObject;
+			anchors[n - 2].SetActive(false);
+			names[n - 2].sprite = Parts<tk2dSpriteController>(anchors[n - 2].transform, "rp_player", n);
+			ranks[n - 2].sprite = Parts<tk2dSpriteController>(anchors[n - 2].transform, "rp_rank", n);
+			effects[n - 2].effect = Parts<ParticleSystem>(anchors[n - 2].transform, "ShowEffect", n);
+			PartyBattleRankData rankBoard = Resources.Load<PartyBattleRankData>("Challenge/UI/PartyBattleRankData/PartyBattleRankData" + n);
+			Set(rankBoard, "rank", Parts<TextMesh>(rankBoard, "Rank", n));
+			Set(rankBoard, "playerNo", Parts<tk2dSpriteController>(rankBoard, "Player", n));
+			tk2dSpriteController[] crown = Parts<tk2dSpriteController>(rankBoard, "Crown", n);
+			foreach (tk2dSpriteController c in crown) c.gameObject.SetActive(false);
+			Set(rankBoard, "crown", crown);
+		}
+		Set(board, "resultAnchor", anchors);
+		Set(board, "playerNo", names);
+		Set(board, "rankTex", ranks);
+		Set(board, "playerShowEffect", effects);
+		Set(board, "confettiEffect", Parts<ParticleSystem>(board, "Confetti", 1));
+		Set(board, "appearEffect", Parts<ParticleSystem>(board, "Appear", 1));
+		board.GetComponentInChildren<FireWorksManager>().mFireworksEffectPref = System.Array.ConvertAll(new[] { 0, 1, 2 }, i => Resources.Load<FireworksExploEffect>("Fireworks" + i).gameObject);	// ゴー消しと同じ 3 種類
 	}
 
 	/// <summary>メイン (シーンオブジェクト Scene_Main): 机、消しゴム、画面の管理</summary>

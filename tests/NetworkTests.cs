@@ -39,6 +39,75 @@ public class NetworkTests : EngineTest
 	}
 
 	[Fact]
+	public void TheDaysCourseIsFlickedToTheGoalAndTheResultSendsTheTimeThatTheRankingLists()
+	{
+		StringWriter output = new StringWriter();
+		System.Console.SetOut(output);
+		GameSaveData.SetKeshigomukunUserName("けしごむ");
+		Scene_Title.SetFirstSelectMode(SceneManager.SCENE_TYPE.GO_ERASER_MODE, true);
+		Boot(120);
+		Object.FindObjectOfType<Scene_Title>().ClickGoEraserButton();
+		Engine.Run(120);
+		int[] stages = GameSaveData.GetGoEraserStageData();
+		Assert.Equal(new[] { "GoEraserStartStage(Clone)", "StageGroup_" + stages[0] + "(Clone)", "StageGroup_" + stages[1] + "(Clone)" },
+			System.Array.ConvertAll(Object.FindObjectsOfType<GoEraserStageObject>(), _s => _s.name));
+		Engine.Run(480);	// 開始の演出
+
+		// 番の消しゴムを下へ引いて離す (奥 +z へ飛ぶ)。ゴールの当たり判定に入ったら、物理エンジンのように OnTriggerEnter を送る
+		GoEraserPlayerManager players = SingletonCustom<GoEraserPlayerManager>.Instance;
+		for (int n = 0; n < 40 && !players.GetGameEndFlg(); n++)
+		{
+			Input.QueueTouch(TouchPhase.Began, new Vector2(320, 568));
+			Engine.Run(2);
+			Input.QueueTouch(TouchPhase.Moved, new Vector2(320, 368));
+			Engine.Run(2);
+			Input.QueueTouch(TouchPhase.Ended, new Vector2(320, 368));
+			for (int f = 0; f < 200; f++)
+			{
+				Engine.Step();
+				Transform goal = SingletonCustom<GoEraserStageManager>.Instance.GetGoalStage().transform.Find("Goal");
+				for (int i = 0; goal != null && i < 2; i++)
+					if (players.GetEraser(i).transform.position.z >= goal.transform.position.z && !players.GetEraser(i).IsStageGoal())
+						players.GetEraser(i).SendMessage("OnTriggerEnter", goal.GetComponent<Collider>());
+			}
+		}
+		Assert.True(players.IsGoal(0) && players.IsGoal(1));
+		Assert.Equal("GoEraserGoalStage(Clone)", Object.FindObjectOfType<FireWorksManager>().transform.parent.name);
+
+		// クリアの演出の後に記録を送り、ダイアログを閉じると結果画面。そのランキングに今日の記録が載る
+		Engine.Run(320);
+		Tk2dDialogManager dialogs = SingletonCustom<Tk2dDialogManager>.Instance;
+		Assert.StartsWith("新記録達成！", dialogs.mDialogCenterText.text);
+		dialogs.mDialogWholeButton.SendMessage("OnMouseUpAsButton");
+		Engine.Run(60);
+		Object.FindObjectOfType<GoEraserResultManager>().ClickGoEraserRankingButton();
+		Engine.Run(120);
+		Transform row = Object.FindObjectOfType<GoEraserRanking>().GetComponentInChildren<InfiniteScroll>().transform.Find("0");
+		Assert.Equal(players.GetNowTime(), row.Find("mDate").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("1", row.Find("mRank").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.DoesNotContain("exception logged", output.ToString());
+	}
+
+	[Fact]
+	public void TheRankedTimeIsTheTimeTheScreenShows()
+	{
+		GameSaveData.SetKeshigomukunUserName("けしごむ");
+		Scene_Title.SetFirstSelectMode(SceneManager.SCENE_TYPE.GO_ERASER_MODE, true);
+		Boot(120);
+		Object.FindObjectOfType<Scene_Title>().ClickGoEraserButton();
+		Engine.Run(600);
+		// 1.14 秒で止まった時計で、二人ともゴールする。送る記録は画面と同じ (1.14 を AddSeconds すると 1.13 になる)
+		typeof(Scene_GoEraser).GetField("stopWatch", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Object.FindObjectOfType<Scene_GoEraser>(), new StopWatchWithOffset(System.TimeSpan.FromSeconds(1.1423)));
+		GoEraserPlayerManager players = SingletonCustom<GoEraserPlayerManager>.Instance;
+		players.SetGoalFlg(0, true);
+		players.SetGoalFlg(1, true);
+		players.SetGameEndFlg(true);
+		Engine.Run(400);
+		Assert.Equal("00:01.14", players.GetNowTime());
+		Assert.Equal("00:01.14", Call(_back => SingletonCustom<NiftyNetwork>.Instance.CallGetChallengeRank(true, _back)).challengeRank.rankArray[0].record);
+	}
+
+	[Fact]
 	public void ASentTimeIsRankedAndABetterTimeReplacesIt()
 	{
 		Boot(120);

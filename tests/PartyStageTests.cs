@@ -1,7 +1,6 @@
-// Party stages (battle / co-op) played through the Challenge scene as the game opens it. The prefabs are
-// placeholders, so their wiring (the managers a scene holds, stage lists and anchors, result boards, the desk
-// that holds and slows the pieces) is set here; the physics stand-in sends no trigger messages, so the test
-// sends them where the engine would.
+// Party stages (battle / co-op) played through the Challenge scene as the game opens it, with the scene wiring
+// of the start's level (start/Levels.cs). The test adds only what a stage of its own holds (more players, a
+// rule, a target) and, as the physics stand-in sends no trigger messages, sends them where the engine would.
 using System;
 using System.IO;
 using System.Linq;
@@ -12,7 +11,7 @@ using Object = UnityEngine.Object;
 
 public class PartyStageTests : EngineTest, IDisposable
 {
-	const string STAGE = "Stage00";
+	const string STAGE = "Stage00";	// start/Levels.cs: エリア 0 の最初のステージ
 	static readonly TextWriter sConsole = Console.Out;
 	readonly StringWriter mLog = new StringWriter();
 
@@ -22,87 +21,31 @@ public class PartyStageTests : EngineTest, IDisposable
 		Dispose();
 	}
 
-	static FieldInfo Field(object target, string field)
-	{
-		return target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-	}
+	static T Get<T>(object target, string field) { return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target); }
 
-	static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
-	static T Get<T>(object target, string field) { return (T)Field(target, field).GetValue(target); }
-
-	/// <summary>プレハブの子として placeholder を置く</summary>
-	static T Child<T>(GameObject prefab, string name) where T : Component
+	/// <summary>ステージのプレハブの子として placeholder を置く</summary>
+	static T Child<T>(Component prefab, string name) where T : Component
 	{
 		GameObject go = (GameObject)Resources.Load(name);
 		go.transform.parent = prefab.transform;
 		return go.GetComponent<T>();
 	}
 
-	static T[] Children<T>(GameObject prefab, string name, int count) where T : Component
-	{
-		return Enumerable.Range(0, count).Select(i => Child<T>(prefab, name + i)).ToArray();
-	}
-
-	/// <summary>チャレンジシーンとその結果画面、エリア 0 に二つのステージ (0 番は anchors に立つ) を用意する</summary>
-	static PartyMode_Stage Prepare(Challenge_Data.ChallengeType type, params Vector3[] anchors)
-	{
-		GameObject scene = (GameObject)Resources.Load("Scene_Challenge");
-		Child<Challenge_StageManager>(scene, "Challenge_StageManager");
-		Challenge_PlayerManager players = Child<Challenge_PlayerManager>(scene, "Challenge_PlayerManager");
-		Set(players, "mPlayerMark", Children<tk2dSpriteController>(players.gameObject, "PlayerMark", 4));
-		TurnCutInProduction cutIn = Resources.Load<TurnCutInProduction>("Production/TurnCutInProduction");
-		cutIn.mTurnCutInParts = Children<tk2dSpriteController>(cutIn.mTurnCutInObj, "Part", 4);
-		Child<tk2dSprite>(cutIn.mTurnCutInObj, "EraserIcon");
-		Child<tk2dSprite>(cutIn.mTurnCutInObj, "PlayerNo");
-		// 机が消しゴムを支えて摩擦で止める
-		Rigidbody eraser = Resources.Load<Rigidbody>("Eraser/Eraser0");
-		eraser.useGravity = false;
-		eraser.drag = 3f;
-
-		// 結果画面 (クリアと失敗の表示は隠れている) と 2 人の順位
-		Challenge_Result result = Resources.Load<Challenge_Result>("Challenge/UI/ResultAnchor");
-		result.mClearAnchor.SetActive(false);
-		result.mFailedAnchor.SetActive(false);
-		PartyBattle_Result board = Resources.Load<PartyBattle_Result>("Challenge/UI/PartyBattleResult");
-		PartyBattle_Result.SpriteList names = new PartyBattle_Result.SpriteList { sprite = Children<tk2dSpriteController>(board.gameObject, "rp_player", 2) };
-		Set(board, "playerNo", new[] { names });
-		Set(board, "resultAnchor", new[] { Child<Transform>(board.gameObject, "ResultTwo").gameObject });
-		Set(board, "confettiEffect", new[] { Child<ParticleSystem>(board.gameObject, "Confetti") });
-		Get<FireWorksManager>(board, "fireWorksManager").mFireworksEffectPref = Enumerable.Range(0, 3).Select(i => (GameObject)Resources.Load("Effect/Fireworks" + i)).ToArray();
-		PartyBattleRankData rankBoard = Resources.Load<PartyBattleRankData>("Challenge/UI/PartyBattleRankData/PartyBattleRankData2");
-		Set(rankBoard, "rank", Children<TextMesh>(rankBoard.gameObject, "Rank", 2));
-		Set(rankBoard, "playerNo", Children<tk2dSpriteController>(rankBoard.gameObject, "Player", 2));
-		Set(rankBoard, "crown", Children<tk2dSpriteController>(rankBoard.gameObject, "Crown", 2));
-
-		// ステージ一覧はパーティ選択とチャレンジの両方で使うので、タイトルの後に作る管理部品の中にある
-		GameObject managers = Get<GameObject>(Resources.Load<SceneManager>("SceneManager"), "mOtherManagerAnchorPref");
-		Child<PointGetManager>(managers, "PointGetManager");
-		Challenge_StageList list = Child<Challenge_StageList>(managers, "Challenge_StageList");
-		Challenge_StageList.AreaStageList area = new Challenge_StageList.AreaStageList(2);
-		area.stageNameList[0] = STAGE;
-		area.stageNameList[1] = "Stage01";
-		(type == Challenge_Data.ChallengeType.PARTY_MODE_BATTLE ? list.partyModeBattleStageList : list.partyModeCoopStageList).Add(area);
-
-		PartyMode_Stage stage = Resources.Load<PartyMode_Stage>((type == Challenge_Data.ChallengeType.PARTY_MODE_BATTLE ? "PartyModeStage/Battle/Area00/" : "PartyModeStage/Coop/Area00/") + STAGE);
-		stage.playerNum = anchors.Length;
-		stage.playerAnchor = new GameObject[anchors.Length];
-		for (int i = 0; i < anchors.Length; i++)
-		{
-			stage.playerAnchor[i] = Child<Transform>(stage.gameObject, "Anchor" + i).gameObject;
-			stage.playerAnchor[i].transform.position = anchors[i];
-		}
-		Challenge_Data.SetChallengeType(type);
-		Challenge_Data.SetSelectChallengeAreaNo(0);
-		Challenge_Data.SetSelectChallengeNo(0);
-		return stage;
-	}
-
-	/// <summary>タイトルからチャレンジシーンへ移り、説明ダイアログを閉じて開始の演出を待つ</summary>
-	void Open()
+	/// <summary>起動してパーティの種類を選び (チャレンジシーンとステージ一覧はレベルが持つ)、エリア 0 の最初のステージのプレハブを返す</summary>
+	static PartyMode_Stage Select(Challenge_Data.ChallengeType type)
 	{
 		Boot(120);
+		Challenge_Data.SetChallengeType(type);
+		return Resources.Load<PartyMode_Stage>((type == Challenge_Data.ChallengeType.PARTY_MODE_BATTLE ? "PartyModeStage/Battle/Area00/" : "PartyModeStage/Coop/Area00/") + STAGE);
+	}
+
+	/// <summary>タイトルからパーティ選択へ移って最初のボタンを押し、チャレンジシーンで説明ダイアログを閉じて開始の演出を待つ</summary>
+	void Open()
+	{
 		Console.SetOut(mLog);
-		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SCENE_TYPE.CHALLENGE, LoadingManager.FADE_TYPE.OUT);
+		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SCENE_TYPE.PARTY_MODE_SELECT, LoadingManager.FADE_TYPE.OUT);
+		Engine.Run(120);
+		GameObject.Find("Button0").SendMessage("ClickButton");
 		Engine.Run(120);
 		SingletonCustom<Tk2dDialogManager>.Instance.ClickDialogButton();
 		Engine.Run(240);
@@ -139,7 +82,12 @@ public class PartyStageTests : EngineTest, IDisposable
 	[InlineData(Challenge_Data.ChallengeType.PARTY_MODE_COOP)]
 	public void CreateStageMakesThePartyStageAndPutsThePlayersOnItsAnchorsInTurnOrder(Challenge_Data.ChallengeType type)
 	{
-		PartyMode_Stage prefab = Prepare(type, new Vector3(-2, 0, 0), new Vector3(0, 0, 0), new Vector3(2, 0, 0));
+		// 3 人用: レベルの 2 つのアンカーに 3 つ目を足す
+		PartyMode_Stage prefab = Select(type);
+		Transform third = Child<Transform>(prefab, "playerAnchor2");
+		third.position = new Vector3(3, 0, 0);
+		prefab.playerAnchor = new[] { prefab.playerAnchor[0], prefab.playerAnchor[1], third.gameObject };
+		prefab.playerNum = 3;
 		prefab.isRandomPlayerAnchor = true;
 		Open();
 
@@ -165,7 +113,7 @@ public class PartyStageTests : EngineTest, IDisposable
 	[Fact]
 	public void AFlickSendsThePieceAndPassesTheTurnToTheNextPlayer()
 	{
-		PartyMode_Stage prefab = Prepare(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE, new Vector3(-1, 0, 0), new Vector3(1, 0, 0));
+		PartyMode_Stage prefab = Select(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE);
 		prefab.isRandomOrder = true;
 		prefab.stockNum = 3;
 		Open();
@@ -187,8 +135,7 @@ public class PartyStageTests : EngineTest, IDisposable
 	[Fact]
 	public void ABattleRankedByDistanceCheckPutsTheNearestPieceFirstAndShowsTheRanking()
 	{
-		PartyMode_Stage prefab = Prepare(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE, new Vector3(-1, 0, 0), new Vector3(1, 0, 0));
-		Child<Stage_DistanceCheck>(prefab.gameObject, "DistanceCheck").transform.position = new Vector3(0, 0, 10);
+		Child<Stage_DistanceCheck>(Select(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE), "DistanceCheck").transform.position = new Vector3(0, 0, 10);
 		Open();
 
 		// 1 番手は軽く、2 番手は強く弾き、どちらも机の奥から落ちる
@@ -209,7 +156,7 @@ public class PartyStageTests : EngineTest, IDisposable
 		Assert.Equal(new[] { 0, 1 }, Stages.GetPlayerRankData().Select(r => r.rank));
 
 		Engine.Run(600);
-		Assert.Equal("rp_player_" + secondNo, Object.FindObjectOfType<PartyBattle_Result>().transform.Find("rp_player0").GetComponent<tk2dSpriteController>().TextureName);
+		Assert.Equal("rp_player_" + secondNo, Object.FindObjectOfType<PartyBattle_Result>().transform.Find("Result2/rp_player0").GetComponent<tk2dSpriteController>().TextureName);
 		Assert.True(Object.FindObjectOfType<Challenge_Result>().gameObject.activeSelf);
 		PartyBattleRankData rankBoard = Object.FindObjectOfType<PartyBattleRankData>();
 		Assert.Equal(new[] { "1位", "2位" }, rankBoard.GetComponentsInChildren<TextMesh>().Select(t => t.text));
@@ -222,7 +169,7 @@ public class PartyStageTests : EngineTest, IDisposable
 	{
 		prefab.clearType = clearType;
 		prefab.clearNeedNum = 1;
-		Challenge_Object target = Child<Challenge_Object>(prefab.gameObject, "Pencil");
+		Challenge_Object target = Child<Challenge_Object>(prefab, "Pencil");
 		target.tag = Challenge_Data.TAG_TARGET;
 		target.rigidbody.useGravity = false;
 		target.transform.position = new Vector3(0, 0, 3);
@@ -232,7 +179,7 @@ public class PartyStageTests : EngineTest, IDisposable
 	[Fact]
 	public void InABattleTheFirstToDropTheTargetWinsAndTheOtherFillsTheLastRank()
 	{
-		AddTarget(Prepare(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE, new Vector3(-1, 0, 0), new Vector3(1, 0, 0)), Challenge_Data.ClearType.TARGET_DROP_PB);
+		AddTarget(Select(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE), Challenge_Data.ClearType.TARGET_DROP_PB);
 		Open();
 
 		int winner = Players.GetTurnNo();
@@ -252,7 +199,7 @@ public class PartyStageTests : EngineTest, IDisposable
 	[Fact]
 	public void ACoopStageWhoseStockRunsOutFailsAndIsNotSavedAsCleared()
 	{
-		AddTarget(Prepare(Challenge_Data.ChallengeType.PARTY_MODE_COOP, new Vector3(-1, 0, 0), new Vector3(1, 0, 0)), Challenge_Data.ClearType.TARGET_DROP);
+		AddTarget(Select(Challenge_Data.ChallengeType.PARTY_MODE_COOP), Challenge_Data.ClearType.TARGET_DROP);
 		Open();
 
 		Flick(60);
@@ -272,11 +219,7 @@ public class PartyStageTests : EngineTest, IDisposable
 	[Fact]
 	public void ACoopClearIsSavedAndTheSelectPageShowsTheStageCleared()
 	{
-		PartyMode_Stage prefab = Prepare(Challenge_Data.ChallengeType.PARTY_MODE_COOP, new Vector3(-1, 0, 0), new Vector3(1, 0, 0));
-		AddTarget(prefab, Challenge_Data.ClearType.TARGET_DROP);
-		PartyModeSelectPage page = Resources.Load<PartyModeSelectPage>("Page/PartyModeSelectPage");
-		Set(page, "buttonList", Children<PartyModeSelectButton>(page.gameObject, "Button", 2));
-		Get<NumberSpriteManager>(Resources.Load<Scene_PartyModeSelect>("Scene_PartyModeSelect"), "havePoint").mFont = new[] { Resources.Load<tk2dSpriteCollectionData>("Font/NumberBlue") };
+		AddTarget(Select(Challenge_Data.ChallengeType.PARTY_MODE_COOP), Challenge_Data.ClearType.TARGET_DROP);
 		Open();
 
 		// 弾いた消しゴムが鉛筆を机から落とす
@@ -293,9 +236,9 @@ public class PartyStageTests : EngineTest, IDisposable
 		result.ClickChallengeButton();
 		Engine.Run(120);
 		PartyModeSelectButton[] buttons = Object.FindObjectsOfType<PartyModeSelectButton>().Where(b => b.transform.parent.gameObject.activeSelf).OrderBy(b => b.name).ToArray();
-		Assert.Equal(2, buttons.Length);
+		Assert.Equal(Challenge_Data.CHALLENGE_ONESET_NUM, buttons.Length);
 		Assert.True(buttons[0].transform.Find("clearMark").gameObject.activeSelf);
-		Assert.False(buttons[1].transform.Find("clearMark").gameObject.activeSelf);
+		Assert.All(buttons.Skip(1), b => Assert.False(b.transform.Find("clearMark").gameObject.activeSelf));
 		AssertNoException();
 	}
 }
