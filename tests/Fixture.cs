@@ -8,19 +8,26 @@ using Xunit;
 
 public abstract class EngineTest : IDisposable
 {
+	static readonly TextWriter sConsole = Console.Out;
+	protected readonly StringWriter mLog = new StringWriter();	// Debug.Log と engine の出力
 	protected readonly string mFolder = Path.Combine(Path.GetTempPath(), "eraser-tests-" + Guid.NewGuid().ToString("N"));
 
 	protected EngineTest()
 	{
 		Directory.CreateDirectory(mFolder);
 		Directory.SetCurrentDirectory(mFolder);
+		Console.SetOut(mLog);
 		Engine.Reset();
 		PlayerPrefs.Reload();
 		PlayerPrefs.DeleteAll();
 		StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
 	}
 
-	public void Dispose() { Engine.Reset(); }
+	public void Dispose()
+	{
+		Engine.Reset();
+		Console.SetOut(sConsole);
+	}
 
 	/// <summary>start と同じ: Scene_Main のレベルを作ってフレームを回す</summary>
 	protected static void Boot(int frames)

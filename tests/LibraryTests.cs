@@ -1,5 +1,4 @@
 // The outside libraries as the project uses them: iTween tweens and callbacks, a tk2dButton tap, InfiniteScroll rows.
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -54,15 +53,13 @@ public class LibraryTests : EngineTest
 	[Fact]
 	public void ATapOnTheDialogsButtonReachesItsTarget()
 	{
-		StringWriter output = new StringWriter();
-		System.Console.SetOut(output);
 		Boot(120);
 		Tk2dDialogManager dialogs = SingletonCustom<Tk2dDialogManager>.Instance;
 		dialogs.OpenDialog("新しいバージョンがあります", Object.FindObjectOfType<Scene_Title>().gameObject, "ToStore");
 		Engine.Run(40);
 		dialogs.mDialogWholeButton.SendMessage("OnMouseUpAsButton");	// start の send と同じタップ
 		Engine.Run(60);
-		Assert.Contains("[engine] OpenURL market://details?id=", output.ToString());
+		Assert.Contains("[engine] OpenURL market://details?id=", mLog.ToString());
 		Assert.False(dialogs.IsOpenDialog());
 	}
 

@@ -1,6 +1,5 @@
 // GoEraser's server jobs through NiftyNetwork and the local data store, and AdManager's ads and sharing on the stand-ins.
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using NCMB;
 using UnityEngine;
@@ -41,8 +40,6 @@ public class NetworkTests : EngineTest
 	[Fact]
 	public void TheDaysCourseIsFlickedToTheGoalAndTheResultSendsTheTimeThatTheRankingLists()
 	{
-		StringWriter output = new StringWriter();
-		System.Console.SetOut(output);
 		GameSaveData.SetKeshigomukunUserName("けしごむ");
 		Scene_Title.SetFirstSelectMode(SceneManager.SCENE_TYPE.GO_ERASER_MODE, true);
 		Boot(120);
@@ -85,7 +82,7 @@ public class NetworkTests : EngineTest
 		Transform row = Object.FindObjectOfType<GoEraserRanking>().GetComponentInChildren<InfiniteScroll>().transform.Find("0");
 		Assert.Equal(players.GetNowTime(), row.Find("mDate").GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Equal("1", row.Find("mRank").GetComponent<UnityEngine.UI.Text>().text);
-		Assert.DoesNotContain("exception logged", output.ToString());
+		Assert.DoesNotContain("exception logged", mLog.ToString());
 	}
 
 	[Fact]
@@ -160,8 +157,6 @@ public class NetworkTests : EngineTest
 	[Fact]
 	public void ASceneChangeHidesTheAdsWithoutError()
 	{
-		StringWriter output = new StringWriter();
-		System.Console.SetOut(output);
 		Boot(120);
 		AdManager.Instance.ShowNativeAd(true);
 		Assert.True(AdManager.Instance.nativeResultAd.gameObject.activeSelf);
@@ -169,7 +164,7 @@ public class NetworkTests : EngineTest
 		Engine.Run(120);
 		Assert.True(SingletonCustom<SceneManager>.Instance.CheckNowScene(SceneManager.SCENE_TYPE.SCHOOL_SERIES));
 		Assert.False(AdManager.Instance.nativeResultAd.gameObject.activeSelf);
-		Assert.DoesNotContain("exception logged", output.ToString());
+		Assert.DoesNotContain("exception logged", mLog.ToString());
 	}
 
 	[Fact]
@@ -187,12 +182,10 @@ public class NetworkTests : EngineTest
 	[Fact]
 	public void TheLineShareOpensTheEscapedUrl()
 	{
-		StringWriter output = new StringWriter();
-		System.Console.SetOut(output);
 		Boot(120);
 		GoEraserResultManager result = Object.Instantiate(Resources.Load<GoEraserResultManager>("GoEraserResult"));
 		result.ClickLineButton();
-		string url = output.ToString().Split("[engine] OpenURL ")[1].Split('\n')[0];
+		string url = mLog.ToString().Split("[engine] OpenURL ")[1].Split('\n')[0];
 		Assert.StartsWith("http://line.naver.jp/R/msg/text/?%e3%83%91%e3%83%bc", url);	// パー
 		Assert.Contains("%0a%0a%e3%82%a2%e3%83%97%e3%83%aaURL+%3a+https%3a%2f%2fplay.google.com%2fstore", url);
 		Assert.Equal(-1, url.IndexOf(' '));

@@ -2,25 +2,15 @@
 // of the start's level (start/Levels.cs). The test adds only what a stage of its own holds (more players, a
 // rule, a target) and, as the physics stand-in sends no trigger messages, sends them where the engine would.
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class PartyStageTests : EngineTest, IDisposable
+public class PartyStageTests : EngineTest
 {
 	const string STAGE = "Stage00";	// start/Levels.cs: エリア 0 の最初のステージ
-	static readonly TextWriter sConsole = Console.Out;
-	readonly StringWriter mLog = new StringWriter();
-
-	void IDisposable.Dispose()
-	{
-		Console.SetOut(sConsole);
-		Dispose();
-	}
-
 	static T Get<T>(object target, string field) { return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target); }
 
 	/// <summary>ステージのプレハブの子として placeholder を置く</summary>
@@ -42,7 +32,6 @@ public class PartyStageTests : EngineTest, IDisposable
 	/// <summary>タイトルからパーティ選択へ移って最初のボタンを押し、チャレンジシーンで説明ダイアログを閉じて開始の演出を待つ</summary>
 	void Open()
 	{
-		Console.SetOut(mLog);
 		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SCENE_TYPE.PARTY_MODE_SELECT, LoadingManager.FADE_TYPE.OUT);
 		Engine.Run(120);
 		GameObject.Find("Button0").SendMessage("ClickButton");
