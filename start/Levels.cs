@@ -251,12 +251,15 @@ public static class Levels
 		stageManager.mCreateObjPrefName = new string[34];	// 机の上の物 (種類 0～33)
 		for (int i = 0; i < 34; i++) stageManager.mCreateObjPrefName[i] = "Object" + i;
 
-		// 消しゴム: 味方 2 つと敵。ボス演出の子 (Aura_1, par1) を持つ
+		// 消しゴム: 味方 2 つと敵。ボス演出の子 (Aura_1, par1) を持つ。当たり判定がないので机の代わりに重力なしで支え、摩擦 (値はコードにないので 3) で滑りと回転を止める
 		MainObjectEraser[] eraser = new MainObjectEraser[2 + OnlineEraserSetting.EraserTable.Length];
 		for (int i = 0; i < eraser.Length; i++)
 		{
 			eraser[i] = Resources.Load<MainObjectEraser>(i < 2 ? "MainEraser/FightEraser" + i : "MainEraser/Eraser" + (i - 2));
 			foreach (string effect in new[] { "Aura_1", "par1" }) new GameObject(effect, typeof(ParticleSystem)).transform.SetParent(eraser[i].mBossEffect.transform, false);
+			eraser[i].rigidbody.useGravity = false;
+			eraser[i].rigidbody.drag = 3f;
+			eraser[i].rigidbody.angularDrag = 3f;
 		}
 		Set(stageManager, "eraserPrefab", new[] { eraser[0], eraser[1] });
 
@@ -270,18 +273,37 @@ public static class Levels
 		MainScreenManager screen = main.mMainScreenObject.GetComponent<MainScreenManager>();
 		screen.mAreaNum.mFont = new tk2dSpriteCollectionData[4];
 		for (int i = 0; i < 4; i++) screen.mAreaNum.mFont[i] = Resources.Load<tk2dSpriteCollectionData>("Font/Number" + (NumberSpriteManager.FONT_TYPE)i);
+		// 4 人分の、出番まで隠れたターンの印、吹き出し (絵と文字)、ストック切れと上限の印
+		screen.mTurnObj = Children(screen, "mTurnObj", 4);
+		screen.mWordObj = System.Array.ConvertAll(Parts<tk2dSprite>(screen, "mWordObj", 4), sprite => sprite.gameObject);
+		Set(screen, "wordText", System.Array.ConvertAll(screen.mWordObj, word => Part<TextMesh>(word.transform, "Text")));
+		screen.mNoStockObj = Children(screen, "mNoStockObj", 4);
+		screen.mMaxStockIconObj = Children(screen, "mMaxStockIconObj", 4);
+		foreach (GameObject[] list in new[] { screen.mTurnObj, screen.mWordObj, screen.mNoStockObj, screen.mMaxStockIconObj })
+			foreach (GameObject go in list) go.SetActive(false);
+		// 次のステージの演出: 「NEXT」の文字 2 つと同じ数字 4 色のステージ番号 2 つ、5 ステージ毎の警告の枠 2 つ
+		EndlessNextStage next = Resources.Load<EndlessNextStage>("Direction/EndlessNextStage");
+		next.mNextText = Parts<TextMesh>(next, "mNextText", 2);
+		next.mStageNum = Parts<NumberSpriteManager>(next, "mStageNum", 2);
+		foreach (NumberSpriteManager num in next.mStageNum) num.mFont = screen.mAreaNum.mFont;
+		next.mWarningFrame = Parts<tk2dSpriteController>(next, "mWarningFrame", 2);
+		next.mWarningFrameAnchor = System.Array.ConvertAll(Children(next, "mWarningFrameAnchor", 2), go => go.transform);
 
 		// 開始演出の消しゴム 2 つ
 		GameStart start = Resources.Load<GameStart>("Direction/StartDirection");
 		start.mStartEraser = System.Array.ConvertAll(Children(start, "mStartEraser", 2), go => go.AddComponent<tk2dSpriteController>());
 
-		// 机 (Stage_0～38: エンドレスはステージ数で選ぶ): シングルの消しゴムの置き場所 (手前に味方、奥に敵)
+		// 机 (Stage_0～38: エンドレスはステージ数で選ぶ): シングルの消しゴムの置き場所 (手前に味方、奥に敵)。
+		// シングルの 3 つ (味方 2 つの間に敵) は 4 人用の角 0 と 3 (手前の左右) に味方が立つ
 		for (int i = 0; i < 39; i++)
 		{
 			Main_Stage stage = Resources.Load<Main_Stage>("Stage/StageObj/Stage_" + i);
 			stage.createAnchorSingleMode = System.Array.ConvertAll(Children(stage, "createAnchorSingleMode", 2), go => go.transform);
 			stage.createAnchorSingleMode[0].localPosition = new Vector3(0f, 0.5f, -3f);
 			stage.createAnchorSingleMode[1].localPosition = new Vector3(0f, 0.5f, 3f);
+			stage.createAnchor4Player = System.Array.ConvertAll(Children(stage, "createAnchor4Player", 4), go => go.transform);
+			stage.createAnchor4Player[0].localPosition = new Vector3(-2f, 0.5f, -3f);
+			stage.createAnchor4Player[3].localPosition = new Vector3(2f, 0.5f, -3f);
 		}
 	}
 

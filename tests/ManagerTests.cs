@@ -1,5 +1,5 @@
 // Tests of the input, sound and screenshot managers (TouchManager, AudioManager, ScreenShotManager) and the
-// flick in Main that stands on them, through the start's level.
+// flick in Main that stands on them and the turns it passes, through the start's level.
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -33,6 +33,14 @@ public class ManagerTests : EngineTest
 		Engine.Step();
 		Input.QueueTouch(TouchPhase.Ended, new Vector2(320f, 600f - _dy));
 		Engine.Step();
+	}
+
+	// _done になるまで (10 秒まで) フレームを回し、かかったフレーム数を返す
+	static int RunUntil(System.Func<bool> _done)
+	{
+		int frames = 0;
+		for (; frames < 600 && !_done(); frames++) Engine.Step();
+		return frames;
 	}
 
 	// 画面 1 ピクセルのグローバル 2D カメラでの長さ
@@ -83,6 +91,24 @@ public class ManagerTests : EngineTest
 		Assert.True(eraser.IsStopCheck());
 		Assert.Equal(0f, eraser.rigidbody.velocity.x, 3);
 		Assert.Equal(Mathf.Pow(100f * Pixel(), 2f) * 0.00045f, eraser.rigidbody.velocity.z, 3);
+	}
+
+	[Fact]
+	public void AFlickedEraserStopsThenTheEnemyFlicksAndThePlayersOtherEraserHasTheTurn()
+	{
+		MainEraserManager manager = PlayMain();
+		Assert.Equal(3, manager.GetPlayerNum());	// 味方 2 つの間に敵
+		Drag(100f);
+		// 止まったところで (3 秒の制限時間より前に) 敵の番
+		Assert.True(RunUntil(() => manager.GetNowTurn() != 0) < 180);
+		Assert.True(manager.GetEraser(0).IsStop());
+		Assert.Equal(1, manager.GetNowTurn());
+		Vector3 enemyPos = manager.GetEraser(1).transform.position;
+		RunUntil(() => manager.GetNowTurn() != 1);
+		Assert.NotEqual(enemyPos, manager.GetEraser(1).transform.position);
+		Assert.True(manager.GetEraser(1).IsStop());
+		Assert.Equal(2, manager.GetNowTurn());
+		Assert.True(manager.GetEraser(2).IsStandby());
 	}
 
 	[Fact]

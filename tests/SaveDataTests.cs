@@ -87,7 +87,7 @@ public class SaveDataTests : EngineTest
 		// 出現の次の更新で、保存した状態の名前に戻る (通常の出現は 0.3 秒待つ)
 		Engine.Run(2);
 		Assert.Equal(states, new[] { eraser[0].GetStateMethod().Method.Name, eraser[1].GetStateMethod().Method.Name });
-		Assert.Equal(new[] { "StateStandby", "StateStopCheck" }, states);
+		Assert.Equal(new[] { "StateStandby", "StateStop" }, states);
 	}
 
 	[Theory]
