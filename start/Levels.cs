@@ -44,6 +44,11 @@ public static class Levels
 		return list;
 	}
 
+	static Transform[] Anchors(Component prefab, string name, int count)
+	{
+		return System.Array.ConvertAll(Children(prefab, name, count), go => go.transform);
+	}
+
 	// プレファブの子に部品のプレファブを置く: placeholder なので空の値が入る (名前が部品の型名ならその部品付き)
 	static T Part<T>(Component prefab, string name) where T : Component
 	{
@@ -57,6 +62,14 @@ public static class Levels
 		T[] list = new T[count];
 		for (int i = 0; i < count; i++) list[i] = Part<T>(prefab, name + i);
 		return list;
+	}
+
+	// 数字の 4 色 (NumberSpriteManager.FONT_TYPE の順)
+	static tk2dSpriteCollectionData[] NumberFonts()
+	{
+		tk2dSpriteCollectionData[] fonts = new tk2dSpriteCollectionData[4];
+		for (int i = 0; i < 4; i++) fonts[i] = Resources.Load<tk2dSpriteCollectionData>("Font/Number" + (NumberSpriteManager.FONT_TYPE)i);
+		return fonts;
 	}
 
 	static Texture2D[] Textures(int count)
@@ -127,9 +140,9 @@ public static class Levels
 		Set(player, "stageCamera", stageCamera);
 		Set(player, "startWordBobble", Children(player, "startWordBobble", 2));
 		GoEraserFloorManager floor = scene.stageManager.GetComponent<GoEraserFloorManager>();
-		Set(floor, "floorObj", System.Array.ConvertAll(Children(floor, "floorObj", 2), go => go.transform));
+		Set(floor, "floorObj", Anchors(floor, "floorObj", 2));
 		GoEraserResultManager result = Resources.Load<GoEraserResultManager>("GoEraserResult");
-		Set(result, "clearSpriteAnchor", System.Array.ConvertAll(Children(result, "clearSpriteAnchor", 2), go => go.transform));	// クリア, 失敗
+		Set(result, "clearSpriteAnchor", Anchors(result, "clearSpriteAnchor", 2));	// クリア, 失敗
 
 		// クリアの花火はゴールで別のプレファブから作られ、3 種類の花火を打ち上げる
 		FireWorksManager fireworks = Resources.Load<FireWorksManager>("FireWorksManager");
@@ -206,8 +219,7 @@ public static class Levels
 		scroll.mScrollTypeHorizon = ScrollManager.SCROLL_TYPE.LEFT;	// ページは右に並び、左へ送ってアンカーに止まる
 		scroll.AUTO_SCROLL_FLG = true;
 		NumberSpriteManager point = select.GetComponentInChildren<NumberSpriteManager>();
-		point.mFont = new tk2dSpriteCollectionData[4];
-		for (int i = 0; i < 4; i++) point.mFont[i] = Resources.Load<tk2dSpriteCollectionData>("Font/Number" + (NumberSpriteManager.FONT_TYPE)i);
+		point.mFont = NumberFonts();
 
 		// 結果画面: クリアと失敗の表示は終わった方だけが出る
 		Challenge_Result result = Resources.Load<Challenge_Result>("Challenge/UI/ResultAnchor");
@@ -271,8 +283,7 @@ public static class Levels
 		eraserManager.mStockEraserObj2 = Children(eraserManager, "mStockEraserObj2_", 5);
 		eraserManager.mStockEraserObj3 = Children(eraserManager, "mStockEraserObj3_", 5);
 		MainScreenManager screen = main.mMainScreenObject.GetComponent<MainScreenManager>();
-		screen.mAreaNum.mFont = new tk2dSpriteCollectionData[4];
-		for (int i = 0; i < 4; i++) screen.mAreaNum.mFont[i] = Resources.Load<tk2dSpriteCollectionData>("Font/Number" + (NumberSpriteManager.FONT_TYPE)i);
+		screen.mAreaNum.mFont = NumberFonts();
 		// 4 人分の、出番まで隠れたターンの印、吹き出し (絵と文字)、ストック切れと上限の印
 		screen.mTurnObj = Children(screen, "mTurnObj", 4);
 		screen.mWordObj = System.Array.ConvertAll(Parts<tk2dSprite>(screen, "mWordObj", 4), sprite => sprite.gameObject);
@@ -287,7 +298,7 @@ public static class Levels
 		next.mStageNum = Parts<NumberSpriteManager>(next, "mStageNum", 2);
 		foreach (NumberSpriteManager num in next.mStageNum) num.mFont = screen.mAreaNum.mFont;
 		next.mWarningFrame = Parts<tk2dSpriteController>(next, "mWarningFrame", 2);
-		next.mWarningFrameAnchor = System.Array.ConvertAll(Children(next, "mWarningFrameAnchor", 2), go => go.transform);
+		next.mWarningFrameAnchor = Anchors(next, "mWarningFrameAnchor", 2);
 
 		// 開始演出の消しゴム 2 つ
 		GameStart start = Resources.Load<GameStart>("Direction/StartDirection");
@@ -298,10 +309,10 @@ public static class Levels
 		for (int i = 0; i < 39; i++)
 		{
 			Main_Stage stage = Resources.Load<Main_Stage>("Stage/StageObj/Stage_" + i);
-			stage.createAnchorSingleMode = System.Array.ConvertAll(Children(stage, "createAnchorSingleMode", 2), go => go.transform);
+			stage.createAnchorSingleMode = Anchors(stage, "createAnchorSingleMode", 2);
 			stage.createAnchorSingleMode[0].localPosition = new Vector3(0f, 0.5f, -3f);
 			stage.createAnchorSingleMode[1].localPosition = new Vector3(0f, 0.5f, 3f);
-			stage.createAnchor4Player = System.Array.ConvertAll(Children(stage, "createAnchor4Player", 4), go => go.transform);
+			stage.createAnchor4Player = Anchors(stage, "createAnchor4Player", 4);
 			stage.createAnchor4Player[0].localPosition = new Vector3(-2f, 0.5f, -3f);
 			stage.createAnchor4Player[3].localPosition = new Vector3(2f, 0.5f, -3f);
 		}
