@@ -14,6 +14,7 @@ public static class Levels
 	{
 		Engine.RegisterLevel(MAIN_LEVEL, BuildMain);
 		Engine.RegisterLevel(VR_LEVEL, BuildVRClassroom);
+		Prefabs();
 		new GameObject("Scene_Loading").AddComponent<Scene_Loading>();
 	}
 
@@ -88,14 +89,20 @@ public static class Levels
 		camera.AddComponent<Camera>();
 		camera.transform.parent = root;
 
+		foreach (string manager in new[] { "AdManager", "AudioManager", "TouchManager", "GlobalCameraManager", "ScreenShotManager", "NiftyNetwork", "Tk2dDialogManager", "HelpDialog", "ToastManager", "GlobalEraserManager" })
+			Add(manager, root);
+		Add("SceneManager", root);
+	}
+
+	/// <summary>プレファブ (placeholder) の、空では足りない所。プレファブは起動中ずっと同じ物なので一度だけ</summary>
+	static void Prefabs()
+	{
 		// 広告: ハウス広告の画像 (7 枚ずつ) は空の配列では足りない
 		Resources.Load<AdManager>("AdManager").mNativeHouseAd = Textures(7);
 		Resources.Load<AdManager>("AdManager").mNativeHouseAdEn = Textures(7);
 		// ダイアログ: 背景が出ていると開いている扱いなので、閉じた状態から始める
 		Resources.Load<HelpDialog>("HelpDialog").GetComponentInChildren<tk2dSpriteController>().gameObject.SetActive(false);
 		Resources.Load<SceneManager>("SceneManager").GetComponentInChildren<FinishDialog>().GetComponentInChildren<tk2dSpriteController>().gameObject.SetActive(false);
-		foreach (string manager in new[] { "AdManager", "AudioManager", "TouchManager", "GlobalCameraManager", "ScreenShotManager", "NiftyNetwork", "Tk2dDialogManager", "HelpDialog", "ToastManager", "GlobalEraserManager" })
-			Add(manager, root);
 
 		// タイトル: 4 つの消しゴムのアニメーションと 2 つの当たりエフェクト
 		Scene_Title title = Resources.Load<Scene_Title>("Scene_Title");
@@ -106,8 +113,6 @@ public static class Levels
 		RankingDialog();
 		GoEraserScene();
 		ChallengeScene();
-
-		Add("SceneManager", root);
 	}
 
 	/// <summary>ランキング: ダイアログは別のプレファブから作られ、一覧 (InfiniteScroll) は受信してから有効になる</summary>
@@ -321,6 +326,15 @@ public static class Levels
 	/// <summary>VR 教室のレベル (横画面)</summary>
 	public static void BuildVRClassroom()
 	{
-		Add("Scene_VRClassroom", null);
+		// カードボードの下に頭のアンカーと頭 (カメラ)。一眼のときはドラッグで向きを変える
+		Cardboard cardboard = Add("Scene_VRClassroom", null).GetComponentInChildren<Cardboard>();
+		Transform anchor = new GameObject("cardboardHeadAnchor").transform;
+		anchor.parent = cardboard.transform;
+		CardboardHead head = new GameObject("CardboardHead", typeof(Camera)).AddComponent<CardboardHead>();
+		head.transform.parent = anchor;
+		CameraControl control = cardboard.gameObject.AddComponent<CameraControl>();
+		Set(control, "cardboardMain", cardboard);
+		Set(control, "cardboardHead", head);
+		Set(control, "cardboardHeadAnchor", anchor);
 	}
 }
