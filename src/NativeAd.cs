@@ -15,8 +15,6 @@ public class NativeAd : MonoBehaviour
 	//広告イメージ
 	[SerializeField]
 	private RawImage mAdImage;
-	//タップで開くストアのURL
-	private string mUrl = string.Empty;
 
 	public void InitNativeAd()
 	{
@@ -34,13 +32,12 @@ public class NativeAd : MonoBehaviour
 	}
 
 	/// <summary>
-	/// 自社広告の内容を設定
+	/// 自社広告の内容を設定 (タップ先の URL はこの表示では使わない)
 	/// </summary>
 	public void SetHouseAdData(string _title, string _desc, Texture2D _tex, string _url)
 	{
 		mAdTitle.text = _title;
 		mAdDescription.text = _desc;
 		mAdImage.texture = _tex;
-		mUrl = _url;
 	}
 }
