@@ -19,12 +19,18 @@ public class NetworkTests : EngineTest
 		return mData;
 	}
 
-	[Fact]
-	public void TheGoEraserButtonFetchesTheDaysCourseAndOpensTheScene()
+	// 名前を付け、ゴーイレイサーの遊び方は見た後で起動する
+	static void BootNamed()
 	{
 		GameSaveData.SetKeshigomukunUserName("けしごむ");
 		Scene_Title.SetFirstSelectMode(SceneManager.SCENE_TYPE.GO_ERASER_MODE, true);
 		Boot(120);
+	}
+
+	[Fact]
+	public void TheGoEraserButtonFetchesTheDaysCourseAndOpensTheScene()
+	{
+		BootNamed();
 		Object.FindObjectOfType<Scene_Title>().ClickGoEraserButton();
 		Engine.Run(120);
 		Assert.True(SingletonCustom<SceneManager>.Instance.CheckNowScene(SceneManager.SCENE_TYPE.GO_ERASER_MODE));
@@ -40,9 +46,7 @@ public class NetworkTests : EngineTest
 	[Fact]
 	public void TheDaysCourseIsFlickedToTheGoalAndTheResultSendsTheTimeThatTheRankingLists()
 	{
-		GameSaveData.SetKeshigomukunUserName("けしごむ");
-		Scene_Title.SetFirstSelectMode(SceneManager.SCENE_TYPE.GO_ERASER_MODE, true);
-		Boot(120);
+		BootNamed();
 		Object.FindObjectOfType<Scene_Title>().ClickGoEraserButton();
 		Engine.Run(120);
 		int[] stages = GameSaveData.GetGoEraserStageData();
@@ -88,9 +92,7 @@ public class NetworkTests : EngineTest
 	[Fact]
 	public void TheRankedTimeIsTheTimeTheScreenShows()
 	{
-		GameSaveData.SetKeshigomukunUserName("けしごむ");
-		Scene_Title.SetFirstSelectMode(SceneManager.SCENE_TYPE.GO_ERASER_MODE, true);
-		Boot(120);
+		BootNamed();
 		Object.FindObjectOfType<Scene_Title>().ClickGoEraserButton();
 		Engine.Run(600);
 		// 1.14 秒で止まった時計で、二人ともゴールする。送る記録は画面と同じ (1.14 を AddSeconds すると 1.13 になる)
@@ -140,9 +142,7 @@ public class NetworkTests : EngineTest
 	[Fact]
 	public void WithDebugErrorTheCourseFailsAndTheTitleShowsItsError()
 	{
-		GameSaveData.SetKeshigomukunUserName("けしごむ");
-		Scene_Title.SetFirstSelectMode(SceneManager.SCENE_TYPE.GO_ERASER_MODE, true);
-		Boot(120);
+		BootNamed();
 		NiftyNetwork network = SingletonCustom<NiftyNetwork>.Instance;
 		typeof(NiftyNetwork).GetField("debugError", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(network, true);
 		Assert.Equal(NiftyNetwork.RESULT.FALSE, Call(_back => network.CallPlayChallenge(_back)).result);
