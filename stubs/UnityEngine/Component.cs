@@ -66,7 +66,6 @@ namespace UnityEngine
 	public class YieldInstruction { }
 	public class WaitForSeconds : YieldInstruction { internal float mSeconds; public WaitForSeconds(float seconds) { mSeconds = seconds; } }
 	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal readonly Stack<IEnumerator> mStack = new Stack<IEnumerator>();

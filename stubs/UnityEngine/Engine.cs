@@ -32,7 +32,6 @@ namespace UnityEngine
 			sPendingLevel = null;
 			foreach (GameObject go in sObjects.ToList())
 				if (go.transform.parent == null && !go.mDontDestroy && !go.mIsAsset && !go.mDestroyed) DestroyNow(go);
-			Application.sLoadedLevelName = name;
 			Debug.Log("[engine] level loaded: " + name);
 			Action build;
 			if (sLevels.TryGetValue(name, out build)) build();
@@ -60,12 +59,11 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in LiveBehaviours()) if (!b.mStarted && b.mLive) { b.mStarted = true; Call(b, "Start"); }
 			foreach (MonoBehaviour b in LiveBehaviours()) if (b.mStarted) Call(b, "FixedUpdate");
 			Physics.Step(Time.fixedDeltaTime);
-			ResumeCoroutines(typeof(WaitForFixedUpdate));
 			foreach (MonoBehaviour b in LiveBehaviours()) if (b.mStarted) Call(b, "Update");
 			RunInvokes();
-			ResumeCoroutines(null);
+			ResumeCoroutines(false);
 			foreach (MonoBehaviour b in LiveBehaviours()) if (b.mStarted) Call(b, "LateUpdate");
-			ResumeCoroutines(typeof(WaitForEndOfFrame));
+			ResumeCoroutines(true);
 			RunDestroyQueue();
 		}
 
@@ -112,8 +110,7 @@ namespace UnityEngine
 		// ---- destroy
 		internal static void ScheduleDestroy(Object obj, float at)
 		{
-			if (at <= Time.time) { if (!sDestroyQueue.Any(p => ReferenceEquals(p.Key, obj))) sDestroyQueue.Add(new KeyValuePair<Object, float>(obj, at)); }
-			else sDestroyQueue.Add(new KeyValuePair<Object, float>(obj, at));
+			sDestroyQueue.Add(new KeyValuePair<Object, float>(obj, at));
 		}
 		static void RunDestroyQueue()
 		{
@@ -249,17 +246,17 @@ namespace UnityEngine
 				return;
 			}
 		}
-		static void ResumeCoroutines(Type phase)
+		static void ResumeCoroutines(bool endOfFrame)
 		{
 			foreach (Coroutine co in sCoroutines.ToList())
 			{
 				if (co.mDone || co.mOwner.mDestroyed) continue;
 				object w = co.mWait;
 				bool ready;
-				if (phase != null) ready = w != null && w.GetType() == phase && co.mWaitFrame < FrameCount || phase == typeof(WaitForEndOfFrame) && w is WaitForEndOfFrame;
+				if (endOfFrame) ready = w is WaitForEndOfFrame;
 				else if (w is WaitForSeconds) ready = Time.time >= co.mWaitUntil;
 				else if (w is Coroutine other) ready = other.mDone;
-				else if (w is WaitForEndOfFrame || w is WaitForFixedUpdate) ready = false;
+				else if (w is WaitForEndOfFrame) ready = false;
 				else ready = co.mWaitFrame < FrameCount;
 				if (ready) StepCoroutine(co);
 			}

@@ -58,7 +58,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public struct Scene { public string name { get; internal set; } }
 	public static class SceneManager
 	{
 		public static void LoadScene(string sceneName) { Application.LoadLevel(sceneName); }

@@ -48,7 +48,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		internal static string sLoadedLevelName = "";
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
