@@ -73,6 +73,38 @@ public static class Levels
 		return fonts;
 	}
 
+	// 机の代わり: 当たり判定 (箱) を付け、重力なしで支えて摩擦 (値はコードにないので呼ぶ側が決める) で止める
+	static void Hold(Rigidbody body, float drag)
+	{
+		body.useGravity = false;
+		body.drag = drag;
+		body.gameObject.AddComponent<BoxCollider>();
+	}
+
+	// 机 (中心 center、size の x が幅、z が奥行き) の左右 (ends なら手前と奥も) のすぐ外に "GoalCheck" の当たり判定。
+	// 駒 (1 の箱) の中心が端を越えると重なる。厚さ 100 は弾いた駒が止まる所まで届く
+	static void GoalChecks(Transform desk, Vector3 center, Vector3 size, bool ends)
+	{
+		const float THICK = 100f;
+		for (int side = 0; side < (ends ? 4 : 2); side++)
+		{
+			BoxCollider check = new GameObject("GoalCheck" + side) { tag = "GoalCheck" }.AddComponent<BoxCollider>();
+			check.isTrigger = true;
+			check.transform.SetParent(desk, false);
+			float sign = side % 2 == 0 ? -1f : 1f;
+			if (side < 2)
+			{
+				check.transform.localPosition = center + new Vector3(sign * (size.x / 2 + 0.5f + THICK / 2), 0f, 0f);	// 左右
+				check.size = new Vector3(THICK, THICK, size.z + (ends ? 2 * THICK : 0f));
+			}
+			else
+			{
+				check.transform.localPosition = center + new Vector3(0f, 0f, sign * (size.z / 2 + 0.5f + THICK / 2));	// 手前と奥
+				check.size = new Vector3(size.x + 1f, THICK, THICK);
+			}
+		}
+	}
+
 	static Texture2D[] Textures(int count)
 	{
 		Texture2D[] list = new Texture2D[count];
@@ -92,6 +124,7 @@ public static class Levels
 		foreach (string manager in new[] { "AdManager", "AudioManager", "TouchManager", "GlobalCameraManager", "ScreenShotManager", "NiftyNetwork", "Tk2dDialogManager", "HelpDialog", "ToastManager", "GlobalEraserManager" })
 			Add(manager, root);
 		Add("SceneManager", root);
+		Add("GameCenterManagerCustom", null);	// DontDestroyOnLoad する一番上の物
 	}
 
 	/// <summary>プレファブ (placeholder) の、空では足りない所。プレファブは起動中ずっと同じ物なので一度だけ</summary>
@@ -144,6 +177,9 @@ public static class Levels
 		Object.DestroyImmediate(player.transform.Find("stageCamera").gameObject);	// カメラはシーンの一つ
 		Set(player, "stageCamera", stageCamera);
 		Set(player, "startWordBobble", Children(player, "startWordBobble", 2));
+		Transform word = player.screenManager.goEraserWordObj.transform;	// 落ちた時の吹き出し: 文字とキャラの絵
+		Part<TextMesh>(word, "Text");
+		Part<tk2dSprite>(word, "SubChara");
 		GoEraserFloorManager floor = scene.stageManager.GetComponent<GoEraserFloorManager>();
 		Set(floor, "floorObj", Anchors(floor, "floorObj", 2));
 		GoEraserResultManager result = Resources.Load<GoEraserResultManager>("GoEraserResult");
@@ -155,25 +191,26 @@ public static class Levels
 		Object.DestroyImmediate(player.GetComponentInChildren<FireWorksManager>().gameObject);
 		Set(player, "clearFireWorksEffect", fireworks);
 
-		// ステージ (今日のステージ StageGroup_0～65、スタート、ゴール): 長さ 10 の机。ゴールの入口に "Goal" の当たり判定
+		// ステージ (今日のステージ StageGroup_0～65、スタート、ゴール): 幅 4、長さ 10 の机 (値はコードにない)。その左右に落ちる所。
+		// 消しゴムはステージの原点より 1.2 上 (GoEraserStageManager の -1 と -2.2)。ゴールのステージは全体が "Goal" の当たり判定
+		Vector3 course = new Vector3(4f, 0f, 10f), middle = new Vector3(0f, 1.2f, 5f);
 		for (int i = 0; i < 68; i++)
 		{
 			GoEraserStageObject stage = Resources.Load<GoEraserStageObject>(i < 66 ? "StageGroup_" + i : i == 66 ? "GoEraserStartStage" : "GoEraserGoalStage");
 			new GameObject("AnchorStart").transform.SetParent(stage.transform, false);
 			new GameObject("AnchorEnd").transform.SetParent(stage.transform, false);
-			stage.transform.Find("AnchorEnd").localPosition = new Vector3(0f, 0f, 10f);
+			stage.transform.Find("AnchorEnd").localPosition = new Vector3(0f, 0f, course.z);
+			GoalChecks(stage.transform, middle, course, false);
 		}
-		GameObject goal = new GameObject("Goal", typeof(BoxCollider)) { tag = "Goal" };
-		goal.GetComponent<BoxCollider>().isTrigger = true;
+		BoxCollider goal = new GameObject("Goal") { tag = "Goal" }.AddComponent<BoxCollider>();
+		goal.isTrigger = true;
 		goal.transform.SetParent(Resources.Load<GoEraserStageObject>("GoEraserGoalStage").transform, false);
+		goal.transform.localPosition = middle;
+		goal.size = new Vector3(course.x, 2f, course.z);
 
-		// 消しゴムくんとサブキャラ 6 人: 当たり判定のない物理なので、机の代わりに支えて摩擦で止める
+		// 消しゴムくんとサブキャラ 6 人: 机の代わりに支えて摩擦で止める
 		foreach (string name in new[] { "Keshigomu-kun", "Ichigo-chan", "Jougi-kun", "Enpitsu-kun", "AkaEnpitsu-kun", "Fudebako-kun", "Inazuman" })
-		{
-			Rigidbody body = Resources.Load<EraserKunScript>(name).rigidbody;
-			body.useGravity = false;
-			body.drag = 2f;
-		}
+			Hold(Resources.Load<EraserKunScript>(name).rigidbody, 2f);
 	}
 
 	/// <summary>チャレンジ (シーンオブジェクト Scene_Challenge) とパーティ選択: ステージとプレイヤーの管理、ステージ一覧、ターンの演出、結果画面</summary>
@@ -200,7 +237,11 @@ public static class Levels
 		Transform managers = ((GameObject)Resources.Load("OtherManagerAnchor")).transform;
 		Object.DestroyImmediate(sceneManager.transform.Find("mOtherManagerAnchorPref").gameObject);
 		Set(sceneManager, "mOtherManagerAnchorPref", managers.gameObject);
-		Part<PointGetManager>(managers, "PointGetManager");
+		// ポイント獲得のダイアログ: 開くまで隠れ、所持ポイントは同じ数字 4 色、報酬の置き場所は動画あり・なしの 2 つ
+		PointGetManager points = Part<PointGetManager>(managers, "PointGetManager");
+		foreach (string hidden in new[] { "mDialogAnchor", "mTouchBlock" }) points.transform.Find(hidden).gameObject.SetActive(false);
+		points.GetComponentInChildren<NumberSpriteManager>().mFont = NumberFonts();
+		Set(points, "mRewradAnchor", Children(points, "mRewradAnchor", 2));
 		Challenge_StageList list = Part<Challenge_StageList>(managers, "Challenge_StageList");
 		// ステージ名と数はコードから読めないので、対戦・協力とも 1 エリアに Stage00～05。どれも 2 人用 (既定) で机の中央の左右に立つ
 		foreach (string mode in new[] { "Battle", "Coop" })
@@ -264,18 +305,23 @@ public static class Levels
 		Scene_Main main = Resources.Load<Scene_Main>("Scene_Main");
 		MainStageManager stageManager = main.mMainStageManager = main.mMain3DObjectManger;	// 一つの物
 		Set(stageManager, "mDeskMaterial", new[] { new Material(), new Material() });
-		Set(stageManager.GetComponentInChildren<FieldSizeManager>(), "mFieldSizeData", new[] { new Vector3(8f, 0f, 10f), new Vector3(8f, 0f, 10f), new Vector3(8f, 0f, 10f), new Vector3(8f, 0f, 10f), new Vector3(8f, 0f, 10f) });
-		stageManager.mCreateObjPrefName = new string[34];	// 机の上の物 (種類 0～33)
-		for (int i = 0; i < 34; i++) stageManager.mCreateObjPrefName[i] = "Object" + i;
+		Vector3 desk = new Vector3(8f, 0f, 10f);	// 机の大きさ (幅 x, 奥行き z) はコードにないので、5 種類とも同じ
+		Set(stageManager.GetComponentInChildren<FieldSizeManager>(), "mFieldSizeData", new[] { desk, desk, desk, desk, desk });
+		stageManager.mCreateObjPrefName = new string[34];	// 机の上の物 (種類 0～33): 消しゴムと同じく机に支えられ、ぶつかる箱
+		for (int i = 0; i < 34; i++)
+		{
+			stageManager.mCreateObjPrefName[i] = "Object" + i;
+			Hold(Resources.Load<Rigidbody>("StageObject/Object" + i), 3f);
+		}
 
-		// 消しゴム: 味方 2 つと敵。ボス演出の子 (Aura_1, par1) を持つ。当たり判定がないので机の代わりに重力なしで支え、摩擦 (値はコードにないので 3) で滑りと回転を止める
+		// 消しゴム: 味方 2 つと敵。ボス演出の子 (Aura_1, par1) を持つ。机の代わりに重力なしで支え、摩擦で滑りと回転を止める。
+		// 値はコードにないので、滑りは 1.5 (一番強く弾くと 6.7 進み、3 秒の操作時間のうちにほぼ止まる)、回転は 3
 		MainObjectEraser[] eraser = new MainObjectEraser[2 + OnlineEraserSetting.EraserTable.Length];
 		for (int i = 0; i < eraser.Length; i++)
 		{
 			eraser[i] = Resources.Load<MainObjectEraser>(i < 2 ? "MainEraser/FightEraser" + i : "MainEraser/Eraser" + (i - 2));
 			foreach (string effect in new[] { "Aura_1", "par1" }) new GameObject(effect, typeof(ParticleSystem)).transform.SetParent(eraser[i].mBossEffect.transform, false);
-			eraser[i].rigidbody.useGravity = false;
-			eraser[i].rigidbody.drag = 3f;
+			Hold(eraser[i].rigidbody, 1.5f);
 			eraser[i].rigidbody.angularDrag = 3f;
 		}
 		Set(stageManager, "eraserPrefab", new[] { eraser[0], eraser[1] });
@@ -305,21 +351,31 @@ public static class Levels
 		next.mWarningFrame = Parts<tk2dSpriteController>(next, "mWarningFrame", 2);
 		next.mWarningFrameAnchor = Anchors(next, "mWarningFrameAnchor", 2);
 
+		// エンドレス失敗の結果: 今回の点数の数字 (同じ 4 色) と、新記録の時だけ出る文字と花丸 (platformNo 0 の一つずつ)
+		ResultEndlessFailedManager failed = Resources.Load<ResultEndlessFailedManager>("UI/ResultEndlessFailedAnchor");
+		failed.mGetPointNum = Parts<NumberSpriteManager>(failed, "mGetPointNum", 1);
+		failed.mGetPointNum[0].mFont = screen.mAreaNum.mFont;
+		failed.mTextNewRecord = Parts<tk2dSpriteController>(failed, "mTextNewRecord", 1);
+		failed.mHanamaru = Parts<tk2dSpriteController>(failed, "mHanamaru", 1);
+		failed.mTextNewRecord[0].gameObject.SetActive(false);
+		failed.mHanamaru[0].gameObject.SetActive(false);
+
 		// 開始演出の消しゴム 2 つ
 		GameStart start = Resources.Load<GameStart>("Direction/StartDirection");
 		start.mStartEraser = System.Array.ConvertAll(Children(start, "mStartEraser", 2), go => go.AddComponent<tk2dSpriteController>());
 
-		// 机 (Stage_0～38: エンドレスはステージ数で選ぶ): シングルの消しゴムの置き場所 (手前に味方、奥に敵)。
+		// 机 (Stage_0～38: エンドレスはステージ数で選ぶ): シングルの消しゴムの置き場所 (手前に味方、奥に敵: 強く弾けば敵を奥へ落とせる所)。
 		// シングルの 3 つ (味方 2 つの間に敵) は 4 人用の角 0 と 3 (手前の左右) に味方が立つ
 		for (int i = 0; i < 39; i++)
 		{
 			Main_Stage stage = Resources.Load<Main_Stage>("Stage/StageObj/Stage_" + i);
 			stage.createAnchorSingleMode = Anchors(stage, "createAnchorSingleMode", 2);
-			stage.createAnchorSingleMode[0].localPosition = new Vector3(0f, 0.5f, -3f);
-			stage.createAnchorSingleMode[1].localPosition = new Vector3(0f, 0.5f, 3f);
+			stage.createAnchorSingleMode[0].localPosition = new Vector3(0f, 0.5f, -1f);
+			stage.createAnchorSingleMode[1].localPosition = new Vector3(0f, 0.5f, 2.5f);
 			stage.createAnchor4Player = Anchors(stage, "createAnchor4Player", 4);
-			stage.createAnchor4Player[0].localPosition = new Vector3(-2f, 0.5f, -3f);
-			stage.createAnchor4Player[3].localPosition = new Vector3(2f, 0.5f, -3f);
+			stage.createAnchor4Player[0].localPosition = new Vector3(-1f, 0.5f, -1f);
+			stage.createAnchor4Player[3].localPosition = new Vector3(1f, 0.5f, -1f);
+			GoalChecks(stage.transform, Vector3.zero, desk, true);
 		}
 	}
 

@@ -54,23 +54,12 @@ public class NetworkTests : EngineTest
 			System.Array.ConvertAll(Object.FindObjectsOfType<GoEraserStageObject>(), _s => _s.name));
 		Engine.Run(480);	// 開始の演出
 
-		// 番の消しゴムを下へ引いて離す (奥 +z へ飛ぶ)。ゴールの当たり判定に入ったら、物理エンジンのように OnTriggerEnter を送る
+		// 番の消しゴムを下へ引いて離す (奥 +z へ飛ぶ)。ゴールのステージに入った消しゴムはゴール
 		GoEraserPlayerManager players = SingletonCustom<GoEraserPlayerManager>.Instance;
 		for (int n = 0; n < 40 && !players.GetGameEndFlg(); n++)
 		{
-			Input.QueueTouch(TouchPhase.Began, new Vector2(320, 568));
-			Engine.Run(2);
-			Input.QueueTouch(TouchPhase.Moved, new Vector2(320, 368));
-			Engine.Run(2);
-			Input.QueueTouch(TouchPhase.Ended, new Vector2(320, 368));
-			for (int f = 0; f < 200; f++)
-			{
-				Engine.Step();
-				Transform goal = SingletonCustom<GoEraserStageManager>.Instance.GetGoalStage().transform.Find("Goal");
-				for (int i = 0; goal != null && i < 2; i++)
-					if (players.GetEraser(i).transform.position.z >= goal.transform.position.z && !players.GetEraser(i).IsStageGoal())
-						players.GetEraser(i).SendMessage("OnTriggerEnter", goal.GetComponent<Collider>());
-			}
+			Flick(320, 368);
+			Engine.Run(200);
 		}
 		Assert.True(players.IsGoal(0) && players.IsGoal(1));
 		Assert.Equal("GoEraserGoalStage(Clone)", Object.FindObjectOfType<FireWorksManager>().transform.parent.name);
@@ -86,6 +75,29 @@ public class NetworkTests : EngineTest
 		Transform row = Object.FindObjectOfType<GoEraserRanking>().GetComponentInChildren<InfiniteScroll>().transform.Find("0");
 		Assert.Equal(players.GetNowTime(), row.Find("mDate").GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Equal("1", row.Find("mRank").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.DoesNotContain("exception logged", mLog.ToString());
+	}
+
+	// 画面の中央から (_x, _y) へ引いて離す: 引いた逆へ飛ぶ
+	static void Flick(float _x, float _y)
+	{
+		Input.QueueTouch(TouchPhase.Began, new Vector2(320, 568));
+		Engine.Run(2);
+		Input.QueueTouch(TouchPhase.Moved, new Vector2(_x, _y));
+		Engine.Run(2);
+		Input.QueueTouch(TouchPhase.Ended, new Vector2(_x, _y));
+	}
+
+	[Fact]
+	public void AnEraserFlickedOffTheSideOfTheCourseDropsAndTheContinueIsOffered()
+	{
+		BootNamed();
+		Object.FindObjectOfType<Scene_Title>().ClickGoEraserButton();
+		Engine.Run(600);
+		Flick(520, 568);	// 左へ
+		Engine.Run(600);
+		Assert.True(SingletonCustom<GoEraserPlayerManager>.Instance.GetEraser(0).IsDrop());
+		Assert.EndsWith("コンティニューしますか？", SingletonCustom<Tk2dDialogManager>.Instance.mDialogText.text);
 		Assert.DoesNotContain("exception logged", mLog.ToString());
 	}
 

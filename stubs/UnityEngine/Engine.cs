@@ -45,7 +45,7 @@ namespace UnityEngine
 			foreach (GameObject go in sObjects.ToList()) if (go.transform.parent == null) DestroyNow(go);
 			sObjects.Clear(); sCoroutines.Clear(); sInvokes.Clear(); sDestroyQueue.Clear(); sLevels.Clear();
 			sPendingLevel = null; QuitRequested = false; FrameCount = 0;
-			Time.Reset(); Input.Reset(); Resources.Reset();
+			Time.Reset(); Input.Reset(); Resources.Reset(); Physics.Reset(); Random.Reset();
 		}
 
 		public static void Run(int frames) { for (int i = 0; i < frames && !QuitRequested; i++) Step(); }

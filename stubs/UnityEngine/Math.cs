@@ -309,6 +309,7 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random sRandom = new System.Random(1);
+		internal static void Reset() { sRandom = new System.Random(1); }
 		public static float value { get { return (float)sRandom.NextDouble(); } }
 		// int の上限は含まない
 		public static int Range(int min, int max) { return max <= min ? min : sRandom.Next(min, max); }

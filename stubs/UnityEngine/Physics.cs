@@ -1,6 +1,8 @@
 // Stand-in of the Unity engine's physics: Rigidbody moves by velocity and is damped by drag each fixed step,
-// gravity applies when used; there is no collision detection, so raycasts hit nothing.
+// gravity applies when used. Box and sphere colliders touch as world boxes (rotation ignored) and get the
+// trigger and collision messages; bodies that collide trade velocity along one axis. Raycasts hit nothing.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -76,9 +78,32 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+		// 世界の軸にそろえた箱 (中心と半分の大きさ)。形の無いものは false
+		internal virtual bool WorldBox(out Vector3 center, out Vector3 half) { center = half = Vector3.zero; return false; }
 	}
-	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
-	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+		internal override bool WorldBox(out Vector3 c, out Vector3 half)
+		{
+			Vector3 s = Vector3.Scale(size, transform.lossyScale) * 0.5f;
+			c = transform.TransformPoint(center);
+			half = new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z));
+			return true;
+		}
+	}
+	public class SphereCollider : Collider
+	{
+		public Vector3 center; public float radius = 0.5f;
+		internal override bool WorldBox(out Vector3 c, out Vector3 half)
+		{
+			Vector3 s = transform.lossyScale;
+			float r = Mathf.Abs(radius) * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
+			c = transform.TransformPoint(center);
+			half = new Vector3(r, r, r);
+			return true;
+		}
+	}
 	public class MeshCollider : Collider { public bool convex; }
 
 	public class CharacterJoint : Component { public Rigidbody connectedBody; }
@@ -93,8 +118,9 @@ namespace UnityEngine
 	{
 		public Collider collider { get; set; }
 		public ContactPoint[] contacts { get; set; } = new ContactPoint[0];
-		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		// 相手に Rigidbody があればその物、無ければコライダーの物
+		public GameObject gameObject { get { return rigidbody != null ? rigidbody.gameObject : collider != null ? collider.gameObject : null; } }
+		public Transform transform { get { return gameObject != null ? gameObject.transform : null; } }
 		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public Vector3 impulse { get; set; }
 	}
@@ -113,11 +139,103 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
+		// 前の固定ステップで重なっていた組 (鍵は二つの instance id)
+		class Contact { public Collider a, b; public bool trigger; }
+		static Dictionary<long, Contact> sContacts = new Dictionary<long, Contact>();
+
 		internal static void Step(float dt)
 		{
+			List<Collider> colliders = new List<Collider>();
 			foreach (GameObject go in Engine.SceneObjects())
 				if (go.activeInHierarchy)
+				{
 					foreach (Rigidbody rb in go.GetComponents<Rigidbody>()) rb.Step(dt);
+					foreach (Collider c in go.GetComponents<Collider>()) if (c.enabled) colliders.Add(c);
+				}
+			Contacts(colliders);
+		}
+		internal static void Reset() { sContacts.Clear(); }
+
+		// 重なった組に Enter/Stay、離れた組に Exit を送る
+		static void Contacts(List<Collider> colliders)
+		{
+			List<Vector3> centers = new List<Vector3>(), halves = new List<Vector3>();
+			List<Collider> shaped = new List<Collider>();
+			foreach (Collider c in colliders)
+			{
+				Vector3 center, half;
+				if (c.WorldBox(out center, out half)) { shaped.Add(c); centers.Add(center); halves.Add(half); }
+			}
+			Dictionary<long, Contact> now = new Dictionary<long, Contact>();
+			for (int i = 0; i < shaped.Count; i++)
+				for (int j = i + 1; j < shaped.Count; j++)
+				{
+					Collider a = shaped[i], b = shaped[j];
+					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					if (ra == null && rb == null || ra == rb) continue;
+					Vector3 overlap = Vector3.zero;
+					bool touching = true;
+					for (int k = 0; k < 3 && touching; k++)
+					{
+						overlap[k] = Mathf.Min(centers[i][k] + halves[i][k], centers[j][k] + halves[j][k]) - Mathf.Max(centers[i][k] - halves[i][k], centers[j][k] - halves[j][k]);
+						touching = overlap[k] > 0;
+					}
+					if (!touching) continue;
+					long key = (long)a.GetHashCode() << 32 | (uint)b.GetHashCode();
+					bool trigger = a.isTrigger || b.isTrigger;
+					now[key] = new Contact { a = a, b = b, trigger = trigger };
+					bool enter = !sContacts.ContainsKey(key);
+					if (trigger) { SendTrigger(a, b, enter ? "OnTriggerEnter" : "OnTriggerStay"); continue; }
+					// 重なりの一番浅い軸。重なりの中央が接点
+					int axis = overlap.x <= overlap.y && overlap.x <= overlap.z ? 0 : overlap.y <= overlap.z ? 1 : 2;
+					if (enter && ra != null && rb != null) Trade(ra, rb, axis, Mathf.Sign(centers[j][axis] - centers[i][axis]));
+					Vector3 point = Vector3.zero;
+					for (int k = 0; k < 3; k++) point[k] = Mathf.Max(centers[i][k] - halves[i][k], centers[j][k] - halves[j][k]) + overlap[k] * 0.5f;
+					Vector3 normal = Vector3.zero;
+					normal[axis] = Mathf.Sign(centers[j][axis] - centers[i][axis]);
+					SendCollision(a, b, enter ? "OnCollisionEnter" : "OnCollisionStay", point, -normal);
+				}
+			foreach (var old in sContacts)
+			{
+				Contact c = old.Value;
+				// 消えた・無効になった物には Exit は送られない (Unity と同じ)
+				if (now.ContainsKey(old.Key) || !colliders.Contains(c.a) || !colliders.Contains(c.b)) continue;
+				if (c.trigger) SendTrigger(c.a, c.b, "OnTriggerExit");
+				else SendCollision(c.a, c.b, "OnCollisionExit", Vector3.zero, Vector3.zero);
+			}
+			sContacts = now;
+		}
+
+		// 二つの物体が軸 axis に沿って、質量に応じて速度を交換する (近づいている時だけ)
+		static void Trade(Rigidbody a, Rigidbody b, int axis, float aToB)
+		{
+			if (a.isKinematic || b.isKinematic) return;
+			Vector3 va = a.velocity, vb = b.velocity;
+			if ((va[axis] - vb[axis]) * aToB <= 0) return;
+			float sum = a.mass + b.mass, ua = va[axis], ub = vb[axis];
+			va[axis] = ((a.mass - b.mass) * ua + 2 * b.mass * ub) / sum;
+			vb[axis] = ((b.mass - a.mass) * ub + 2 * a.mass * ua) / sum;
+			a.velocity = va;
+			b.velocity = vb;
+		}
+
+		// メッセージはコライダーの物と、違えばその Rigidbody の物へ
+		static void SendBoth(Collider to, string message, object arg)
+		{
+			Rigidbody body = to.attachedRigidbody;
+			GameObject first = to.gameObject;
+			if (first.activeInHierarchy) Engine.Send(first, message, arg);
+			if (body != null && body.gameObject != first && !body.mDestroyed && body.gameObject.activeInHierarchy) Engine.Send(body.gameObject, message, arg);
+		}
+		static void SendTrigger(Collider a, Collider b, string message)
+		{
+			SendBoth(a, message, b);
+			if (!b.mDestroyed) SendBoth(b, message, a);
+		}
+		static void SendCollision(Collider a, Collider b, string message, Vector3 point, Vector3 normal)
+		{
+			SendBoth(a, message, new Collision { collider = b, contacts = new[] { new ContactPoint { point = point, normal = normal } } });
+			if (!b.mDestroyed) SendBoth(b, message, new Collision { collider = a, contacts = new[] { new ContactPoint { point = point, normal = -normal } } });
 		}
 
 		// 当たり判定は無い: 光線は何にも当たらない
