@@ -59,6 +59,16 @@ public class ScreenShotManager : SingletonCustom<ScreenShotManager>
 		mDialog.SetActive(_flg);
 	}
 
+	// ダイアログの閉じるボタン: 閉じて下の画面を続ける。ポーズメニューが開いていればポーズのまま
+	public void ClickCloseButton()
+	{
+		ShowScreenShot(false);
+		if (FindObjectOfType<PauseMenuManager>() == null && FindObjectOfType<GoEraserPauseMenuManager>() == null && FindObjectOfType<Challenge_Pause>() == null)
+		{
+			StateBaseClass.SetPauseFlg(StateBaseClass.PAUSE_LEVEL.NONE);
+		}
+	}
+
 	public bool IsDialogFlg()
 	{
 		return mDialog.activeSelf;

@@ -110,9 +110,23 @@ public static class Levels
 		title.eraserHitEffect = Children(title, "eraserHitEffect", 2);
 
 		MainScene();
+		VrHelpAndScreenShot();
 		RankingDialog();
 		GoEraserScene();
 		ChallengeScene();
+	}
+
+	/// <summary>タイトルの VR のヘルプとスクリーンショットの画像のダイアログ</summary>
+	static void VrHelpAndScreenShot()
+	{
+		// VR のヘルプ: 背景が出ていると開いている扱いなので、閉じた状態から始める
+		Resources.Load<Scene_Title>("Scene_Title").GetComponentInChildren<VrHelpDialog>().GetComponentInChildren<tk2dSpriteController>().gameObject.SetActive(false);
+		// 画像のダイアログ: プレファブの閉じるボタンがないので tk2d のボタンを置き、ScreenShotManager に閉じさせる (メソッド名はこちらで決めた)
+		ScreenShotManager screenShot = Resources.Load<ScreenShotManager>("ScreenShotManager");
+		tk2dButton close = new GameObject("CloseButton").AddComponent<tk2dButton>();
+		close.transform.SetParent(screenShot.transform.Find("mDialog"), false);
+		close.targetObject = screenShot.gameObject;
+		close.messageName = "ClickCloseButton";
 	}
 
 	/// <summary>ランキング: ダイアログは別のプレファブから作られ、一覧 (InfiniteScroll) は受信してから有効になる</summary>

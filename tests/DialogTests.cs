@@ -23,6 +23,29 @@ public class DialogTests : EngineTest
 	}
 
 	[Fact]
+	public void FlagsSetWithoutASaveSurviveFinishAndANewStart()
+	{
+		Program.Run(400, new[] { "150 send Scene_Title(Clone) ClickPartyCoopButton", "210 send HelpDialog ClickOkButton", "330 key down Escape", "331 key up Escape", "390 send finishDialog ClickFinishButton" }, new StringWriter());
+		Assert.True(Engine.QuitRequested);
+		Engine.Reset();
+		PlayerPrefs.Reload();
+		Program.Run(300, new[] { "150 send Scene_Title(Clone) ClickPartyCoopButton" }, new StringWriter());
+		Assert.False(SingletonCustom<HelpDialog>.Instance.IsOpen());
+		Assert.NotNull(Object.FindObjectOfType<Scene_PartyModeSelect>());
+	}
+
+	[Fact]
+	public void TheFirstTapOfTheVRButtonOpensTheVRHelp()
+	{
+		Boot(200);
+		VrHelpDialog help = Object.FindObjectOfType<Scene_Title>().GetComponentInChildren<VrHelpDialog>();
+		Assert.False(help.IsOpen());
+		Object.FindObjectOfType<Scene_Title>().ClickVRButton();
+		Engine.Run(60);
+		Assert.True(help.IsOpen());
+	}
+
+	[Fact]
 	public void BackKeyThenCancelClosesTheExitDialog()
 	{
 		Boot(200);

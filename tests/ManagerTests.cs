@@ -129,4 +129,37 @@ public class ManagerTests : EngineTest
 		Assert.True(SingletonCustom<ScreenShotManager>.Instance.IsDialogFlg());
 		Assert.Single(Directory.GetFiles(mFolder, "ScreenShot_*.jpg"));
 	}
+
+	// 画像のダイアログの閉じるボタン (tk2d のタップ: ボタンの対象にメッセージ)
+	static void TapScreenShotClose()
+	{
+		tk2dButton close = SingletonCustom<ScreenShotManager>.Instance.GetComponentInChildren<tk2dButton>();
+		close.targetObject.SendMessage(close.messageName);
+	}
+
+	[Fact]
+	public void ClosingTheScreenshotResumesPlaySoTheNextFlickMoves()
+	{
+		MainEraserManager manager = PlayMain();
+		Object.FindObjectOfType<Scene_Main>().ClickScreenShotButton();
+		Engine.Run(3);
+		TapScreenShotClose();
+		Engine.Step();
+		Assert.False(SingletonCustom<ScreenShotManager>.Instance.IsDialogFlg());
+		Drag(100f);
+		Assert.True(RunUntil(() => manager.GetNowTurn() != 0) < 180);
+	}
+
+	[Fact]
+	public void ClosingTheScreenshotUnderAPauseMenuKeepsThePause()
+	{
+		PlayMain();
+		Scene_Main main = Object.FindObjectOfType<Scene_Main>();
+		main.ClickScreenShotButton();
+		Engine.Run(3);
+		main.ClickMenuButton();
+		TapScreenShotClose();
+		Assert.False(SingletonCustom<ScreenShotManager>.Instance.IsDialogFlg());
+		Assert.True(StateBaseClass.CheckPauseFlg(StateBaseClass.PAUSE_LEVEL.GAME));
+	}
 }

@@ -58,7 +58,7 @@ namespace UnityEngine
 		public static string version { get { return "1.0"; } }
 		public static bool isPlaying { get { return true; } }
 		public static void LoadLevel(string name) { Engine.RequestLevel(name); }
-		public static void Quit() { Engine.QuitRequested = true; Debug.Log("[engine] Application.Quit"); }
+		public static void Quit() { PlayerPrefs.Save(); Engine.QuitRequested = true; Debug.Log("[engine] Application.Quit"); }	// Unity と同じく終了時に PlayerPrefs を書く
 		public static void OpenURL(string url) { Console.WriteLine("[engine] OpenURL " + url); }
 	}
 
