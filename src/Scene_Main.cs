@@ -401,6 +401,8 @@ public class Scene_Main : StateBaseClass
 		{
 			// すぐゲーム終了チェックに飛ぶ.
 			SetState(StateCheckEndlessGaemEndInit, StateCheckEndlessGaemEnd, false);
+			// リトライは飛ばした演出と同じくプレイヤー1のターンから (続きからはセーブしたターンのまま).
+			if (PlayerPrefs.GetInt("CONTINUE_FLG") == 0) SingletonCustom<MainEraserManager>.Instance.SetNowTurn(MainEraserManager.PLAYER_TYPE.PLAYER_1);
 		}
 
 		mIntervalTime = 0.8f;

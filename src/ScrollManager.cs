@@ -297,10 +297,10 @@ public class ScrollManager : StateBaseClass
 	private void ScrollOperation()
 	{
 
-		// Recorded every frame the finger is not newly down, so after a press it holds the
+		// Recorded every frame the finger is off the screen, so while it is down it holds the
 		// position at press time for GetScrollLength. This is a world position, unlike the rest of
 		// the class.
-		if( !SingletonCustom<TouchManager>.Instance.CheckTouchFlg(TouchManager.TOUCH_TYPE.DOWN) )mTouchDownObjPos = mScrollObj.transform.position;
+		if( !SingletonCustom<TouchManager>.Instance.CheckTouchFlg(TouchManager.TOUCH_TYPE.DOWN) && !SingletonCustom<TouchManager>.Instance.CheckTouchFlg(TouchManager.TOUCH_TYPE.MOVE) )mTouchDownObjPos = mScrollObj.transform.position;
 
 			//離した場合にタッチ済みフラグを消す
 			if( SingletonCustom<TouchManager>.Instance.CheckTouchFlg(TouchManager.TOUCH_TYPE.UP) )

@@ -113,6 +113,7 @@ public static class Levels
 		RankingDialog();
 		GoEraserScene();
 		ChallengeScene();
+		SingleAreaSelectScene();
 	}
 
 	/// <summary>ランキング: ダイアログは別のプレファブから作られ、一覧 (InfiniteScroll) は受信してから有効になる</summary>
@@ -256,6 +257,30 @@ public static class Levels
 		Set(board, "confettiEffect", Parts<ParticleSystem>(board, "Confetti", 1));
 		Set(board, "appearEffect", Parts<ParticleSystem>(board, "Appear", 1));
 		board.GetComponentInChildren<FireWorksManager>().mFireworksEffectPref = System.Array.ConvertAll(new[] { 0, 1, 2 }, i => Resources.Load<FireworksExploEffect>("Fireworks" + i).gameObject);	// ゴー消しと同じ 3 種類
+	}
+
+	/// <summary>シングルのエリア選択: 画面 2 ページの横スクロールと、エリアのボタン (名前の番号がエリア番号) とロックと文字</summary>
+	static void SingleAreaSelectScene()
+	{
+		Scene_SingleAreaSelect select = Resources.Load<Scene_SingleAreaSelect>("Scene_SingleAreaSelect");
+		// 2 ページ (右の矢印は 2 ページ目で消える) が右に並び、左へ送ってアンカーに止まる。ページの幅と触れる範囲はコードにないので画面の幅 720 と画面全体
+		ScrollManager scroll = select.mScrollManager;
+		scroll.mScrollTypeHorizon = ScrollManager.SCROLL_TYPE.LEFT;
+		scroll.AUTO_SCROLL_FLG = true;
+		scroll.mAutoScrollAnchor = new[] { Vector3.zero, new Vector3(-720f, 0f, 0f) };
+		scroll.mEndAnchor.transform.localPosition = scroll.mAutoScrollAnchor[1];
+		scroll.mEffectAreaSize = new Vector2(720f, 1280f);
+		// エンドレスは 55 ステージで一巡し、エリア n は n*5-1 から始まるので 0～11 の 12 エリア (DebugOpenAllArea と同じ)。並びと文字はコードにないので 1 ページ 2 列 3 段、「エリアＮ」
+		select.mButton = Parts<SingleAreaSelect_Button>(scroll.mScrollObj.transform, "Button", 12);
+		select.mAreaText = new TextMesh[12];
+		select.mLockObj = new GameObject[11];	// エリア 0 にはロックがない
+		for (int i = 0; i < 12; i++)
+		{
+			select.mButton[i].transform.localPosition = new Vector3(i / 6 * 720f + (i % 2 == 0 ? -160f : 160f), 300f - i % 6 / 2 * 300f, 0f);
+			select.mAreaText[i] = Part<TextMesh>(select.mButton[i], "mAreaText");
+			select.mAreaText[i].text = "エリア" + StringWidthConverter.ConvertToFullWidth((i + 1).ToString());
+			if (i > 0) select.mLockObj[i - 1] = Part<Transform>(select.mButton[i], "Lock").gameObject;
+		}
 	}
 
 	/// <summary>メイン (シーンオブジェクト Scene_Main): 机、消しゴム、画面の管理</summary>
