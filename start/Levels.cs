@@ -113,6 +113,40 @@ public static class Levels
 		RankingDialog();
 		GoEraserScene();
 		ChallengeScene();
+		NameEntry();
+		DialogButtons();
+		RankingRankObject();
+	}
+
+	static T Get<T>(object target, string field)
+	{
+		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
+	}
+
+	/// <summary>名前の入力: 入力欄は打った文字を mUserNameInput (RankingEntryManager が毎フレーム名前に写す) に見せ、
+	/// 文字が変わる度に InputCheck が禁止語を消す (プレファブの入力欄の On Value Changed の呼び出し)</summary>
+	static void NameEntry()
+	{
+		RankingEntryManager entry = Resources.Load<Scene_Title>("Scene_Title").GetComponentInChildren<RankingEntryManager>();
+		UnityEngine.UI.InputField field = Get<UnityEngine.UI.InputField>(entry, "mInputField");
+		field.textComponent = Get<UnityEngine.UI.Text>(entry, "mUserNameInput");
+		field.onValueChanged.AddPersistentListener(field.GetComponent<InputCheck>().Check);	// placeholder の InputCheck の入力欄はこの InputField
+	}
+
+	/// <summary>選択ダイアログのボタンは mButtonAnchor の子に作られ、三つ上 (Tk2dDialogManager) に押されたことを送る:
+	/// アンカーはダイアログの絵 (mDialog) の下 (一緒に拡大縮小する)</summary>
+	static void DialogButtons()
+	{
+		Tk2dDialogManager dialogs = Resources.Load<Tk2dDialogManager>("Tk2dDialogManager");
+		dialogs.mButtonAnchor.SetParent(dialogs.mDialog.transform, false);
+	}
+
+	/// <summary>ランキングの rankObject (プライバシーポリシーのボタンはこれが出てから効く) は、受信すると有効になる一覧の rankObj</summary>
+	static void RankingRankObject()
+	{
+		GoEraserRanking dialog = Resources.Load<GoEraserRanking>("GoEraserRanking");
+		Object.DestroyImmediate(Get<GameObject>(dialog, "rankObject"));
+		Set(dialog, "rankObject", Get<GameObject>(dialog.GetComponentInChildren<Ranking_ItemManager>(), "rankObj"));
 	}
 
 	/// <summary>ランキング: ダイアログは別のプレファブから作られ、一覧 (InfiniteScroll) は受信してから有効になる</summary>

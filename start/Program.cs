@@ -1,8 +1,9 @@
 // The start: does the Unity player's part. It creates the first level's object (Scene_Loading), builds the
-// levels that Application.LoadLevel asks for, and runs the frames, fed by an input file.
+// levels that Application.LoadLevel asks for, and runs the frames at Application.targetFrameRate, fed by an input file.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -28,13 +29,18 @@ public static class Program
 		{
 			string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length < 2 || w[0].StartsWith("#")) continue;
+			if (w[1] == "type") w = line.Trim().Split((char[])null, 4, StringSplitOptions.RemoveEmptyEntries);	// TEXT は行の残り (空白も)
 			int frame = int.Parse(w[0]);
 			if (!events.ContainsKey(frame)) events[frame] = new List<string[]>();
 			events[frame].Add(w);
 		}
 		Levels.Boot();
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 		for (int f = 1; f <= frames && !Engine.QuitRequested; f++)
 		{
+			// Unity のプレイヤーのように Application.targetFrameRate で回す: 時計を読むコードがフレームと合う
+			TimeSpan wait = TimeSpan.FromSeconds((double)f / Application.targetFrameRate) - clock.Elapsed;
+			if (wait > TimeSpan.Zero) Thread.Sleep(wait);
 			List<string[]> now;
 			events.TryGetValue(f, out now);
 			foreach (string[] w in now ?? new List<string[]>()) if (w[1] != "dump") Apply(w);
@@ -58,6 +64,11 @@ public static class Program
 				GameObject target = GameObject.Find(w[2]);
 				if (target == null) Debug.Log("[start] no object named " + w[2]);
 				else target.SendMessage(w[3], w.Length > 4 ? w[4] : null, SendMessageOptions.DontRequireReceiver);
+				break;
+			case "type":
+				GameObject field = GameObject.Find(w[2]);
+				if (field == null || field.GetComponent<UnityEngine.UI.InputField>() == null) Debug.Log("[start] no input field named " + w[2]);
+				else foreach (char c in w.Length > 3 ? w[3] : "") field.GetComponent<UnityEngine.UI.InputField>().text += c;	// キーボード: 一文字ずつ後ろに足す
 				break;
 		}
 	}

@@ -1,5 +1,6 @@
 // GoEraser's server jobs through NiftyNetwork and the local data store, and AdManager's ads and sharing on the stand-ins.
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using NCMB;
 using UnityEngine;
@@ -104,6 +105,59 @@ public class NetworkTests : EngineTest
 		Engine.Run(400);
 		Assert.Equal("00:01.14", players.GetNowTime());
 		Assert.Equal("00:01.14", Call(_back => SingletonCustom<NiftyNetwork>.Instance.CallGetChallengeRank(true, _back)).challengeRank.rankArray[0].record);
+	}
+
+	[Fact]
+	public void ANewPlayerTypesANameThatLosesItsListedWordAndTheCourseOpens()
+	{
+		StringWriter output = new StringWriter();
+		Program.Run(620, new[] { "150 send Scene_Title(Clone) ClickGoEraserButton", "210 send HelpDialog ClickOkButton",
+			"300 send rankingEntryManager ClickOkButton", "340 dump", "360 send mDialogWholeButton OnMouseUpAsButton",
+			"420 type mInputField けし馬鹿ごむ", "430 send rankingEntryManager ClickOkButton" }, output);
+		Assert.Contains("mDialogCenterText [TextMesh \"文字を入力", output.ToString());	// 空の名前は断られる
+		Assert.Equal("けしごむ", GameSaveData.GetKeshigomukunUserName());
+		Assert.True(SingletonCustom<SceneManager>.Instance.CheckNowScene(SceneManager.SCENE_TYPE.GO_ERASER_MODE));
+	}
+
+	[Fact]
+	public void TheCourseTimeShownMatchesTheFramesPlayed()
+	{
+		GameSaveData.SetKeshigomukunUserName("けしごむ");
+		Scene_Title.SetFirstSelectMode(SceneManager.SCENE_TYPE.GO_ERASER_MODE, true);
+		StringWriter output = new StringWriter();
+		// 804 フレームに飛ばして 60 フレーム (1 秒) 後の時計
+		Program.Run(864, new[] { "150 send Scene_Title(Clone) ClickGoEraserButton", "800 touch down 320 568", "802 touch move 320 368", "804 touch up 320 368", "864 dump" }, output);
+		string shown = output.ToString().Split("nowTimeText [TextMesh \"")[1].Substring(0, 8);
+		Assert.InRange(System.TimeSpan.ParseExact(shown, @"mm\:ss\.ff", null).TotalSeconds, 0.9, 1.1);
+	}
+
+	[Fact]
+	public void WithTheStoreFailingTheRankingsRetryDialogsYesRetriesAndNoCloses()
+	{
+		File.WriteAllText("NCMBDataStore.json", "壊れたファイル");	// 読めないストア: 通信はどれも失敗する
+		Boot(120);
+		Object.FindObjectOfType<Scene_Title>().ClickGoEraserRankingButton();
+		Engine.Run(120);
+		Tk2dDialogManager dialogs = SingletonCustom<Tk2dDialogManager>.Instance;
+		Assert.EndsWith("再通信しますか?", dialogs.mDialogText.text);
+		GameObject.Find("DialogButton0").SendMessage("ClickButton");	// はい: もう一度取りに行き、また失敗する
+		Engine.Run(120);
+		Assert.Equal(2, mLog.ToString().Split("通信失敗").Length - 1);
+		Assert.True(dialogs.IsOpenDialog());
+		GameObject.Find("DialogButton1").SendMessage("ClickButton");	// いいえ: ランキングを閉じる
+		Engine.Run(60);
+		Assert.False(dialogs.IsOpenDialog());
+		Assert.Null(Object.FindObjectOfType<GoEraserRanking>());
+	}
+
+	[Fact]
+	public void ThePrivacyPolicyOpensOnceTheRankingsRowsAreIn()
+	{
+		Boot(120);
+		Object.FindObjectOfType<Scene_Title>().ClickGoEraserRankingButton();
+		Engine.Run(120);
+		Object.FindObjectOfType<GoEraserRanking>().SendMessage("ClickPrivacyPolicyButton");
+		Assert.Contains("[engine] OpenURL https://mb.api.cloud.nifty.com/", mLog.ToString());
 	}
 
 	[Fact]

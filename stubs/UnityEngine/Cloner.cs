@@ -79,6 +79,7 @@ namespace UnityEngine
 			if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
 			object mapped;
 			if (map.TryGetValue(v, out mapped)) return mapped;
+			if (v is Delegate d && d.Target != null && map.TryGetValue(d.Target, out mapped)) return Delegate.CreateDelegate(d.GetType(), mapped, d.Method);	// 複製の中の部品への呼び出しは複製の部品へ
 			if (v is Object || v is Delegate) return v;
 			Type t = v.GetType();
 			if (v is Array a)

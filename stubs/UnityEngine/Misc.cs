@@ -80,10 +80,13 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0>
 	{
 		readonly List<UnityAction<T0>> mCalls = new List<UnityAction<T0>>();
+		// インスペクタで登録した (プレファブに保存された) 引数なしの呼び出し: 先に呼ばれ、Instantiate で複製の部品に付け替わる
+		readonly List<UnityAction> mPersistentCalls = new List<UnityAction>();
 		public void AddListener(UnityAction<T0> call) { mCalls.Add(call); }
+		public void AddPersistentListener(UnityAction call) { mPersistentCalls.Add(call); }
 		public void RemoveListener(UnityAction<T0> call) { mCalls.Remove(call); }
 		public void RemoveAllListeners() { mCalls.Clear(); }
-		public void Invoke(T0 a) { foreach (UnityAction<T0> c in mCalls.ToArray()) c(a); }
+		public void Invoke(T0 a) { foreach (UnityAction p in mPersistentCalls.ToArray()) p(); foreach (UnityAction<T0> c in mCalls.ToArray()) c(a); }
 	}
 	public class UnityEvent<T0, T1>
 	{
@@ -140,10 +143,12 @@ namespace UnityEngine.UI
 	}
 	public class InputField : UIBehaviour
 	{
-		public class OnChangeEvent : UnityEvent<string> { }
+		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
 		string mText = "";
+		public Text textComponent;	// 入力した文字を見せる Text
 		public OnChangeEvent onValueChanged = new OnChangeEvent();
-		public string text { get { return mText; } set { mText = value ?? ""; onValueChanged.Invoke(mText); } }
+		// 変わった時だけ: 変更を知らせてから、表示の Text に今の文字を出す
+		public string text { get { return mText; } set { if (mText == (value ?? "")) return; mText = value ?? ""; onValueChanged.Invoke(mText); if (textComponent != null) textComponent.text = mText; } }
 		protected internal override string DumpText() { return mText; }
 	}
 	public class ScrollRect : UIBehaviour
