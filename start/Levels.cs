@@ -8,6 +8,7 @@ public static class Levels
 {
 	public const string MAIN_LEVEL = "Scene_Main";			// Scene_Loading.cs と Scene_VRClassroom.cs が読むレベル
 	public const string VR_LEVEL = "Scene_VRClassroom";
+	static readonly Vector3 PARTY_DESK = new Vector3(6f, 0f, 6f);	// パーティの机 (幅 x、奥行き z): コードにないので、強く弾くと端から落ちる大きさ
 
 	/// <summary>プレイヤーの起動: 最初のレベル (Scene_Loading) を作る</summary>
 	public static void Boot()
@@ -268,18 +269,16 @@ public static class Levels
 		Scene_Challenge scene = Resources.Load<Scene_Challenge>("Scene_Challenge");
 		Part<Challenge_StageManager>(scene, "Challenge_StageManager");
 		Challenge_PlayerManager players = Part<Challenge_PlayerManager>(scene, "Challenge_PlayerManager");
-		Set(players, "mPlayerMark", Parts<tk2dSpriteController>(players, "PlayerMark", 4));	// 4 人まで
+		tk2dSpriteController[] marks = Parts<tk2dSpriteController>(players, "PlayerMark", 4);	// 4 人まで: いるプレイヤーの分だけ出る
+		foreach (tk2dSpriteController mark in marks) mark.gameObject.SetActive(false);
+		Set(players, "mPlayerMark", marks);
 		// ターンの演出: 4 つ目の部品がアイコン (少し透過)
 		TurnCutInProduction cutIn = Resources.Load<TurnCutInProduction>("Production/TurnCutInProduction");
 		Transform cutInObj = cutIn.mTurnCutInObj.transform;
 		cutIn.mTurnCutInParts = new[] { Part<tk2dSpriteController>(cutInObj, "Back"), Part<tk2dSpriteController>(cutInObj, "Frame"), Part<tk2dSpriteController>(cutInObj, "PlayerNo"), Part<tk2dSpriteController>(cutInObj, "EraserIcon") };
-		// 机が消しゴムを支えて摩擦で止める: 当たり判定がないので重力なし、摩擦の値はコードにないので 3
+		// 机が消しゴムを支えて摩擦で止める: 摩擦の値はコードにないので、メインと同じ 1.5 (一番強く弾くと机の外まで 6.7 進む)
 		foreach (int no in System.Enum.GetValues(typeof(Challenge_Data.EraserType)))
-		{
-			Rigidbody eraser = Resources.Load<Rigidbody>("Eraser/Eraser" + no);
-			eraser.useGravity = false;
-			eraser.drag = 3f;
-		}
+			Hold(Resources.Load<Rigidbody>("Eraser/Eraser" + no), 1.5f);
 
 		// ステージ一覧はパーティ選択とチャレンジの両方で使うので、タイトルの後に作る管理部品 (別のプレファブ) の中にある
 		SceneManager sceneManager = Resources.Load<SceneManager>("SceneManager");
@@ -303,6 +302,9 @@ public static class Levels
 				stage.playerAnchor = Children(stage, "playerAnchor", stage.playerNum);
 				stage.playerAnchor[0].transform.localPosition = new Vector3(-1f, 0f, 0f);
 				stage.playerAnchor[1].transform.localPosition = new Vector3(1f, 0f, 0f);
+				GoalChecks(stage.transform, Vector3.zero, PARTY_DESK, true);
+				if (mode == "Battle") PartyBattleRule(stage, i);
+				else PartyCoopTarget(stage);
 			}
 			(mode == "Battle" ? list.partyModeBattleStageList : list.partyModeCoopStageList).Add(area);
 		}
@@ -313,13 +315,20 @@ public static class Levels
 		ScrollManager scroll = select.GetComponentInChildren<ScrollManager>();
 		scroll.mScrollTypeHorizon = ScrollManager.SCROLL_TYPE.LEFT;	// ページは右に並び、左へ送ってアンカーに止まる
 		scroll.AUTO_SCROLL_FLG = true;
+		scroll.mEffectAreaSize = new Vector2(720f, 1280f);	// ドラッグはシングルのエリア選択と同じく画面全体
+		Get<GameObject>(select, "helpDialog").SetActive(false);	// 開いている間はスクロールしないので、閉じた状態から始める
 		NumberSpriteManager point = select.GetComponentInChildren<NumberSpriteManager>();
 		point.mFont = NumberFonts();
 
-		// 結果画面: クリアと失敗の表示は終わった方だけが出る
+		// 結果画面: クリアと失敗の表示は終わった方だけが出る (クリアの印はクリアの表示の中)。次へのボタンは協力のクリアで出る
 		Challenge_Result result = Resources.Load<Challenge_Result>("Challenge/UI/ResultAnchor");
 		result.mClearAnchor.SetActive(false);
 		result.mFailedAnchor.SetActive(false);
+		result.mClearMark.transform.SetParent(result.mClearAnchor.transform, false);
+		result.mNextButton.SetActive(false);
+		// ポーズ画面と複数人勝ちの表示: プレファブの名前がクラス名と違う (または無い) ので部品を付ける
+		Resources.Load<Challenge_Pause>("Challenge/UI/PauseAnchor");
+		Resources.Load<PartyBattleMultiWInPlayer>("Challenge/UI/PartyBattleMultiWinPlayer");
 		// パーティ対戦の結果と順位表: 2～4 人のそれぞれに、出番まで隠れたアンカーと人数分の部品
 		PartyBattle_Result board = Resources.Load<PartyBattle_Result>("Challenge/UI/PartyBattleResult");
 		GameObject[] anchors = new GameObject[3];
@@ -370,6 +379,33 @@ public static class Levels
 			select.mAreaText[i].text = "エリア" + StringWidthConverter.ConvertToFullWidth((i + 1).ToString());
 			if (i > 0) select.mLockObj[i - 1] = Part<Transform>(select.mButton[i], "Lock").gameObject;
 		}
+	}
+
+	/// <summary>対戦のステージの中身は机の上の二人でできるルール (ステージ毎の値はコードにない)。
+	/// 偶数番は Stage_DistanceCheck: 机の奥の端の中央に近い順 (一人一回。光線は何にも当たらないので、机から落ちた所で測る)。
+	/// 奇数番は Stage_BattleRoyalFantasy: 2 人目が巨大ドラゴンで、どちらかが落ちるまで何度でも弾く</summary>
+	static void PartyBattleRule(PartyMode_Stage stage, int no)
+	{
+		if (no % 2 == 0)
+		{
+			Part<Stage_DistanceCheck>(stage, "DistanceCheck").transform.localPosition = new Vector3(0f, 0f, PARTY_DESK.z / 2);
+			return;
+		}
+		Part<Stage_BattleRoyalFantasy>(stage, "BattleRoyalFantasy");
+		stage.eraserType = new[] { Challenge_Data.EraserType.NORMAL, Challenge_Data.EraserType.BIG_DRAGON };
+		stage.stockNum = -1;
+	}
+
+	/// <summary>協力のステージ: 机の奥寄りの鉛筆 (的) を一人一回ずつのうちに落とせばクリア</summary>
+	static void PartyCoopTarget(PartyMode_Stage stage)
+	{
+		stage.clearType = Challenge_Data.ClearType.TARGET_DROP;
+		stage.clearNeedNum = 1;
+		Challenge_Object target = Part<Challenge_Object>(stage, "Pencil");
+		target.tag = Challenge_Data.TAG_TARGET;
+		target.transform.localPosition = new Vector3(0f, 0f, 1.5f);
+		Hold(target.rigidbody, 3f);
+		stage.objList.Add(target);
 	}
 
 	/// <summary>メイン (シーンオブジェクト Scene_Main): 机、消しゴム、画面の管理</summary>

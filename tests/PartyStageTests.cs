@@ -1,43 +1,66 @@
-// Party stages (battle / co-op) played through the Challenge scene as the game opens it, with the scene wiring
-// of the start's level (start/Levels.cs). The test adds only what a stage of its own holds (more players, a
-// rule, a target) and, as the physics stand-in sends no trigger messages, sends them where the engine would.
+// Party mode played through the start's level (start/Levels.cs): the select screen, the battle stages' rules, the
+// co-op stage's target, the pause menu and the result screens. Pieces drop when the engine's contacts put them in
+// a desk's "GoalCheck" trigger; the tests only drag, tap and press keys.
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
 
 public class PartyStageTests : EngineTest
 {
-	const string STAGE = "Stage00";	// start/Levels.cs: エリア 0 の最初のステージ
-	static T Get<T>(object target, string field) { return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target); }
+	static Challenge_PlayerManager Players { get { return SingletonCustom<Challenge_PlayerManager>.Instance; } }
+	static Challenge_StageManager Stages { get { return SingletonCustom<Challenge_StageManager>.Instance; } }
 
-	/// <summary>ステージのプレハブの子として placeholder を置く</summary>
-	static T Child<T>(Component prefab, string name) where T : Component
+	/// <summary>タイトルからパーティの種類を選び (初回のヘルプは見た後)、選択画面まで</summary>
+	static Scene_PartyModeSelect Select(Challenge_Data.ChallengeType type)
 	{
-		GameObject go = (GameObject)Resources.Load(name);
-		go.transform.parent = prefab.transform;
-		return go.GetComponent<T>();
-	}
-
-	/// <summary>起動してパーティの種類を選び (チャレンジシーンとステージ一覧はレベルが持つ)、エリア 0 の最初のステージのプレハブを返す</summary>
-	static PartyMode_Stage Select(Challenge_Data.ChallengeType type)
-	{
-		Boot(120);
 		Challenge_Data.SetChallengeType(type);
-		return Resources.Load<PartyMode_Stage>((type == Challenge_Data.ChallengeType.PARTY_MODE_BATTLE ? "PartyModeStage/Battle/Area00/" : "PartyModeStage/Coop/Area00/") + STAGE);
+		Scene_Title.SetFirstSelectMode(SceneManager.SCENE_TYPE.PARTY_MODE_SELECT, true);
+		Boot(150);
+		if (type == Challenge_Data.ChallengeType.PARTY_MODE_BATTLE) Object.FindObjectOfType<Scene_Title>().ClickPartyBattleButton();
+		else Object.FindObjectOfType<Scene_Title>().ClickPartyCoopButton();
+		Engine.Run(120);
+		return Object.FindObjectOfType<Scene_PartyModeSelect>();
 	}
 
-	/// <summary>タイトルからパーティ選択へ移って最初のボタンを押し、チャレンジシーンで説明ダイアログを閉じて開始の演出を待つ</summary>
-	void Open()
+	/// <summary>選択画面でステージのボタンを押し、チャレンジシーンで説明ダイアログを閉じて最初の番を待つ</summary>
+	static void Open(int stageNo)
 	{
-		SingletonCustom<SceneManager>.Instance.NextScene(SceneManager.SCENE_TYPE.PARTY_MODE_SELECT, LoadingManager.FADE_TYPE.OUT);
-		Engine.Run(120);
-		GameObject.Find("Button0").SendMessage("ClickButton");
-		Engine.Run(120);
-		SingletonCustom<Tk2dDialogManager>.Instance.ClickDialogButton();
-		Engine.Run(240);
+		GameObject.Find("Button" + stageNo).SendMessage("ClickButton");
+		Begin();
+	}
+	static void Begin()
+	{
+		Engine.Run(200);
+		if (SingletonCustom<Tk2dDialogManager>.Instance.IsOpenDialog()) SingletonCustom<Tk2dDialogManager>.Instance.ClickDialogButton();
+		for (int i = 0; i < 600 && !(Players.GetGameStartFlg() && Players.IsPlayerStandby()); i++) Engine.Step();
+	}
+
+	/// <summary>画面の中央から (dx, dy) だけ引いて離す: 消しゴムは引いた逆へ飛ぶ (下へ引くと奥 +z)</summary>
+	static void Flick(float dx, float dy)
+	{
+		Input.QueueTouch(TouchPhase.Began, new Vector2(320, 568));
+		Engine.Run(2);
+		Input.QueueTouch(TouchPhase.Moved, new Vector2(320 + dx, 568 + dy));
+		Engine.Run(2);
+		Input.QueueTouch(TouchPhase.Ended, new Vector2(320 + dx, 568 + dy));
+		Engine.Run(1);
+	}
+
+	// 次の番が待つか、ゲームが終わるまで回す
+	static void WaitNextTurn()
+	{
+		Engine.Run(30);
+		for (int i = 0; i < 600 && !Stages.IsGameEnd() && !Players.IsPlayerStandby(); i++) Engine.Step();
+	}
+
+	static void Key(KeyCode key)
+	{
+		Input.QueueKey(key, true);
+		Engine.Step();
+		Input.QueueKey(key, false);
+		Engine.Step();
 	}
 
 	void AssertNoException()
@@ -45,189 +68,170 @@ public class PartyStageTests : EngineTest
 		Assert.DoesNotContain("exception logged", mLog.ToString());
 	}
 
-	/// <summary>画面の中央から下へ引いて離す (消しゴムは奥 +z へ飛ぶ)</summary>
-	static void Flick(float pixels)
+	[Fact]
+	public void TheSelectScreenScrollsByDragAndByTheArrowsAndItsButtonsStillWork()
 	{
-		Input.QueueTouch(TouchPhase.Began, new Vector2(320, 568));
-		Engine.Run(2);
-		Input.QueueTouch(TouchPhase.Moved, new Vector2(320, 568 - pixels));
-		Engine.Run(2);
-		Input.QueueTouch(TouchPhase.Ended, new Vector2(320, 568 - pixels));
-		Engine.Run(1);
+		Scene_PartyModeSelect select = Select(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE);
+		ScrollManager scroll = select.GetComponentInChildren<ScrollManager>();
+		// 左へドラッグ (指は少し揺れる) して次のページ、右へドラッグして戻る
+		foreach (int sign in new[] { -1, 1 })
+		{
+			Input.QueueTouch(TouchPhase.Began, new Vector2(320 - sign * 150, 600));
+			Engine.Step();
+			for (int i = 1; i <= 3; i++) { Input.QueueTouch(TouchPhase.Moved, new Vector2(320 - sign * 150 + sign * 100 * i, 600 + 2 * i)); Engine.Step(); }
+			Input.QueueTouch(TouchPhase.Ended, new Vector2(320 + sign * 150, 606));
+			Engine.Run(480);
+			Assert.Equal(sign < 0 ? 1 : 0, scroll.GetNowAnchorNo());
+		}
+		select.ClickRightArrowButton();
+		Engine.Run(480);
+		Assert.Equal(1, scroll.GetNowAnchorNo());
+		select.ClickLeftArrowButton();
+		Engine.Run(480);
+		Assert.Equal(0, scroll.GetNowAnchorNo());
+
+		GameObject.Find("Button3").SendMessage("ClickButton");
+		Engine.Run(200);
+		Assert.True(SingletonCustom<SceneManager>.Instance.CheckNowScene(SceneManager.SCENE_TYPE.CHALLENGE));
+		Assert.Equal("Stage03(Clone)", Stages.GetPartyModeStage().name);
+		AssertNoException();
 	}
 
-	/// <summary>机の外の落下判定に入った (物理エンジンが送るメッセージ)</summary>
-	static void FallOff(Component piece)
+	[Fact]
+	public void CreateStageMakesThePartyStageAndPutsThePlayersOnItsAnchorsInTurnOrder()
 	{
-		GameObject goal = new GameObject("GoalCheck") { tag = "GoalCheck" };
-		piece.SendMessage("OnTriggerEnter", goal.AddComponent<BoxCollider>());
-	}
-
-	static Challenge_PlayerManager Players { get { return SingletonCustom<Challenge_PlayerManager>.Instance; } }
-	static Challenge_StageManager Stages { get { return SingletonCustom<Challenge_StageManager>.Instance; } }
-
-	[Theory]
-	[InlineData(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE)]
-	[InlineData(Challenge_Data.ChallengeType.PARTY_MODE_COOP)]
-	public void CreateStageMakesThePartyStageAndPutsThePlayersOnItsAnchorsInTurnOrder(Challenge_Data.ChallengeType type)
-	{
-		// 3 人用: レベルの 2 つのアンカーに 3 つ目を足す
-		PartyMode_Stage prefab = Select(type);
-		Transform third = Child<Transform>(prefab, "playerAnchor2");
-		third.position = new Vector3(3, 0, 0);
-		prefab.playerAnchor = new[] { prefab.playerAnchor[0], prefab.playerAnchor[1], third.gameObject };
-		prefab.playerNum = 3;
-		prefab.isRandomPlayerAnchor = true;
-		Open();
+		Select(Challenge_Data.ChallengeType.PARTY_MODE_COOP);
+		Open(0);
 
 		PartyMode_Stage stage = Stages.GetPartyModeStage();
-		Assert.Equal(STAGE + "(Clone)", stage.name);
 		Assert.Same(Stages.transform, stage.transform.parent);
 		int[] order = Stages.GetPlayerTurnOrder();
-		Assert.Equal(new[] { 0, 1, 2 }, order.OrderBy(n => n));
-		Assert.Equal(3, Players.GetPlayerNum());
+		Assert.Equal(new[] { 0, 1 }, order.OrderBy(n => n));
 		for (int i = 0; i < order.Length; i++)
 		{
 			Challenge_Player player = Players.GetMyEraser(order[i]);
-			Assert.Equal(order[i], player.GetPlayerNo());
 			Assert.Equal(stage.playerAnchor[i].transform.position, player.transform.position);
-			// 最初の番の消しゴムだけが出て待つ
+			// 最初の番の消しゴムだけが出て待つ。マークはいる人だけ
 			Assert.Equal(i == 0, player.gameObject.activeSelf);
 		}
 		Assert.Equal(order[0], Players.GetTurnNo());
-		Assert.True(Players.IsPlayerStandby());
+		Assert.Equal(new[] { true, false, false, false }, Players.GetComponentsInChildren<tk2dSpriteController>(true).Where(m => m.name.StartsWith("PlayerMark")).Select(m => m.gameObject.activeSelf));
 		AssertNoException();
 	}
 
 	[Fact]
-	public void AFlickSendsThePieceAndPassesTheTurnToTheNextPlayer()
+	public void TheDistanceStageRanksTheNearestLandingFirstAndShowsTheRankingBoard()
 	{
-		PartyMode_Stage prefab = Select(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE);
-		prefab.isRandomOrder = true;
-		prefab.stockNum = 3;
-		Open();
+		Select(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE);
+		Open(0);	// 机の奥の端の中央に近い順
 
-		int[] order = Stages.GetPlayerTurnOrder();
-		Challenge_Player first = Players.GetMyEraser(order[0]);
-		Flick(150);
-		Assert.True(first.rigidbody.velocity.z > 0);
-		Engine.Run(180);
-
-		Assert.True(first.transform.position.z > 1f);
-		Assert.Equal(order[1], Players.GetTurnNo());
-		Assert.True(Players.GetMyEraser(order[1]).gameObject.activeSelf);
-		Assert.True(Players.IsPlayerStandby());
-		Assert.Equal(new[] { 1, 2 }, new[] { Players.GetStockNum(order[0]), Players.GetStockNum(order[1]) });
-		AssertNoException();
-	}
-
-	[Fact]
-	public void ABattleRankedByDistanceCheckPutsTheNearestPieceFirstAndShowsTheRanking()
-	{
-		Child<Stage_DistanceCheck>(Select(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE), "DistanceCheck").transform.position = new Vector3(0, 0, 10);
-		Open();
-
-		// 1 番手は軽く、2 番手は強く弾き、どちらも机の奥から落ちる
-		int firstNo = Players.GetTurnNo();
-		Flick(60);
-		Engine.Run(60);
-		FallOff(Players.GetMyEraser(firstNo));
-		Engine.Run(90);
-		int secondNo = Players.GetTurnNo();
-		Assert.NotEqual(firstNo, secondNo);
-		Flick(200);
-		Engine.Run(60);
-		FallOff(Players.GetMyEraser(secondNo));
-		Engine.Run(1);
-
+		// 1 番手は一番強く弾いて遠くまで飛び、2 番手は弱めに弾いて端から落ちる
+		int first = Players.GetTurnNo();
+		Flick(0, -200);
+		WaitNextTurn();
+		int second = Players.GetTurnNo();
+		Assert.NotEqual(first, second);
+		Flick(0, -120);
+		WaitNextTurn();
+		Assert.True(Players.GetMyEraser(first).IsDrop() && Players.GetMyEraser(second).IsDrop());
 		Assert.True(Stages.IsGameClear());
-		Assert.Equal(new[] { secondNo, firstNo }, Stages.GetPlayerRankData().Select(r => r.playerNo));
-		Assert.Equal(new[] { 0, 1 }, Stages.GetPlayerRankData().Select(r => r.rank));
+		Assert.Equal(new[] { second, first }, Stages.GetPlayerRankData().Select(r => r.playerNo));
 
 		Engine.Run(600);
-		Assert.Equal("rp_player_" + secondNo, Object.FindObjectOfType<PartyBattle_Result>().transform.Find("Result2/rp_player0").GetComponent<tk2dSpriteController>().TextureName);
-		Assert.True(Object.FindObjectOfType<Challenge_Result>().gameObject.activeSelf);
+		Assert.Equal("rp_player_" + second, Object.FindObjectOfType<PartyBattle_Result>().transform.Find("Result2/rp_player0").GetComponent<tk2dSpriteController>().TextureName);
 		PartyBattleRankData rankBoard = Object.FindObjectOfType<PartyBattleRankData>();
 		Assert.Equal(new[] { "1位", "2位" }, rankBoard.GetComponentsInChildren<TextMesh>().Select(t => t.text));
-		Assert.Equal("text_player_" + secondNo, rankBoard.transform.Find("Player0").GetComponent<tk2dSpriteController>().TextureName);
+		Assert.Equal("text_player_" + second, rankBoard.transform.Find("Player0").GetComponent<tk2dSpriteController>().TextureName);
+		Challenge_Result result = Object.FindObjectOfType<Challenge_Result>();
+		Assert.False(result.mNextButton.activeSelf);
+		Assert.False(result.mClearMark.gameObject.activeInHierarchy);
 		AssertNoException();
 	}
 
-	/// <summary>ステージの的 (鉛筆): clearNeedNum 本落とすとクリア</summary>
-	static void AddTarget(PartyMode_Stage prefab, Challenge_Data.ClearType clearType)
-	{
-		prefab.clearType = clearType;
-		prefab.clearNeedNum = 1;
-		Challenge_Object target = Child<Challenge_Object>(prefab, "Pencil");
-		target.tag = Challenge_Data.TAG_TARGET;
-		target.rigidbody.useGravity = false;
-		target.transform.position = new Vector3(0, 0, 3);
-		prefab.objList.Add(target);
-	}
-
 	[Fact]
-	public void InABattleTheFirstToDropTheTargetWinsAndTheOtherFillsTheLastRank()
+	public void TheBigDragonStageIsWonByTheDragonWhenItPushesTheOtherPieceOff()
 	{
-		AddTarget(Select(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE), Challenge_Data.ClearType.TARGET_DROP_PB);
-		Open();
+		Select(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE);
+		Open(1);	// 2 人目が巨大ドラゴン
 
-		int winner = Players.GetTurnNo();
-		Flick(150);
-		Engine.Run(30);
-		FallOff(Stages.GetPartyModeStage().objList[0]);
-		Engine.Run(60);
+		Assert.Equal(0, Players.GetTurnNo());
+		Flick(0, -60);	// 少し前へ
+		WaitNextTurn();
+		Assert.Equal((int)Challenge_Data.EraserType.BIG_DRAGON, Players.GetMyEraser(1).GetEraserNo());
+		// ドラゴンが左前の相手を左へ突き飛ばす
+		Flick(150, -101);
+		WaitNextTurn();
+		Assert.True(Players.GetMyEraser(0).IsDrop());
 		Assert.True(Stages.IsGameClear());
-		Assert.True(Players.GetMyEraser(winner).IsClear());
+		Assert.Equal(new[] { 1 }, Stages.GetWinPlayerNo());
 
 		Engine.Run(600);
-		Assert.Equal(new[] { winner, 1 - winner }, Stages.GetPlayerRankData().Select(r => r.playerNo));
-		Assert.Equal("text_player_" + winner, Object.FindObjectOfType<PartyBattleRankData>().transform.Find("Player0").GetComponent<tk2dSpriteController>().TextureName);
+		Assert.Equal("text_player_1", Object.FindObjectOfType<PartyBattleMultiWInPlayer>().transform.Find("playerNoBase").GetComponent<tk2dSpriteController>().TextureName);
 		AssertNoException();
 	}
 
 	[Fact]
-	public void ACoopStageWhoseStockRunsOutFailsAndIsNotSavedAsCleared()
+	public void ACoopClearIsSavedAndShownOnItsButtonAfterARestartAndAMissedAttemptFails()
 	{
-		AddTarget(Select(Challenge_Data.ChallengeType.PARTY_MODE_COOP), Challenge_Data.ClearType.TARGET_DROP);
-		Open();
-
-		Flick(60);
-		Engine.Run(180);
-		Flick(60);
-		Engine.Run(300);
-
-		Assert.True(Stages.IsGameFailed());
-		Assert.False(Stages.IsGameClear());
-		Challenge_Result result = Object.FindObjectOfType<Challenge_Result>();
-		Assert.True(result.mFailedAnchor.activeSelf);
-		Assert.False(result.mClearAnchor.activeSelf);
-		Assert.False(Challenge_Data.GetChallengeClearData(Challenge_Data.ChallengeType.PARTY_MODE_COOP, 0, 0));
-		AssertNoException();
-	}
-
-	[Fact]
-	public void ACoopClearIsSavedAndTheSelectPageShowsTheStageCleared()
-	{
-		AddTarget(Select(Challenge_Data.ChallengeType.PARTY_MODE_COOP), Challenge_Data.ClearType.TARGET_DROP);
-		Open();
-
-		// 弾いた消しゴムが鉛筆を机から落とす
-		Flick(150);
-		Engine.Run(30);
-		FallOff(Stages.GetPartyModeStage().objList[0]);
-		Engine.Run(300);
+		Select(Challenge_Data.ChallengeType.PARTY_MODE_COOP);
+		Open(0);
+		// 左の消しゴムで奥の鉛筆を机から押し出す
+		Flick(-100, -150);
+		WaitNextTurn();
 		Assert.True(Stages.IsGameClear());
-		Assert.True(Challenge_Data.GetChallengeClearData(Challenge_Data.ChallengeType.PARTY_MODE_COOP, 0, 0));
-
-		// 結果画面の「協力セレクト」でパーティ選択へ戻る
+		Engine.Run(300);
 		Challenge_Result result = Object.FindObjectOfType<Challenge_Result>();
-		Assert.Equal("協力" + Environment.NewLine + "セレクト", Get<TextMesh>(result, "mMenuButtonText").text);
-		result.ClickChallengeButton();
-		Engine.Run(120);
+		Assert.True(result.mClearMark.gameObject.activeInHierarchy);
+		Assert.True(result.mNextButton.activeSelf);
+
+		// 再起動しても選択画面のボタンにクリアの印
+		Engine.Reset();
+		PlayerPrefs.Reload();
+		Select(Challenge_Data.ChallengeType.PARTY_MODE_COOP);
 		PartyModeSelectButton[] buttons = Object.FindObjectsOfType<PartyModeSelectButton>().Where(b => b.transform.parent.gameObject.activeSelf).OrderBy(b => b.name).ToArray();
-		Assert.Equal(Challenge_Data.CHALLENGE_ONESET_NUM, buttons.Length);
 		Assert.True(buttons[0].transform.Find("clearMark").gameObject.activeSelf);
 		Assert.All(buttons.Skip(1), b => Assert.False(b.transform.Find("clearMark").gameObject.activeSelf));
+
+		// 二人とも横へ外すと、ストックが尽きて失敗
+		Open(0);
+		Flick(-100, 0);
+		WaitNextTurn();
+		Flick(-100, 0);
+		WaitNextTurn();
+		Engine.Run(300);
+		Assert.True(Stages.IsGameFailed());
+		result = Object.FindObjectOfType<Challenge_Result>();
+		Assert.True(result.mFailedAnchor.activeSelf);
+		Assert.False(result.mClearAnchor.activeSelf);
+		Assert.False(result.mNextButton.activeSelf);
+		AssertNoException();
+	}
+
+	[Fact]
+	public void TheBackKeyPausesAndResumesAndThePauseMenuRetriesSelectsAndGoesToTheTitle()
+	{
+		Select(Challenge_Data.ChallengeType.PARTY_MODE_COOP);
+		Open(0);
+		Key(KeyCode.Escape);
+		Challenge_Pause pause = Object.FindObjectOfType<Challenge_Pause>();
+		Assert.NotNull(pause);
+		Assert.True(StateBaseClass.CheckPauseFlg(StateBaseClass.PAUSE_LEVEL.GAME));
+		Key(KeyCode.Escape);
+		Assert.False(pause.gameObject.activeSelf);
+		Assert.False(StateBaseClass.CheckPauseFlg(StateBaseClass.PAUSE_LEVEL.GAME));
+
+		foreach (string button in new[] { "ClickRetryButton", "ClickSteseleButton", "ClickTitleButton" })
+		{
+			Key(KeyCode.Escape);
+			Engine.Run(60);
+			Object.FindObjectOfType<SceneManager>().GetComponentInChildren<FinishDialog>().ClickCancelButton();	// 戻るキーは終了ダイアログも開く
+			Object.FindObjectOfType<Challenge_Pause>().SendMessage(button);
+			Engine.Run(200);
+			SceneManager.SCENE_TYPE expected = button == "ClickRetryButton" ? SceneManager.SCENE_TYPE.CHALLENGE : button == "ClickSteseleButton" ? SceneManager.SCENE_TYPE.PARTY_MODE_SELECT : SceneManager.SCENE_TYPE.TITLE;
+			Assert.True(SingletonCustom<SceneManager>.Instance.CheckNowScene(expected));
+			if (button == "ClickRetryButton") Begin();
+			if (button == "ClickSteseleButton") Open(0);
+		}
 		AssertNoException();
 	}
 }
