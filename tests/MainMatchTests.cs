@@ -67,6 +67,7 @@ public class MainMatchTests : EngineTest
 		Assert.Equal("エリア 1", result.mMaxStageNum.text);
 		PlayerPrefs.Reload();
 		Assert.Equal(1, GameSaveData.LoadEndlessClearData());
+		result.ClickRankingButton();	// サインインしていないので接続を試みる
 		Assert.DoesNotContain("exception logged", mLog.ToString());
 	}
 }
