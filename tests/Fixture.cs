@@ -29,6 +29,22 @@ public abstract class EngineTest : IDisposable
 		Console.SetOut(sConsole);
 	}
 
+	/// <summary>指で from から to へ引いて離す (1 フレームずつ)</summary>
+	protected static void Drag(Vector2 from, Vector2 to)
+	{
+		Input.QueueTouch(TouchPhase.Began, from);
+		Engine.Step();
+		Input.QueueTouch(TouchPhase.Moved, to);
+		Engine.Step();
+		Input.QueueTouch(TouchPhase.Ended, to);
+		Engine.Step();
+	}
+
+	protected void AssertNoException()
+	{
+		Assert.DoesNotContain("exception logged", mLog.ToString());
+	}
+
 	/// <summary>start と同じ: Scene_Main のレベルを作ってフレームを回す</summary>
 	protected static void Boot(int frames)
 	{

@@ -15,12 +15,7 @@ public class MainMatchTests : EngineTest
 	// 画面の (320, 600) から (_x, _y) へ引いて離す: 引いた逆へ飛ぶ
 	static void Drag(float _x, float _y)
 	{
-		Input.QueueTouch(TouchPhase.Began, new Vector2(320f, 600f));
-		Engine.Step();
-		Input.QueueTouch(TouchPhase.Moved, new Vector2(_x, _y));
-		Engine.Step();
-		Input.QueueTouch(TouchPhase.Ended, new Vector2(_x, _y));
-		Engine.Step();
+		Drag(new Vector2(320f, 600f), new Vector2(_x, _y));
 	}
 
 	// 左手前の味方から奥の敵へ強く弾き、敵を机の奥から落としてステージを勝つ
@@ -47,7 +42,7 @@ public class MainMatchTests : EngineTest
 		Assert.Equal(40, GameSaveData.GetEraserPoint());
 		WaitTurn(manager, 0);
 		Assert.True(manager.GetEraser(1).mBossEffect.isPlaying);	// 5 ステージ目の敵
-		Assert.DoesNotContain("exception logged", mLog.ToString());
+		AssertNoException();
 	}
 
 	[Fact]
@@ -68,6 +63,6 @@ public class MainMatchTests : EngineTest
 		PlayerPrefs.Reload();
 		Assert.Equal(1, GameSaveData.LoadEndlessClearData());
 		result.ClickRankingButton();	// サインインしていないので接続を試みる
-		Assert.DoesNotContain("exception logged", mLog.ToString());
+		AssertNoException();
 	}
 }

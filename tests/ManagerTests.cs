@@ -27,12 +27,7 @@ public class ManagerTests : EngineTest
 	/// <summary>画面の (320, 600) から下へ _dy ピクセル引っ張って離す</summary>
 	internal static void Drag(float _dy)
 	{
-		Input.QueueTouch(TouchPhase.Began, new Vector2(320f, 600f));
-		Engine.Step();
-		Input.QueueTouch(TouchPhase.Moved, new Vector2(320f, 600f - _dy));
-		Engine.Step();
-		Input.QueueTouch(TouchPhase.Ended, new Vector2(320f, 600f - _dy));
-		Engine.Step();
+		Drag(new Vector2(320f, 600f), new Vector2(320f, 600f - _dy));
 	}
 
 	// _done になるまで (10 秒まで) フレームを回し、かかったフレーム数を返す

@@ -59,7 +59,7 @@ public class NetworkTests : EngineTest
 		GoEraserPlayerManager players = SingletonCustom<GoEraserPlayerManager>.Instance;
 		for (int n = 0; n < 40 && !players.GetGameEndFlg(); n++)
 		{
-			Flick(320, 368);
+			Drag(new Vector2(320, 568), new Vector2(320, 368));
 			Engine.Run(200);
 		}
 		Assert.True(players.IsGoal(0) && players.IsGoal(1));
@@ -76,17 +76,7 @@ public class NetworkTests : EngineTest
 		Transform row = Object.FindObjectOfType<GoEraserRanking>().GetComponentInChildren<InfiniteScroll>().transform.Find("0");
 		Assert.Equal(players.GetNowTime(), row.Find("mDate").GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Equal("1", row.Find("mRank").GetComponent<UnityEngine.UI.Text>().text);
-		Assert.DoesNotContain("exception logged", mLog.ToString());
-	}
-
-	// 画面の中央から (_x, _y) へ引いて離す: 引いた逆へ飛ぶ
-	static void Flick(float _x, float _y)
-	{
-		Input.QueueTouch(TouchPhase.Began, new Vector2(320, 568));
-		Engine.Run(2);
-		Input.QueueTouch(TouchPhase.Moved, new Vector2(_x, _y));
-		Engine.Run(2);
-		Input.QueueTouch(TouchPhase.Ended, new Vector2(_x, _y));
+		AssertNoException();
 	}
 
 	[Fact]
@@ -95,11 +85,11 @@ public class NetworkTests : EngineTest
 		BootNamed();
 		Object.FindObjectOfType<Scene_Title>().ClickGoEraserButton();
 		Engine.Run(600);
-		Flick(520, 568);	// 左へ
+		Drag(new Vector2(320, 568), new Vector2(520, 568));	// 左へ
 		Engine.Run(600);
 		Assert.True(SingletonCustom<GoEraserPlayerManager>.Instance.GetEraser(0).IsDrop());
 		Assert.EndsWith("コンティニューしますか？", SingletonCustom<Tk2dDialogManager>.Instance.mDialogText.text);
-		Assert.DoesNotContain("exception logged", mLog.ToString());
+		AssertNoException();
 	}
 
 	[Fact]
@@ -230,7 +220,7 @@ public class NetworkTests : EngineTest
 		Engine.Run(120);
 		Assert.True(SingletonCustom<SceneManager>.Instance.CheckNowScene(SceneManager.SCENE_TYPE.SCHOOL_SERIES));
 		Assert.False(AdManager.Instance.nativeResultAd.gameObject.activeSelf);
-		Assert.DoesNotContain("exception logged", mLog.ToString());
+		AssertNoException();
 	}
 
 	[Fact]

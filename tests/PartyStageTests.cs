@@ -40,12 +40,7 @@ public class PartyStageTests : EngineTest
 	/// <summary>画面の中央から (dx, dy) だけ引いて離す: 消しゴムは引いた逆へ飛ぶ (下へ引くと奥 +z)</summary>
 	static void Flick(float dx, float dy)
 	{
-		Input.QueueTouch(TouchPhase.Began, new Vector2(320, 568));
-		Engine.Run(2);
-		Input.QueueTouch(TouchPhase.Moved, new Vector2(320 + dx, 568 + dy));
-		Engine.Run(2);
-		Input.QueueTouch(TouchPhase.Ended, new Vector2(320 + dx, 568 + dy));
-		Engine.Run(1);
+		Drag(new Vector2(320, 568), new Vector2(320 + dx, 568 + dy));
 	}
 
 	// 次の番が待つか、ゲームが終わるまで回す
@@ -61,11 +56,6 @@ public class PartyStageTests : EngineTest
 		Engine.Step();
 		Input.QueueKey(key, false);
 		Engine.Step();
-	}
-
-	void AssertNoException()
-	{
-		Assert.DoesNotContain("exception logged", mLog.ToString());
 	}
 
 	[Fact]

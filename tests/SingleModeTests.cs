@@ -36,11 +36,6 @@ public class SingleModeTests : EngineTest
 		Engine.Run(600);
 	}
 
-	void AssertNoException()
-	{
-		Assert.DoesNotContain("exception logged", mLog.ToString());
-	}
-
 	[Fact]
 	public void TheArrowsTurnToTheSecondPageAndBackAndButton3StartsArea3()
 	{
