@@ -223,9 +223,8 @@ namespace UnityEngine
 		static void SendBoth(Collider to, string message, object arg)
 		{
 			Rigidbody body = to.attachedRigidbody;
-			GameObject first = to.gameObject;
-			if (first.activeInHierarchy) Engine.Send(first, message, arg);
-			if (body != null && body.gameObject != first && !body.mDestroyed && body.gameObject.activeInHierarchy) Engine.Send(body.gameObject, message, arg);
+			Engine.Send(to.gameObject, message, arg);
+			if (body != null && body.gameObject != to.gameObject) Engine.Send(body.gameObject, message, arg);
 		}
 		static void SendTrigger(Collider a, Collider b, string message)
 		{
