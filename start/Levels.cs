@@ -27,17 +27,14 @@ public static class Levels
 		return go;
 	}
 
-	static void Set(object target, string field, object value)
+	static FieldInfo Field(object target, string field)
 	{
 		System.Type type = target.GetType();
 		while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null) type = type.BaseType;	// 基底クラスの private も
-		type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+		return type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 	}
-
-	static T Get<T>(object target, string field)
-	{
-		return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-	}
+	static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
+	static T Get<T>(object target, string field) { return (T)Field(target, field).GetValue(target); }
 
 	// プレファブに空の子を count 個作る
 	static GameObject[] Children(Component prefab, string name, int count)
