@@ -273,9 +273,13 @@ public static class Levels
 		TurnCutInProduction cutIn = Resources.Load<TurnCutInProduction>("Production/TurnCutInProduction");
 		Transform cutInObj = cutIn.mTurnCutInObj.transform;
 		cutIn.mTurnCutInParts = new[] { Part<tk2dSpriteController>(cutInObj, "Back"), Part<tk2dSpriteController>(cutInObj, "Frame"), Part<tk2dSpriteController>(cutInObj, "PlayerNo"), Part<tk2dSpriteController>(cutInObj, "EraserIcon") };
-		// 机が消しゴムを支えて摩擦で止める: 摩擦の値はコードにないので、メインと同じ 1.5 (一番強く弾くと机の外まで 6.7 進む)
+		// 机が消しゴムを支えて摩擦で止める: 摩擦の値はコードにないので、メインと同じく滑りは 1.5 (一番強く弾くと机の外まで 6.7 進む)、回転は 3
 		foreach (int no in System.Enum.GetValues(typeof(Challenge_Data.EraserType)))
-			Hold(Resources.Load<Rigidbody>("Eraser/Eraser" + no), 1.5f);
+		{
+			Rigidbody eraser = Resources.Load<Rigidbody>("Eraser/Eraser" + no);
+			Hold(eraser, 1.5f);
+			eraser.angularDrag = 3f;
+		}
 
 		// ステージ一覧はパーティ選択とチャレンジの両方で使うので、タイトルの後に作る管理部品 (別のプレファブ) の中にある
 		SceneManager sceneManager = Resources.Load<SceneManager>("SceneManager");
@@ -300,6 +304,7 @@ public static class Levels
 				stage.playerAnchor[0].transform.localPosition = new Vector3(-1f, 0f, 0f);
 				stage.playerAnchor[1].transform.localPosition = new Vector3(1f, 0f, 0f);
 				GoalChecks(stage.transform, Vector3.zero, PARTY_DESK, true);
+				stage.stopTimeLimit = 4f;	// 止まったとみなすまでの秒 (コードにない): 一番強く弾いた消しゴムもこの摩擦で 3.1 秒で止まる
 				if (mode == "Battle") PartyBattleRule(stage, i);
 				else PartyCoopTarget(stage);
 			}
@@ -312,6 +317,7 @@ public static class Levels
 		ScrollManager scroll = select.GetComponentInChildren<ScrollManager>();
 		scroll.mScrollTypeHorizon = ScrollManager.SCROLL_TYPE.LEFT;	// ページは右に並び、左へ送ってアンカーに止まる
 		scroll.AUTO_SCROLL_FLG = true;
+		scroll.AUTO_SCROLL_SPEED = 6f;	// 速さはコードにない: 1 フレームに残りの約 1 割寄り、ページは約 1 秒で止まる (止まるまでボタンは効かない)
 		scroll.mEffectAreaSize = new Vector2(720f, 1280f);	// ドラッグはシングルのエリア選択と同じく画面全体
 		Get<GameObject>(select, "helpDialog").SetActive(false);	// 開いている間はスクロールしないので、閉じた状態から始める
 		NumberSpriteManager point = select.GetComponentInChildren<NumberSpriteManager>();
@@ -362,6 +368,7 @@ public static class Levels
 		ScrollManager scroll = select.mScrollManager;
 		scroll.mScrollTypeHorizon = ScrollManager.SCROLL_TYPE.LEFT;
 		scroll.AUTO_SCROLL_FLG = true;
+		scroll.AUTO_SCROLL_SPEED = 6f;	// パーティ選択と同じく約 1 秒で止まる
 		scroll.mAutoScrollAnchor = new[] { Vector3.zero, new Vector3(-720f, 0f, 0f) };
 		scroll.mEndAnchor.transform.localPosition = scroll.mAutoScrollAnchor[1];
 		scroll.mEffectAreaSize = new Vector2(720f, 1280f);
@@ -379,7 +386,7 @@ public static class Levels
 	}
 
 	/// <summary>対戦のステージの中身は机の上の二人でできるルール (ステージ毎の値はコードにない)。
-	/// 偶数番は Stage_DistanceCheck: 机の奥の端の中央に近い順 (一人一回。光線は何にも当たらないので、机から落ちた所で測る)。
+	/// 偶数番は Stage_DistanceCheck: 机の奥の端の中央に近い順 (一人一回)。
 	/// 奇数番は Stage_BattleRoyalFantasy: 2 人目が巨大ドラゴンで、どちらかが落ちるまで何度でも弾く</summary>
 	static void PartyBattleRule(PartyMode_Stage stage, int no)
 	{
@@ -439,6 +446,10 @@ public static class Levels
 		eraserManager.mStockEraserObj1 = Children(eraserManager, "mStockEraserObj1_", 5);
 		eraserManager.mStockEraserObj2 = Children(eraserManager, "mStockEraserObj2_", 5);
 		eraserManager.mStockEraserObj3 = Children(eraserManager, "mStockEraserObj3_", 5);
+		// ボスを倒した駒からストックへ飛ぶエフェクト (出番まで隠れる) とその行き先、4 人分
+		eraserManager.mStockMoveEffect = System.Array.ConvertAll(Children(eraserManager, "mStockMoveEffect", 4), go => go.AddComponent<ParticleSystem>());
+		foreach (ParticleSystem effect in eraserManager.mStockMoveEffect) effect.gameObject.SetActive(false);
+		eraserManager.mStockEffectMoveAnchor = Anchors(eraserManager, "mStockEffectMoveAnchor", 4);
 		MainScreenManager screen = main.mMainScreenObject.GetComponent<MainScreenManager>();
 		screen.mAreaNum.mFont = NumberFonts();
 		// 4 人分の、出番まで隠れたターンの印、吹き出し (絵と文字)、ストック切れと上限の印

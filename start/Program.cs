@@ -29,7 +29,11 @@ public static class Program
 		{
 			string[] w = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			if (w.Length < 2 || w[0].StartsWith("#")) continue;
-			if (w[1] == "type") w = line.Trim().Split((char[])null, 4, StringSplitOptions.RemoveEmptyEntries);	// TEXT は行の残り (空白も)
+			if (w[1] == "type")	// TEXT は OBJECTNAME と空白一つの後の、行の残りそのまま (空白も)
+			{
+				int text = line.IndexOf(w[2], line.IndexOf(w[1]) + w[1].Length) + w[2].Length + 1;
+				w = new[] { w[0], w[1], w[2], text < line.Length ? line.Substring(text) : "" };
+			}
 			int frame = int.Parse(w[0]);
 			if (!events.ContainsKey(frame)) events[frame] = new List<string[]>();
 			events[frame].Add(w);
@@ -68,7 +72,7 @@ public static class Program
 			case "type":
 				GameObject field = GameObject.Find(w[2]);
 				if (field == null || field.GetComponent<UnityEngine.UI.InputField>() == null) Debug.Log("[start] no input field named " + w[2]);
-				else foreach (char c in w.Length > 3 ? w[3] : "") field.GetComponent<UnityEngine.UI.InputField>().text += c;	// キーボード: 一文字ずつ後ろに足す
+				else foreach (char c in w[3]) field.GetComponent<UnityEngine.UI.InputField>().text += c;	// キーボード: 一文字ずつ後ろに足す
 				break;
 		}
 	}

@@ -42,6 +42,12 @@ public class MainMatchTests : EngineTest
 		Assert.Equal(40, GameSaveData.GetEraserPoint());
 		WaitTurn(manager, 0);
 		Assert.True(manager.GetEraser(1).mBossEffect.isPlaying);	// 5 ステージ目の敵
+		// ボスを倒すとエフェクトがストックへ飛び、6 ステージ目も弾いて勝てる
+		manager = WinStage(manager);
+		Assert.True(manager.mStockMoveEffect[0].gameObject.activeSelf);
+		manager = WinStage(manager);
+		Assert.False(Scene_Main.GetBossDeathFlg());	// 着いた
+		Assert.Equal(60, GameSaveData.GetEraserPoint());
 		AssertNoException();
 	}
 

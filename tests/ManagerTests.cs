@@ -1,6 +1,7 @@
 // Tests of the input, sound and screenshot managers (TouchManager, AudioManager, ScreenShotManager) and the
 // flick in Main that stands on them and the turns it passes, through the start's level.
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -123,6 +124,9 @@ public class ManagerTests : EngineTest
 		Engine.Run(3);
 		Assert.True(SingletonCustom<ScreenShotManager>.Instance.IsDialogFlg());
 		Assert.Single(Directory.GetFiles(mFolder, "ScreenShot_*.jpg"));
+		// 見せるのは保存した JPG を読んだ、画面の大きさの絵
+		Renderer picture = (Renderer)typeof(ScreenShotManager).GetField("mPicture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(SingletonCustom<ScreenShotManager>.Instance);
+		Assert.Equal(new[] { Screen.width, Screen.height }, new[] { picture.material.mainTexture.width, picture.material.mainTexture.height });
 	}
 
 	// 画像のダイアログの閉じるボタン (tk2d のタップ: ボタンの対象にメッセージ)

@@ -113,11 +113,13 @@ public class NetworkTests : EngineTest
 	public void ANewPlayerTypesANameThatLosesItsListedWordAndTheCourseOpens()
 	{
 		StringWriter output = new StringWriter();
-		Program.Run(620, new[] { "150 send Scene_Title(Clone) ClickGoEraserButton", "210 send HelpDialog ClickOkButton",
+		Program.Run(700, new[] { "150 send Scene_Title(Clone) ClickGoEraserButton", "210 send HelpDialog ClickOkButton",
 			"300 send rankingEntryManager ClickOkButton", "340 dump", "360 send mDialogWholeButton OnMouseUpAsButton",
-			"420 type mInputField けし馬鹿ごむ", "430 send rankingEntryManager ClickOkButton" }, output);
+			"380 type mInputField 　　", "390 send rankingEntryManager ClickOkButton", "430 dump", "450 send mDialogWholeButton OnMouseUpAsButton",
+			"500 type mInputField けし馬鹿ごむ", "510 send rankingEntryManager ClickOkButton" }, output);
 		Assert.Contains("mDialogCenterText [TextMesh \"文字を入力", output.ToString());	// 空の名前は断られる
-		Assert.Equal("けしごむ", GameSaveData.GetKeshigomukunUserName());
+		Assert.Contains("mDialogCenterText [TextMesh \"空白文字以外を", output.ToString());	// 全角の空白だけの名前も
+		Assert.Equal("　　けしごむ", GameSaveData.GetKeshigomukunUserName());
 		Assert.True(SingletonCustom<SceneManager>.Instance.CheckNowScene(SceneManager.SCENE_TYPE.GO_ERASER_MODE));
 	}
 

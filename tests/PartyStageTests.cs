@@ -70,14 +70,14 @@ public class PartyStageTests : EngineTest
 			Engine.Step();
 			for (int i = 1; i <= 3; i++) { Input.QueueTouch(TouchPhase.Moved, new Vector2(320 - sign * 150 + sign * 100 * i, 600 + 2 * i)); Engine.Step(); }
 			Input.QueueTouch(TouchPhase.Ended, new Vector2(320 + sign * 150, 606));
-			Engine.Run(480);
+			Engine.Run(90);
 			Assert.Equal(sign < 0 ? 1 : 0, scroll.GetNowAnchorNo());
 		}
 		select.ClickRightArrowButton();
-		Engine.Run(480);
+		Engine.Run(90);
 		Assert.Equal(1, scroll.GetNowAnchorNo());
 		select.ClickLeftArrowButton();
-		Engine.Run(480);
+		Engine.Run(90);	// 約 1 秒で止まり、ボタンが効く
 		Assert.Equal(0, scroll.GetNowAnchorNo());
 
 		GameObject.Find("Button3").SendMessage("ClickButton");
@@ -138,6 +138,33 @@ public class PartyStageTests : EngineTest
 		AssertNoException();
 	}
 
+	// 止まるか落ちるまで回し、最後に弾いた消しゴムが止まっている (机の上) ことを確かめる
+	static void WaitGameEnd(int _lastNo)
+	{
+		for (int i = 0; i < 600 && !Stages.IsGameEnd(); i++) Engine.Step();
+		Assert.True(Stages.IsGameEnd());
+		Assert.False(Players.GetMyEraser(_lastNo).IsDrop());
+		Assert.True(Players.GetMyEraser(_lastNo).rigidbody.velocity.magnitude <= 0.05f);
+	}
+
+	[Fact]
+	public void TheDistanceStageMeasuresPiecesLeftOnTheDeskByTheirCastsOnceTheyStop()
+	{
+		Select(Challenge_Data.ChallengeType.PARTY_MODE_BATTLE);
+		Open(0);
+		// 二人とも机の上に止まる: 強めに弾いた 1 番手の方が奥の端の中央に近い
+		int first = Players.GetTurnNo();
+		Flick(0, -82);
+		WaitNextTurn();
+		int second = Players.GetTurnNo();
+		Flick(0, -73);
+		WaitGameEnd(second);
+		Assert.False(Players.GetMyEraser(first).IsDrop());
+		Assert.Equal(new[] { first, second }, Stages.GetPlayerRankData().Select(r => r.playerNo));
+		Engine.Run(120);
+		AssertNoException();
+	}
+
 	[Fact]
 	public void TheBigDragonStageIsWonByTheDragonWhenItPushesTheOtherPieceOff()
 	{
@@ -149,8 +176,8 @@ public class PartyStageTests : EngineTest
 		WaitNextTurn();
 		Assert.Equal((int)Challenge_Data.EraserType.BIG_DRAGON, Players.GetMyEraser(1).GetEraserNo());
 		// ドラゴンが左前の相手を左へ突き飛ばす
-		Flick(150, -101);
-		WaitNextTurn();
+		Flick(150, -70);
+		WaitGameEnd(1);	// 相手が落ちても、ドラゴンが止まるまで決まらない
 		Assert.True(Players.GetMyEraser(0).IsDrop());
 		Assert.True(Stages.IsGameClear());
 		Assert.Equal(new[] { 1 }, Stages.GetWinPlayerNo());

@@ -1,6 +1,6 @@
 // Stand-in of the Unity engine: renderers, materials, textures, cameras, lights, particles, text, animation
-// and audio are data holders only (nothing is drawn or played). Texture2D keeps its pixels and writes PNG/JPG
-// through the StbImageWriteSharp package.
+// and audio are data holders only (nothing is drawn or played). Texture2D keeps its pixels and writes and reads
+// PNG/JPG through the StbImageWriteSharp and StbImageSharp packages.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -101,11 +101,19 @@ namespace UnityEngine
 		}
 		public byte[] EncodeToPNG() { return Encode(false); }
 		public byte[] EncodeToJPG() { return Encode(true); }
-		/// <summary>PNG の大きさを読む (画素は空のまま)</summary>
+		/// <summary>PNG と JPG を読む (大きさと画素。画像の行は上から、画素の行は下から)</summary>
 		public bool LoadImage(byte[] data)
 		{
-			if (data == null || data.Length < 24 || data[0] != 137 || data[1] != 80) return false;
-			Resize(data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19], data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23]);
+			StbImageSharp.ImageResult image;
+			try { image = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha); }
+			catch (Exception) { return false; }
+			Resize(image.Width, image.Height);
+			for (int y = 0; y < height; y++)
+				for (int x = 0; x < width; x++)
+				{
+					int i = ((height - 1 - y) * width + x) * 4;
+					mPixels[y * width + x] = new Color32(image.Data[i], image.Data[i + 1], image.Data[i + 2], image.Data[i + 3]);
+				}
 			return true;
 		}
 	}

@@ -1,6 +1,8 @@
 // Stand-in of the Unity engine's physics: Rigidbody moves by velocity and is damped by drag each fixed step,
 // gravity applies when used. Box and sphere colliders touch as world boxes (rotation ignored) and get the
-// trigger and collision messages; bodies that collide trade velocity along one axis. Raycasts hit nothing.
+// trigger and collision messages; bodies that collide trade velocity along one axis. Raycast and CapsuleCast
+// hit the same boxes but skip triggers, so the enemy AI's downward casts find nothing in the GoalCheck triggers
+// beyond the desks. CheckSphere finds nothing.
 using System;
 using System.Collections.Generic;
 
@@ -237,21 +239,69 @@ namespace UnityEngine
 			if (!b.mDestroyed) SendBoth(b, message, new Collision { collider = a, contacts = new[] { new ContactPoint { point = point, normal = -normal } } });
 		}
 
-		// 当たり判定は無い: 光線は何にも当たらない
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray) { return false; }
-		public static bool Raycast(Ray ray, float maxDistance) { return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hit) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { hit = new RaycastHit(); return false; }
-		public static bool CapsuleCast(Vector3 p1, Vector3 p2, float radius, Vector3 direction, out RaycastHit hit) { hit = new RaycastHit(); return false; }
-		public static bool CapsuleCast(Vector3 p1, Vector3 p2, float radius, Vector3 direction, out RaycastHit hit, float maxDistance) { hit = new RaycastHit(); return false; }
-		public static bool CapsuleCast(Vector3 p1, Vector3 p2, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { hit = new RaycastHit(); return false; }
+		// 光線と筒 (CapsuleCast) は接触と同じ箱に当たる: 一番近い、有効でトリガーでない、layerMask の層の物の箱。
+		// 始点を含む箱には当たらない。トリガーは飛ばす (机の外の GoalCheck の中では下向きの光線は何も見つけない)
+		public const int DefaultRaycastLayers = -5;
+		public static bool Raycast(Vector3 origin, Vector3 direction) { RaycastHit hit; return Raycast(origin, direction, out hit); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) { RaycastHit hit; return Raycast(origin, direction, out hit, maxDistance); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) { RaycastHit hit; return Raycast(origin, direction, out hit, maxDistance, layerMask); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, float.PositiveInfinity); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance) { return Raycast(origin, direction, out hit, maxDistance, DefaultRaycastLayers); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { return Cast(origin, direction, Vector3.zero, out hit, maxDistance, layerMask); }
+		public static bool Raycast(Ray ray) { return Raycast(ray.origin, ray.direction); }
+		public static bool Raycast(Ray ray, float maxDistance) { return Raycast(ray.origin, ray.direction, maxDistance); }
+		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray.origin, ray.direction, out hit); }
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray.origin, ray.direction, out hit, maxDistance); }
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask); }
+		public static bool CapsuleCast(Vector3 p1, Vector3 p2, float radius, Vector3 direction, out RaycastHit hit) { return CapsuleCast(p1, p2, radius, direction, out hit, float.PositiveInfinity); }
+		public static bool CapsuleCast(Vector3 p1, Vector3 p2, float radius, Vector3 direction, out RaycastHit hit, float maxDistance) { return CapsuleCast(p1, p2, radius, direction, out hit, maxDistance, DefaultRaycastLayers); }
+		// 筒は、各箱を筒の半分の長さと半径だけ大きくして、筒の中心から光線で調べる
+		public static bool CapsuleCast(Vector3 p1, Vector3 p2, float radius, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask)
+		{
+			Vector3 grow = (p2 - p1) * 0.5f;
+			grow = new Vector3(Mathf.Abs(grow.x) + radius, Mathf.Abs(grow.y) + radius, Mathf.Abs(grow.z) + radius);
+			return Cast((p1 + p2) * 0.5f, direction, grow, out hit, maxDistance, layerMask);
+		}
+
+		// origin から direction へ maxDistance までで、grow だけ大きくした箱に最初に入る所。当たった点は元の箱の上
+		static bool Cast(Vector3 origin, Vector3 direction, Vector3 grow, out RaycastHit hit, float maxDistance, int layerMask)
+		{
+			hit = new RaycastHit();
+			Vector3 dir = direction.normalized;
+			bool found = false;
+			if (dir == Vector3.zero) return false;
+			foreach (GameObject go in Engine.SceneObjects())
+			{
+				if (!go.activeInHierarchy || (layerMask & 1 << go.layer) == 0) continue;
+				foreach (Collider c in go.GetComponents<Collider>())
+				{
+					Vector3 center, half;
+					if (!c.enabled || c.isTrigger || !c.WorldBox(out center, out half)) continue;
+					// 軸ごとの板の間に入る距離の一番遠いものが箱に入る所、出る距離の一番近いものが出る所
+					float enter = float.NegativeInfinity, exit = maxDistance;
+					int axis = 0;
+					for (int k = 0; k < 3; k++)
+					{
+						float low = center[k] - half[k] - grow[k], high = center[k] + half[k] + grow[k];
+						if (dir[k] == 0f)
+						{
+							if (origin[k] < low || origin[k] > high) exit = -1f;
+							continue;
+						}
+						float a = (low - origin[k]) / dir[k], b = (high - origin[k]) / dir[k];
+						if (Mathf.Min(a, b) > enter) { enter = Mathf.Min(a, b); axis = k; }
+						exit = Mathf.Min(exit, Mathf.Max(a, b));
+					}
+					if (enter < 0f || enter > exit || found && enter >= hit.distance) continue;	// 始点が中、外れ、もっと近いのがある
+					Vector3 point = origin + dir * enter, normal = Vector3.zero;
+					for (int k = 0; k < 3; k++) point[k] = Mathf.Clamp(point[k], center[k] - half[k], center[k] + half[k]);
+					normal[axis] = -Mathf.Sign(dir[axis]);
+					hit = new RaycastHit { point = point, normal = normal, distance = enter, collider = c };
+					found = true;
+				}
+			}
+			return found;
+		}
 		public static bool CheckSphere(Vector3 position, float radius) { return false; }
 		public static bool CheckSphere(Vector3 position, float radius, int layerMask) { return false; }
 	}
