@@ -315,7 +315,7 @@ public class AdManager : MonoBehaviour
 
             //バナー広告の初期化を行う
             UnityBeadSDK beaddemo = new UnityBeadSDK();
-            beaddemo.initializeBead480AD("YOUR_BEAD_KEY");
+            beaddemo.initializeBead480AD(BEAD_ID);
 
             //UnityAds
             if (Advertisement.isSupported)
