@@ -6,7 +6,8 @@ public class CenterOfMass_Change : MonoBehaviour
 	
 	void Awake()
 	{
-		// Set in Awake so the mass centre is in place before the first physics step.
-		rigidbody.centerOfMass = transform.position - mCenterObj.position;
+		// Set in Awake so the mass centre is in place before the first physics step. centerOfMass
+		// follows the transform's position and rotation but not its scale.
+		rigidbody.centerOfMass = Quaternion.Inverse(transform.rotation) * (mCenterObj.position - transform.position);
 	}
 }
