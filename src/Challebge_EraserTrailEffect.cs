@@ -24,7 +24,7 @@ public class Challebge_EraserTrailEffect : MonoBehaviour
         this.gameObject.SetActive(EFFECT_ACTIVE);
 	}
 
-    private static bool EFFECT_ACTIVE;
+    private static bool EFFECT_ACTIVE = true;
 
     [SerializeField]
     private bool EFFECT_NON_ACTIVE;
