@@ -32,14 +32,14 @@ public class Challebge_RotationSushi : MonoBehaviour
         }
 
 
-        // Every tracked non-player object loses its parent rigidbody and becomes a child of the
-        // plate, so it rides along with the plate.
+        // After 0.5 s of contact, each tracked non-player object's parent loses its rigidbody and
+        // the object becomes a child of the plate, once, so it rides along with the plate.
         for (int i = 0; i < mObj.Count; i++)
         {
             mHitTime[i] += Time.deltaTime;
 
             // 止まったらを遅らせる
-            if(mHitTime[i] >= 0.5f)
+            if(mHitTime[i] >= 0.5f && mObj[i].transform.parent != this.transform)
             {
                 if(mObj[i].transform.parent.rigidbody)
                 {
@@ -48,13 +48,6 @@ public class Challebge_RotationSushi : MonoBehaviour
                 // 子オブジェクトにする
                 mObj[i].transform.parent = this.transform;
             }
-            
-            if (mObj[i].transform.parent.rigidbody)
-            {
-                Destroy(mObj[i].transform.parent.rigidbody);
-            }
-            // 子オブジェクトにする
-            mObj[i].transform.parent = this.transform;
 
 
 
