@@ -13,7 +13,7 @@ public class Challenge_Acceleration : MonoBehaviour
     void OnTriggerStay(Collider other)
     {
         // プレイヤーのボールなら
-        if (other.transform.parent.tag == Challenge_Data.TAG_PLAYER)
+        if (other.transform.parent != null && other.transform.parent.tag == Challenge_Data.TAG_PLAYER)
         {
 
             // スピード制限がかかっていて、速さが制限以下なら
