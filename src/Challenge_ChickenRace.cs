@@ -54,6 +54,7 @@ public class Challenge_ChickenRace : MonoBehaviour
 				CalcManager.mCalcVector3.z = transform.position.z;
 				// The capsule is two units wide and 0.5 in radius and sweeps backwards up to 10
 				// units; the layer mask keeps it from hitting the other car.
+				playerLength = float.MaxValue;
 				if(Physics.CapsuleCast(CalcManager.mCalcVector3 + Vector3.left,
 									   CalcManager.mCalcVector3 + Vector3.right,
 									   0.5f, Vector3.back, out carLengthCheck, 10.0f, playerLayerMask)) {
