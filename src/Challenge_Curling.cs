@@ -57,7 +57,7 @@ public class Challenge_Curling : MonoBehaviour {
 		for(int i = mInObj.Count-1; i >= 0; i--)
 		{
 			// 押し出されている場合はリストから除外
-			if(!CheckHitObj(other.transform.parent.gameObject))
+			if(mInObj[i] == other.transform.parent.gameObject)
 			{
 				mInObj.RemoveAt(i) ;
 				Debug.Log("mInObj " + i + " : " + other.transform.parent.gameObject.GetHashCode());
@@ -69,7 +69,7 @@ public class Challenge_Curling : MonoBehaviour {
 	{
 		for(int i = 0; i < mInObj.Count; i++)
 		{
-			if(Vector3.Distance(mInObj[i].rigidbody.velocity, Vector3.zero) <= STOP_SPEED)
+			if(Vector3.Distance(mInObj[i].rigidbody.velocity, Vector3.zero) > STOP_SPEED)
 				return false;
 		}
 		return true;
