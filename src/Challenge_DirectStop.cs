@@ -24,6 +24,10 @@ public class Challenge_DirectStop : MonoBehaviour
 		// While the player's finish flag is set, this object hides itself unless
 		// NOT_FINISH_INVISIBLE is on.
 		if(!NOT_FINISH_INVISIBLE) gameObject.SetActive(!SingletonCustom<Challenge_PlayerManager>.Instance.GetFinishFlg());
+	}
+	
+	void FixedUpdate () 
+	{
 		
 		// 接している場合は加算
 		if(mContactFlg)
@@ -34,7 +38,7 @@ public class Challenge_DirectStop : MonoBehaviour
 		{
 			mContactTime = 0.0f ;
 		}
-		// The contact flag is cleared every frame and set again by OnTriggerStay, so mContactTime
+		// The contact flag is cleared every physics step and set again by OnTriggerStay, so mContactTime
 		// keeps running only while contact is unbroken.
 		mContactFlg = false;
 	}
