@@ -326,7 +326,7 @@ public class Challenge_Enemy : StateBaseClass {
 		if( col.gameObject.tag == "GoalCheck" )
 		{
 			// 止まっていたらゴールイン判定にする必要あり
-			if( IsStopCheck() || IsStop() || IsStandby() )
+			if( ( IsStopCheck() || IsStop() || IsStandby() ) && !IsDrop() )
 			{
 				// エフェクト停止
 				mAfterEffect.Stop();
