@@ -7,10 +7,10 @@ public class Challenge_EraserRaceAnchor : MonoBehaviour {
 	private GameObject mStayObj;
 
 	/// <summary>
-	/// Cleared every frame and set again by OnTriggerStay, so the flag only reflects stays reported
-	/// since the last Update.
+	/// Cleared every physics step and set again by OnTriggerStay, so the flag only reflects stays reported
+	/// since the last FixedUpdate.
 	/// </summary>
-	void Update()
+	void FixedUpdate()
 	{
 		mStayFlg = false;
 		mStayObj = null;
