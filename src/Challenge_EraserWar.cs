@@ -16,7 +16,10 @@ public class Challenge_EraserWar : MonoBehaviour {
 		{
 			for( int i = 0 ; i < mEraser.Length ; ++i )
 			{
-				mEraser[i].STATE_STOP_CHECK();
+				if( !mEraser[i].IsDrop() )
+				{
+					mEraser[i].STATE_STOP_CHECK();
+				}
 			}
 		}
 	}
@@ -90,6 +93,10 @@ public class Challenge_EraserWar : MonoBehaviour {
 				mAtaackInterval[i,j] -= Time.deltaTime;
 				if( mAtaackInterval[i,j] <= 0)
 				{
+					if( mBattleEraserList[i].mEraser[mAtaackEraserNo[i]].IsDrop() )
+					{
+						mAtaackEraserNo[i] = j;
+					}
 					//--- シュート
 					// プレイヤーに向かってシュートする（座標設定）
 					CalcManager.mCalcFloat = mBattleEraserList[i].mEraser[mAtaackEraserNo[i]].GetShootPower() / 17;
