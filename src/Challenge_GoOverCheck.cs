@@ -202,6 +202,16 @@ public class Challenge_GoOverCheck : MonoBehaviour
 				}
 		}		
 
+		void OnTriggerExit(Collider other)
+		{
+				// The piece leaving the trigger cancels the hold timer.
+				if(other.transform.parent.tag == Challenge_Data.TAG_PLAYER)
+				{
+						mClearFlg = false;
+						mClearTime = 0.0f;
+				}
+		}
+
 		//衝突時に反応する関数
 		void OnCollisionEnter (Collision other) 
 		{
