@@ -514,7 +514,8 @@ public class Challenge_HitCheck : MonoBehaviour {
 				if(IS_PLAYER_CHECK) {
 
 					//接触したプレイヤーがクリアしていなかったら
-					if(!SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_obj).IsClear()) {
+					if(SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_obj).CheckObjParts(_obj)
+						&& !SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_obj).IsClear()) {
 
 						//ランク設定処理
 						SingletonCustom<Challenge_StageManager>.Instance.SetPlayerRank(hitCnt - 1,
@@ -540,7 +541,7 @@ public class Challenge_HitCheck : MonoBehaviour {
 			if(IS_CHANGE_DROP) {
 
 				//プレイヤーかどうか
-				if(IS_PLAYER_CHECK) {
+				if(IS_PLAYER_CHECK && SingletonCustom<Challenge_PlayerManager>.Instance.GetMyEraser(_obj).CheckObjParts(_obj)) {
 
 					Debug.Log("落下した : " + _obj.name);
 
