@@ -239,7 +239,8 @@ public class Challenge_LimitationArea : MonoBehaviour
 		//===================================================
 		// オブジェクト単品
 		//===================================================
-		if( other.transform.parent.tag == Challenge_Data.TAG_PLAYER )
+		if( other.transform.parent != null &&
+			other.transform.parent.tag == Challenge_Data.TAG_PLAYER )
 		{
 			// ONLY_OBJECT fails the stage when a player piece comes back in after an exit has been
 			// recorded while mInObject was set.
@@ -433,9 +434,10 @@ public class Challenge_LimitationArea : MonoBehaviour
 
 	void OnTriggerExit( Collider other )
 	{
-		// Reads the tag of the collider's parent, so a collider with no parent transform cannot be
-		// handled here.
-		if( other.transform.parent.tag == Challenge_Data.TAG_PLAYER &&
+		// Reads the tag of the collider's parent when it has one; a collider with no parent
+		// transform is handled by the check below.
+		if( other.transform.parent != null &&
+			other.transform.parent.tag == Challenge_Data.TAG_PLAYER &&
 			mInObject == other.transform.parent.gameObject )
 		{
 			mOnlyCheck = true;
