@@ -147,9 +147,12 @@ public class Challenge_ObjectMove : MonoBehaviour
 		if( other.transform.parent.tag == Challenge_Data.TAG_TARGET &&
 			CheckSameObj( other.transform.parent.gameObject ) == false )
 		{
-			// Every area, whether clear, miss or other, adds to main's shared list before the
-			// angle checks, so a piece at the wrong angle still counts toward PLURAL_NUIM.
-			main.inObject.Add( other.transform.parent.gameObject );
+			// Miss and other areas add to main's shared list here; a clear area adds the piece
+			// only after the angle checks pass, so a piece at the wrong angle does not count.
+			if( CLEAR_AREA == false )
+			{
+				main.inObject.Add( other.transform.parent.gameObject );
+			}
 
 			if( CLEAR_AREA == true )
 			{
@@ -227,6 +230,7 @@ public class Challenge_ObjectMove : MonoBehaviour
 				//===================================================
 				// 処理成功
 				//===================================================
+				main.inObject.Add( other.transform.parent.gameObject );
 				main.clearFlg = true;
 				// Also reset on main, but no code in this class reads it.
 				main.clearAddFlg = false;
