@@ -12,11 +12,19 @@ public class Challenge_PileEraser : MonoBehaviour
 	private bool 					mFailedFlg;
 
 	private bool					mFirstShotFlg = true;
+	private float					mCheckTime = -1f;
 
 
 	// Update is called once per frame
 	void Update () 
 	{
+		// The first stopped contact step of the game is never judged, so the initial placement
+		// does not count as a failure.
+		if( mCheclFlg )
+		{
+			mFirstShotFlg = false;
+		}
+
 		if( Challenge_PlayerManager.Instance.GetMyEraser( -1 ).IsStandby() )
 		{
 			// Re-arms the contact check at each new turn.
@@ -59,7 +67,7 @@ public class Challenge_PileEraser : MonoBehaviour
 	{
 		if( Challenge_PlayerManager.Instance.GetMyEraser( -1 ).IsStop() )
 		{
-			if( mCheclFlg == false )
+			if( mCheclFlg == false || mCheckTime == Time.fixedTime )
 			{
 				Debug.Log( "失敗チェック" );
 
@@ -76,13 +84,13 @@ public class Challenge_PileEraser : MonoBehaviour
 					Challenge_StageManager.Instance.SetGameClear(false);
 				}
 				#endregion
-
-				// The first stopped contact of the game is never judged, so the initial placement
-				// does not count as a failure.
-				mFirstShotFlg = false;
 			}
 
 			// Only the first stopped contact frame of each turn is judged.
+			if( mCheclFlg == false )
+			{
+				mCheckTime = Time.fixedTime;
+			}
 			mCheclFlg = true;
 		}
 	}

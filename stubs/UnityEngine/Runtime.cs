@@ -18,6 +18,7 @@ namespace UnityEngine
 		public static float unscaledTime { get; private set; }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float fixedDeltaTime { get { return FrameStep * timeScale; } set { } }
+		public static float fixedTime { get { return time; } }
 		public static int frameCount { get { return Engine.FrameCount; } }
 		internal static void Advance()
 		{
