@@ -796,7 +796,7 @@ public class Challenge_PlayerManager : SingletonCustom<Challenge_PlayerManager>
         {
             for (int i = 0; i < mEraser.Length; ++i)
             {
-                if (!mEraser[i].IsClear() && IsPlayerDrop(i, _decision))
+                if (!mEraser[i].IsClear() && !IsPlayerDrop(i, _decision))
                 {
                     return false;
                 }
