@@ -90,10 +90,10 @@ public class Challenge_SoccerBattle : MonoBehaviour {
            
             if(mDelayTime[i] > 0)//遅延秒数があるなら
             {
-                // The return leaves the whole loop, so while one enemy is still counting down, the
-                // enemies after it wait for that frame too.
+                // The continue skips only this enemy, so the enemies after it are still processed
+                // while this one is counting down.
                 mDelayTime[i] -= Time.deltaTime;
-                return;
+                continue;
             }
             if(mIsShot[i] == false)//弾いていないならば
             {
