@@ -217,8 +217,8 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager>
 				int anchorNo = Mathf.Min( i, mPartyModeStage.playerAnchor.Length - 1 );
 				
 				// Without random anchors, player i takes anchor i; if there are more anchors than
-				// players, i reaches playerNum and indexes past createPlayer.
-				if (createPlayer[i] == null) {
+				// players, the anchors from playerNum on spawn no eraser.
+				if (i < createPlayer.Length && createPlayer[i] == null) {
 					createPlayer [i] = (Instantiate (Resources.Load ("Eraser/Eraser" + GetPlayerUserNo( i )), mPartyModeStage.playerAnchor[anchorNo].transform.position, mPartyModeStage.playerAnchor[anchorNo].transform.rotation) as GameObject).GetComponent<Challenge_Player> ();
 
 					createPlayer[i].SetPlayerNo (i);
@@ -624,7 +624,7 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager>
 		switch (challengeType) {
 		case Challenge_Data.ChallengeType.SINGLE:
 			for( int i=0; i < mStage.GetObjectList().Length; ++i ) {
-				if( mStage.GetObjectList()[i] == _obj ) {
+				if( mStage.GetObjectList()[i].gameObject == _obj ) {
 					return mStage.GetObjectList()[i];
 				}
 			}
