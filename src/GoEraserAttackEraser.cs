@@ -144,7 +144,7 @@ public class GoEraserAttackEraser : MonoBehaviour
                         }
                         else
                         {
-                            attackTargetPos = mBattleEraserList[nowEraserNo].transform.position;
+                            attackTargetPos = SingletonCustom<GoEraserPlayerManager>.Instance.GetEraser(targetPlayerNo).transform.position;
                         }
                         isTargetSelected = true;
                     }
