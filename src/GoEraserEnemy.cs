@@ -47,6 +47,7 @@ public class GoEraserEnemy : StateBaseClass
         if (SingletonCustom<GoEraserPlayerManager>.Instance == null) { return; }
         mDefPos = transform.position;
         mDefRot = transform.rotation;
+        if (transform.parent != null) { saveParent = transform.parent.gameObject; }
         mDeathFlg = false;
         mChangeTurnFlg = false;
         // The effect is parented to the eraser to place it at the eraser's origin, then moved
