@@ -195,12 +195,12 @@ public class GoEraserStart : StateBaseClass
     {
         for (int i = 0; i < mStartText.Length; ++i)
         {
-            // With the defaults, alpha falls to 1 - 0.3 / 0.5 = 0.4 when the state ends at 0.3 s,
-            // and the loop below sets it to 0.
+            // Alpha falls linearly over DELETE_TIME, 0.5 s with the defaults, and the loop below
+            // then sets it to exactly 0.
             mStartText[i].ColorA = 1.0f - ( mStateTime / DELETE_TIME );
         }
 
-        if (FADE_TIME < mStateTime)
+        if (DELETE_TIME < mStateTime)
         {
             for (int i = 0; i < mStartText.Length; ++i)
             {
