@@ -445,15 +445,15 @@ public class MainEraserManager : SingletonCustom<MainEraserManager>
                 mStockMoveEffect[(int)mWinPlayer].Stop();
 
                 //駒があったとこの実駒をオン(エフェクトを出してる裏でやる)
-                if (mStockEraserNum[(int)mWinPlayer] >= 0)
+                if (mStockEraserNum[(int)mWinPlayer] > 0)
                 {
-                    // Shows the icon at index stock - 1, the newest reserve slot. With a stock of
-                    // 0 this index is -1.
+                    // Shows the icon at index stock - 1, the newest reserve slot. A stock of 0
+                    // has no reserve icon, so nothing is shown.
                     mStockEraser[(int)mWinPlayer, mStockEraserNum[(int)mWinPlayer] - 1].SetActive(true);
-                }
 
-                //駒が元ある場所にエフェクトだす
-                Instantiate(mStockEffect.gameObject, mStockEraser[(int)mWinPlayer, mStockEraserNum[(int)mWinPlayer] - 1].transform.position, mStockEffect.transform.rotation);
+                    //駒が元ある場所にエフェクトだす
+                    Instantiate(mStockEffect.gameObject, mStockEraser[(int)mWinPlayer, mStockEraserNum[(int)mWinPlayer] - 1].transform.position, mStockEffect.transform.rotation);
+                }
 
                 //ストック数が上限になったら警告
                 if (mStockEraserNum[(int)mWinPlayer] >= 4)
