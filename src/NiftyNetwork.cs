@@ -301,6 +301,9 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 	// リトライ
 	public void Retry()
 	{
+		AccessInit(callbackData);
+		AccessSuspend();
+		AccessEnqueue(NetworkKind);
 		AccessStart();
 	}
 	/// <summary>
@@ -595,9 +598,8 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 				if (returnData.serverData.version > NETWORK_VERSION)
 				{
 					returnData.serverData.status = SERVER_STATUS.OLD; //強制で変更
-					// The queue is cleared before AccessEnd. For SERVER_INFO the dequeue then
-					// finds nothing, and the caller is called back straight away instead of
-					// continuing.
+					// The queue is cleared before AccessEnd. For SERVER_INFO the queue is kept,
+					// so the dequeue drops only GET_TIME and the real request continues.
 					AccessSuspend();
 					AccessEnd(RESULT.OLD_VERSION);
 					return;
@@ -606,7 +608,6 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 				//タイトル横に【お知らせ】表示
 				if (returnData.serverData.status == SERVER_STATUS.INFO)
 				{
-					AccessSuspend();
 					AccessEnd(RESULT.SERVER_INFO);
 					return;
 				}

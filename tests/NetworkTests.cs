@@ -45,6 +45,17 @@ public class NetworkTests : EngineTest
 	}
 
 	[Fact]
+	public void WithANoticeOnTheServerTheGoEraserButtonStillFetchesTheCourse()
+	{
+		File.WriteAllText("NCMBDataStore.json", "{\"ServerData\": [{\"android_version\": 2, \"android_status\": 1, \"android_message\": \"お知らせ\", \"challengeLength\": 5}]}");
+		BootNamed();
+		Object.FindObjectOfType<Scene_Title>().ClickGoEraserButton();
+		Engine.Run(120);
+		Assert.True(SingletonCustom<SceneManager>.Instance.CheckNowScene(SceneManager.SCENE_TYPE.GO_ERASER_MODE));
+		Assert.Equal(5, GameSaveData.GetGoEraserStageData().Length);
+	}
+
+	[Fact]
 	public void TheDaysCourseIsFlickedToTheGoalAndTheResultSendsTheTimeThatTheRankingLists()
 	{
 		BootNamed();
