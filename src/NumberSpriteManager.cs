@@ -247,8 +247,8 @@ public class NumberSpriteManager : MonoBehaviour
 						else
 						{
 							// The first inactive slot marks the end of the row; the midpoint is
-							// taken with that slot rather than the last active one.
-							return mSprite[0].transform.position - ((mSprite[0].transform.position - mSprite[i].transform.position) / 2f);
+							// taken with the last active slot before it.
+							return mSprite[0].transform.position - ((mSprite[0].transform.position - mSprite[i - 1].transform.position) / 2f);
 						}
 					}
 
