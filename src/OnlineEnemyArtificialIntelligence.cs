@@ -1200,7 +1200,7 @@ public class OnlineEnemyArtificialIntelligence : MonoBehaviour
 			
 			// The side flag is flipped after every pass so a retry sweeps in the opposite
 			// rotation.
-			if (mEnemyPositionType == ENEMY_POSITION_TYPE.LEFT)
+			if (CheckEnemyPosition (mEnemyPositionType, ENEMY_POSITION_TYPE.LEFT))
 			{
 				mEnemyPositionType &= ~ENEMY_POSITION_TYPE.LEFT;
 				mEnemyPositionType |= ENEMY_POSITION_TYPE.RIGHT;
@@ -2765,7 +2765,7 @@ public class OnlineEnemyArtificialIntelligence : MonoBehaviour
 		if (CapsuleCastTravelingDirectionObject (_enemy, _target, Vector3.Normalize (_target.transform.position - _enemy.transform.position), mAiCheckHit) 
 			&& mAiCheckHit.transform.name.IndexOf ("Eraser") < 0)
 		{
-			_enemy.gameObject.layer = mBackUpLayerEnemy;
+			_enemy.gameObject.SetActive (true);
 			return true;
 		}
 		_enemy.gameObject.SetActive (true);
@@ -2785,7 +2785,7 @@ public class OnlineEnemyArtificialIntelligence : MonoBehaviour
 		if (CapsuleCastTravelingDirectionObject (_enemy.transform.position, _targetPos, Vector3.Normalize (_targetPos - _enemy.position), mAiCheckHit) 
 		    && mAiCheckHit.transform.name.IndexOf ("Eraser") < 0)
 		{
-			_enemy.gameObject.layer = mBackUpLayerEnemy;
+			_enemy.gameObject.SetActive (true);
 			return true;
 		}
 		_enemy.gameObject.SetActive (true);
