@@ -3,9 +3,8 @@ using UnityEngine;
 public class ParticleAutoDestroy : MonoBehaviour {
     private void Update()
     {
-        // Destroys the object the first frame it has no live particles, which includes a frame
-        // before any particle has spawned.
-        if (particleSystem.particleCount == 0)
+        // Destroys the object once the system has stopped emitting and has no live particles.
+        if (!particleSystem.IsAlive())
             GameObject.Destroy(gameObject);
     }
 }

@@ -226,6 +226,7 @@ namespace UnityEngine
 		bool mPlaying, mPaused;
 		public bool isPlaying { get { return mPlaying && !mPaused; } }
 		public int particleCount { get { return 0; } }
+		public bool IsAlive() { return mPlaying || particleCount > 0; }
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { mPlaying = true; mPaused = false; if (withChildren) foreach (ParticleSystem p in Children()) p.Play(false); }
 		public void Stop() { Stop(true); }
