@@ -201,7 +201,7 @@ public class PauseMenuManager : StateBaseClass {
 
         // Retry from a versus match forces versus settings for the reloaded main scene and saves
         // them before it loads.
-        PlayerPrefs.SetInt("ENDLESS_STAGE_FLG", 1);
+        PlayerPrefs.SetInt("ENDLESS_STAGE_FLG", 0);
         PlayerPrefs.SetInt("SINGLE_MODE_FLG", 0);
         PlayerPrefs.Save();
 
