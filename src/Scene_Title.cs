@@ -793,6 +793,7 @@ public class Scene_Title : StateBaseClass
         Scene_Main.SetEndlessStartFlg(false);
         PlayerPrefs.SetInt("ENDLESS_STAGE_FLG", 1);
         PlayerPrefs.SetInt("SINGLE_MODE_FLG", 1);
+        GameSaveData.SetRound1Mode(false);
         PlayerPrefs.Save();
 
         SingletonCustom<AudioManager>.Instance.SePlay(AudioManager.SE_INDEX.BUTTON_OK02);
