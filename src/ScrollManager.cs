@@ -278,12 +278,11 @@ public class ScrollManager : StateBaseClass
 
 				// Knob offset from its rest end divided by the bar length gives progress 0..1,
 				// scaled into the scroll span along start→end. Axes with zero bar size keep their
-				// current value. The result is an offset from the parent origin, not from
-				// mStartPos.
+				// current value. The result is an offset from mStartPos.
 				mScrollObj.transform.SetLocalPosition(
-					(scrollBarSize.x != 0.0f) ? (scrollBarKnobDefPos.x - scrollBarKnob.position.x) / scrollBarSize.x * Mathf.Sign(mStartPos.x - mEndPos.x) * maxScrollLength.x : mScrollObj.transform.localPosition.x,
-					(scrollBarSize.y != 0.0f) ? (scrollBarKnobDefPos.y - scrollBarKnob.position.y) / scrollBarSize.y * Mathf.Sign(mStartPos.y - mEndPos.y) * maxScrollLength.y : mScrollObj.transform.localPosition.y,
-					(scrollBarSize.z != 0.0f) ? (scrollBarKnobDefPos.z - scrollBarKnob.position.z) / scrollBarSize.z * Mathf.Sign(mStartPos.z - mEndPos.z) * maxScrollLength.z : mScrollObj.transform.localPosition.z
+					(scrollBarSize.x != 0.0f) ? mStartPos.x + (scrollBarKnobDefPos.x - scrollBarKnob.position.x) / scrollBarSize.x * Mathf.Sign(mStartPos.x - mEndPos.x) * maxScrollLength.x : mScrollObj.transform.localPosition.x,
+					(scrollBarSize.y != 0.0f) ? mStartPos.y + (scrollBarKnobDefPos.y - scrollBarKnob.position.y) / scrollBarSize.y * Mathf.Sign(mStartPos.y - mEndPos.y) * maxScrollLength.y : mScrollObj.transform.localPosition.y,
+					(scrollBarSize.z != 0.0f) ? mStartPos.z + (scrollBarKnobDefPos.z - scrollBarKnob.position.z) / scrollBarSize.z * Mathf.Sign(mStartPos.z - mEndPos.z) * maxScrollLength.z : mScrollObj.transform.localPosition.z
 					);
 			}
 
