@@ -96,7 +96,10 @@ public class Stage_CrisisBattleRoyal : MonoBehaviour {
 						break;
 				}
 
-				// If no FloorAnchor is left, the list is empty and this index is out of range.
+				// If no FloorAnchor is left, the list is empty and nothing more can collapse.
+				if(this.collapseFloorList.Count == 0){
+					break;
+				}
 				floorTemp = this.collapseFloorList[Random.Range(0, this.collapseFloorList.Count)];
 
 				floorTemp.transform.Translate(0.0f, -0.1f, 0.0f);
