@@ -87,6 +87,9 @@ public class Stage_DistanceCheck : MonoBehaviour {
                         targetDir, out checkData, checkDistance * 1.5f)) {
                         playerData.Add(new PlayerData(i, CalcManager.Length(transform.position, checkData.point), checkData.point));
                     }
+                    else {
+                        playerData.Add(new PlayerData(i, checkDistance, CalcManager.mCalcVector3));
+                    }
 
                     //調整計測
                     if ( Physics.Raycast(transform.position, targetDir, out checkData, checkDistance * 1.5f) &&
