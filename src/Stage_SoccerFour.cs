@@ -61,6 +61,15 @@ public class Stage_SoccerFour : MonoBehaviour {
 			return;
 		}
 
+		//蓋を動かすゴールは蓋移動アンカーの位置に置く
+		for(int i = 0; i < isMoveGoalLid.Length; i++) {
+
+			if(isMoveGoalLid[i]) {
+
+				goalLid[i].transform.position = goalLidMoveAnchor[i].transform.position;
+			}
+		}
+
 		//ボールが落下していたら
 		if(soccerBall.IsDrop()) {
 
