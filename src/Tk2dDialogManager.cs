@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Three parallel queues hold one entry per pending multi-button dialog; index 0 is the one on
+/// Five parallel queues hold one entry per pending multi-button dialog; index 0 is the one on
 /// screen.
 /// </summary>
 public class Tk2dDialogManager : SingletonCustom<Tk2dDialogManager> 
@@ -36,6 +36,8 @@ public class Tk2dDialogManager : SingletonCustom<Tk2dDialogManager>
 	private List<GameObject[]> mTargetObj = new List<GameObject[]>();
 	private List<string[]> mSendMessage = new List<string[]>();
 	private List<string[]> mButtonText = new List<string[]>();
+	private List<string> mDialogTexts = new List<string>();
+	private List<float> mFontSizes = new List<float>();
 	private List<Tk2dDialogButton> mDialogButton = new List<Tk2dDialogButton>();
 	public static readonly string BUTTON_BASE_NAME = "DialogButton"; 
 
@@ -81,6 +83,8 @@ public class Tk2dDialogManager : SingletonCustom<Tk2dDialogManager>
 		mTargetObj.RemoveAt(0);
 		mSendMessage.RemoveAt(0);
 		mButtonText.RemoveAt(0);
+		mDialogTexts.RemoveAt(0);
+		mFontSizes.RemoveAt(0);
 		DialogContract();	
 		StartCoroutine(DialogClose());
 	}
@@ -143,9 +147,9 @@ public class Tk2dDialogManager : SingletonCustom<Tk2dDialogManager>
 		{
 			_fontSize = mDialogCenterTextSize;
 		}
-		// The text is set at once even when the request is queued behind an open dialog.
-		mDialogText.characterSize = _fontSize;
-		mDialogText.text = _dialogText;
+		// The text is queued with the buttons and applied when the dialog is built.
+		mDialogTexts.Add(_dialogText);
+		mFontSizes.Add(_fontSize);
 
 		mTargetObj.Add(_target);
 		mSendMessage.Add(_message);
@@ -168,6 +172,8 @@ public class Tk2dDialogManager : SingletonCustom<Tk2dDialogManager>
 	private void CreateButton(float _space = 0.3f)
 	{	
 		DirectDialogClose();
+		mDialogText.characterSize = mFontSizes[0];
+		mDialogText.text = mDialogTexts[0];
 		// The dialog width plus the spacing is split into (n+1) equal gaps, and the buttons are
 		// centred on the anchor. Example: width 4, button width 1, space 0.3, n 2 gives x =
 		// (4+0.6)/3 ≈ 1.53, so the buttons sit at ±0.77.
@@ -226,17 +232,17 @@ public class Tk2dDialogManager : SingletonCustom<Tk2dDialogManager>
 		mDialog.gameObject.SetActive(false);
 		mDialogText.text = string.Empty;
 		mDialogCenterText.text = string.Empty;
-		if (mTargetObj.Count > 0)
-		{
-			// The next queued dialog's buttons are built before the loop below destroys every
-			// entry of mDialogButton.
-			CreateButton();	
-		}
 		for (int i = mDialogButton.Count - 1; i >= 0; i--)
 		{
 			Destroy(mDialogButton[i].gameObject);
 		}
 		mDialogButton.Clear();
+		if (mTargetObj.Count > 0)
+		{
+			// The next queued dialog's buttons are built after the loop above destroys every
+			// old entry of mDialogButton.
+			CreateButton();	
+		}
 		mTouchBlock.SetActive(false);
 		mBackObject.SetActive(false);
 	}
@@ -262,6 +268,11 @@ public class Tk2dDialogManager : SingletonCustom<Tk2dDialogManager>
 		if (mButtonText.Count > 0)
 		{
 			mButtonText.RemoveAt(0);
+		}
+		if (mDialogTexts.Count > 0)
+		{
+			mDialogTexts.RemoveAt(0);
+			mFontSizes.RemoveAt(0);
 		}
 
 		mCalcVector3 = mDialog.transform.localScale;

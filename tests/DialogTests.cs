@@ -147,4 +147,21 @@ public class DialogTests : EngineTest
 		number.SetNumber("42", 1f);
 		Assert.Equal(new[] { 4, 2, 0 }, new[] { number.GetNumber(0), number.GetNumber(1), number.GetNumber(2) });
 	}
+
+	[Fact]
+	public void ASecondChoiceDialogWaitsAndThenShowsItsOwnTextAndButtons()
+	{
+		Boot(200);
+		Tk2dDialogManager dialogs = SingletonCustom<Tk2dDialogManager>.Instance;
+		dialogs.OpenDialog("一つ目", new GameObject[2], new[] { "", "" }, new[] { "はい", "いいえ" });
+		dialogs.OpenDialog("二つ目", new GameObject[1], new[] { "" }, new[] { "OK" });
+		Engine.Run(60);
+		Assert.Equal("一つ目", dialogs.mDialogText.text);
+		GameObject.Find("DialogButton1").SendMessage("ClickButton");
+		Engine.Run(60);
+		Assert.True(dialogs.IsOpenDialog());
+		Assert.Equal("二つ目", dialogs.mDialogText.text);
+		Assert.Equal("OK", GameObject.Find("DialogButton0").GetComponent<Tk2dDialogButton>().mText.text);
+		Assert.Null(GameObject.Find("DialogButton1"));
+	}
 }
