@@ -103,9 +103,8 @@ public class Challenge_Start : StateBaseClass
 			mStartText[ i ].ColorA = 1.0f - mStateTime / DELETE_TIME;
 		}
 
-		// Ends after FADE_TIME rather than DELETE_TIME; if FADE_TIME is shorter the text jumps to
-		// clear part way through the fade.
-		if (mStateTime >= FADE_TIME) {
+		// Ends when the fade over DELETE_TIME is done.
+		if (mStateTime >= DELETE_TIME) {
 
 			for( int i=0; i < mStartText.Length; ++i )
 			{

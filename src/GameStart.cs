@@ -197,13 +197,12 @@ public class GameStart : StateBaseClass
     {
         for (int i = 0; i < mStartText.Length; ++i)
         {
-            // Letters fade over DELETE_TIME, but the state ends on FADE_TIME; with 0.5 and 0.3
-            // they are hidden at about 40% alpha.
+            // Letters fade out over DELETE_TIME, and the state ends when the fade is done.
             mStartText[i].ColorA = 1.0f - mStateTime / DELETE_TIME;
         }
 
         //処理終了
-        if (mStateTime >= FADE_TIME)
+        if (mStateTime >= DELETE_TIME)
         {
             for (int i = 0; i < mStartText.Length; ++i)
             {
