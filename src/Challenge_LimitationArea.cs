@@ -108,10 +108,6 @@ public class Challenge_LimitationArea : MonoBehaviour
 		return mPlayer;
 	}
 
-	/// <summary>
-	/// Child areas run the else branch every frame and clear their flag on mMain, and the trigger
-	/// callbacks set it again while the piece stays inside.
-	/// </summary>
 	public void Update()
 	{
 		if( MAIN_PROCESSING == true )
@@ -191,7 +187,15 @@ public class Challenge_LimitationArea : MonoBehaviour
 			}
 			#endregion
 		}
-		else
+	}
+
+	/// <summary>
+	/// Child areas clear their flag on mMain every physics step, and the trigger callbacks set it
+	/// again while the piece stays inside.
+	/// </summary>
+	void FixedUpdate()
+	{
+		if( MAIN_PROCESSING == false )
 		{
 
 			#region クリアフラグの初期化
