@@ -18,14 +18,14 @@ public class Challenge_DeleteObj : MonoBehaviour
 	void Start () 
 	{
 		// TextMeshプロパティを取得
-		mTextMesh = transform.GetComponent<TextMesh>() as TextMesh;
+		mTextMesh = transform.GetComponent<TextMesh>();
 		if(mTextMesh != null)
 		{
 			// Gives the text an early render queue so it draws before other geometry.
 			mTextMesh.renderer.material.renderQueue = 1000;
 			mColor = mTextMesh.color ;
 		}
-		mSprite = transform.GetComponent<tk2dSprite>() as tk2dSprite;
+		mSprite = transform.GetComponent<tk2dSprite>();
 		if ( mSprite != null )
 		{
 			mAnimationColor = mSprite.color;

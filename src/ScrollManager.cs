@@ -189,7 +189,7 @@ public class ScrollManager : StateBaseClass
 		base.Update();
 
 		//アンカーナンバーの更新
-		mNowAnchorNo = (int)CheckNowScrollAnchorNo();
+		mNowAnchorNo = CheckNowScrollAnchorNo();
 
 		//スクロールのためのつまみ移動
 		if( IS_SCROLL_BAR && !isTouchScrollBarKnob )

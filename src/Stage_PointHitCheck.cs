@@ -170,6 +170,6 @@ public class Stage_PointHitCheck : MonoBehaviour {
 	private static int CompareByID(PointData a, PointData b)
 	{
 		//pointをキーにして降順（大きい順）に並べ替え
-		return ((PointData)b).point - ((PointData)a).point;
+		return b.point - a.point;
 	}
 }
