@@ -1192,8 +1192,7 @@ public class NiftyNetwork : SingletonCustom<NiftyNetwork>
 
 	public string GetBestScore()
 	{
-		string score = PlayerPrefs.GetString(DEFINE_BEST_SCORE + "_" + playStageDate, DEFAULT_RECORD);
-		return score;
+		return PlayerPrefs.GetString(DEFINE_BEST_SCORE + "_" + playStageDate, DEFAULT_RECORD);
 	}
 	#endregion
 
