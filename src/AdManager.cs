@@ -363,7 +363,7 @@ public class AdManager : MonoBehaviour
                 }
                 mCurrentNativeAdDataForGameObject = value;
                 //クリック時の反応
-                for (var i = 0; i < miMobileNativeData.mTouchArea.Length; i++)
+                for (var i = 0; miMobileNativeData.mTouchArea != null && i < miMobileNativeData.mTouchArea.Length; i++)
                 {
                     mCurrentNativeAdDataForGameObject.setClickListener(miMobileNativeData.mTouchArea[i]);
                 }
@@ -397,7 +397,7 @@ public class AdManager : MonoBehaviour
                 }
                 mCurrentResultNativeAdDataForGameObject = value;
                 //クリック時の反応
-                for (var i = 0; i < miMobileResultNativeData.mTouchArea.Length; i++)
+                for (var i = 0; miMobileResultNativeData.mTouchArea != null && i < miMobileResultNativeData.mTouchArea.Length; i++)
                 {
                     mCurrentResultNativeAdDataForGameObject.setClickListener(miMobileResultNativeData.mTouchArea[i]);
                 }

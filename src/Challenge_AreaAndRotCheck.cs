@@ -35,9 +35,7 @@ public class Challenge_AreaAndRotCheck : MonoBehaviour
             {
                 // もし指定範囲内ではないなら
                 Vector3 _rot = other.transform.parent.GetNegativeNumberRotation();
-                // The X check passes CHECK_ROT_RANGE.x as both bounds. Y and Z use .x as one bound
-                // and their own component as the other.
-                if(CalcManager.ChackRange(_rot.x, CHECK_ROT_RANGE.x, CHECK_ROT_RANGE.x) == false)
+                if(CalcManager.ChackRange(_rot.x, CHECK_ROT.x, CHECK_ROT_RANGE.x) == false)
                 {
                     return;
                 }
@@ -48,7 +46,7 @@ public class Challenge_AreaAndRotCheck : MonoBehaviour
 
                 // もし指定範囲内ではないなら
                 Vector3 _rot = other.transform.parent.GetNegativeNumberRotation();
-                if (CalcManager.ChackRange(_rot.y, CHECK_ROT_RANGE.x, CHECK_ROT_RANGE.y) == false)
+                if (CalcManager.ChackRange(_rot.y, CHECK_ROT.y, CHECK_ROT_RANGE.y) == false)
                 {
                     return;
                 }
@@ -58,7 +56,7 @@ public class Challenge_AreaAndRotCheck : MonoBehaviour
             {
                 // もし指定範囲内ではないなら
 
-                if (CalcManager.ChackRange(other.transform.parent.GetNegativeNumberRotation().z, CHECK_ROT_RANGE.x, CHECK_ROT_RANGE.z) == false)
+                if (CalcManager.ChackRange(other.transform.parent.GetNegativeNumberRotation().z, CHECK_ROT.z, CHECK_ROT_RANGE.z) == false)
                 {
                     return;
                 }
@@ -78,7 +76,7 @@ public class Challenge_AreaAndRotCheck : MonoBehaviour
 
 
     /// <summary>
-    /// CHECK_ROT is not read by this class; only CHECK_ROT_RANGE and the axis flags are used.
+    /// Each checked axis must lie within CHECK_ROT_RANGE of CHECK_ROT (read as 0..360).
     /// </summary>
     public Vector3 CHECK_ROT;
     public Vector3 CHECK_ROT_RANGE;

@@ -797,10 +797,10 @@ public class Challenge_StageManager : SingletonCustom<Challenge_StageManager>
 			return true;
 		case Challenge_Data.ChallengeType.PARTY:
 			
-			// Returns true when anchors may be shared or the slot holds a player; a free slot (-1)
-			// returns false.
+			// Returns true when anchors may be shared or the slot is free (-1); a slot that holds a
+			// player returns false.
 			if( mPartyModeStage.isNoUseSamePlayerAnchor == false
-			   || usePlayerAnchorData[_playerAnchor] != -1 )
+			   || usePlayerAnchorData[_playerAnchor] == -1 )
 			{
 				return true;
 			}

@@ -58,6 +58,8 @@ public class GoEraserEnemy : StateBaseClass
         mDeathEffect.transform.localPosition = Vector3.zero;
         mDeathEffect.transform.parent = SingletonCustom<GoEraserPlayerManager>.Instance.transform;
         gameObject.rigidbody.velocity = Vector3.zero;
+        //死亡エフェクトの色
+        mPlayerColor[0] = new Color(0.0f, 1.0f, 0.0f);
     }
 
     /// <summary>
